@@ -1,0 +1,142 @@
+using UnityEngine;
+
+public class UICoachLogin : UIBaseWindow
+{
+	private GameObject btnClose;
+	private GameObject btnLogin;
+	private UIInput account;
+	private UIInput password;
+	private GameObject logo_zh;
+	private GameObject logo_en;
+	public override void InitWindowOnAwake()
+	{
+		this.windowID = WindowID.WindowID_CoachLogin;
+		this.InitWindowData();
+		base.InitWindowOnAwake();
+		this.btnClose = GameUtility.FindDeepChild(base.gameObject, "btnClose").gameObject;
+		this.btnLogin = GameUtility.FindDeepChild(base.gameObject, "btnLogin").gameObject;
+		this.account = GameUtility.FindDeepChild<UIInput>(base.gameObject, "account/input");
+		this.password = GameUtility.FindDeepChild<UIInput>(base.gameObject, "password/input");
+		this.logo_zh = GameUtility.FindDeepChild(base.gameObject, "BG/logo_zh").gameObject;
+		this.logo_en = GameUtility.FindDeepChild(base.gameObject, "BG/logo_en").gameObject;
+		UIEventListener.Get(this.btnClose).onClick = new UIEventListener.VoidDelegate(this.OnClickClose);
+		UIEventListener.Get(this.btnLogin).onClick = new UIEventListener.VoidDelegate(this.OnClickLogin);
+	}
+	public override void InitWindowData()
+	{
+		base.InitWindowData();
+		this.windowData.showMode = UIWindowShowMode.HideOther;
+		this.windowData.windowType = UIWindowType.Normal;
+	}
+	public override void ShowWindow()
+	{
+		base.ShowWindow();
+		this.account.value = string.Empty;
+		this.password.value = string.Empty;
+		UIManager.GetInstance().HideSceneEffect();
+		if (ConfigData.LANGUAGE == Language.ZH_CN)
+		{
+			this.logo_zh.SetActive(true);
+			this.logo_en.SetActive(false);
+		}
+		else
+		{
+			if (ConfigData.LANGUAGE == Language.EN_US)
+			{
+				this.logo_zh.SetActive(false);
+				this.logo_en.SetActive(true);
+			}
+		}
+	}
+	public override void HideWindowDirectly()
+	{
+		base.HideWindowDirectly();
+		Message.RemoveProtocolCallback(MsgType.CG_COACH_LOGIN, new Message.PtAction(this.Coach_Login_Callback));
+	}
+	public void OnClickClose(GameObject go)
+	{
+		SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
+		UIManager.GetInstance().ShowWindow(WindowID.WindowID_Main, null);
+		UIManager.GetInstance().ShowWindow(WindowID.WindowID_Setting, null);
+	}
+	public void OnClickLogin(GameObject go)
+	{
+		SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
+		if (this.account.value == string.Empty || this.password.value == string.Empty)
+		{
+			UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_account_or_password_empty", new string[0]));
+			this.password.value = string.Empty;
+		}
+		else
+		{
+			SpObject request = new SpObject(SpObject.ArgType.Table, new object[]
+			{
+				"account",
+				this.account.value,
+				"pwd",
+				this.password.value
+			});
+			Message.Send(MsgType.CG_COACH_LOGIN, request, new Message.PtAction(this.Coach_Login_Callback), true);
+		}
+	}
+	public void Coach_Login_Callback(TimeCode timeCode, SpObject response = null, SpObject request = null)
+	{
+		if (timeCode == TimeCode.TimeSucceed)
+		{
+			UIManager.GetInstance().HideNetDelay();
+			int num = response["err_code"].AsInt();
+			if (num != 0)
+			{
+				if (num != 1)
+				{
+					if (num == 2)
+					{
+						UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_password_error", new string[0]));
+						this.password.value = string.Empty;
+					}
+				}
+				else
+				{
+					UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_account_not_exist", new string[0]));
+					this.account.value = string.Empty;
+					this.password.value = string.Empty;
+				}
+			}
+			else
+			{
+				GameData.LoginOut();
+				GameData.playerData.account = request["account"].AsString();
+				GameData.playerData.coach_pwd = request["pwd"].AsString();
+				GameData.playerData.coach_uid = response["uid"].AsInt();
+				GameData.playerData.coach_level = response["level"].AsInt();
+				GameData.playerData.name = response["name"].AsString();
+				SpObject spObject = response["union_ids"];
+				if (spObject != null)
+				{
+					GameData.playerData.union_list.Clear();
+					for (int i = 0; i < spObject.GetCount(); i++)
+					{
+						GameData.playerData.union_list.Add(spObject[i].AsInt());
+					}
+				}
+				GameData.playerData.is_coach = 1;
+				UIManager.GetInstance().ShowWindow(WindowID.WindowID_MainCoach, null);
+				GameData.playerData.SavePlayerData();
+			}
+		}
+		else
+		{
+			if (timeCode == TimeCode.TimeDelay)
+			{
+				UIManager.GetInstance().ShowNetDelay();
+			}
+			else
+			{
+				if (timeCode == TimeCode.TimeOut)
+				{
+					UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_network_not_good", new string[0]));
+				}
+			}
+		}
+	}
+}
