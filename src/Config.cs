@@ -14,6 +14,7 @@ public class Config : MonoBehaviour
     string _bjServerIP = "bj.gameserver.example";
     string _sgServerIP = "sg.gameserver.example";
     string _ccServerIP = "192.168.0.191";
+    string _localServerIP = "127.0.0.1";
 
     string _zhUpdateUrl = "http://www.gamevendor.example/app-install/magic-top.php";
     string _enUpdateUrl = "http://download.gamevendor.example/app-install/foreign-magictop.php";
@@ -59,6 +60,8 @@ public class Config : MonoBehaviour
                 return instance._ybServerIP;
             else if (instance.serverType == ServerType.CCServer)
                 return instance._ccServerIP;
+            else if (instance.serverType == ServerType.LocalServer)
+                return instance._localServerIP;
             // Unmatched server types fall back to the beta address.
             return instance._betaServerIP;
         }

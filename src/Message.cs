@@ -2,8 +2,24 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 
-public class Message {
+public partial class Message {
     public delegate void PtAction(TimeCode timeCode, SpObject response = null, SpObject request = null);
+    public delegate void PtAction<T, TResponse, TRequest>(T timeCode, TResponse response = default(TResponse), TRequest request = default(TRequest));
+
+    /// <summary>
+    /// The generic callback as the PtAction it stands for, so that it is found again on removal.
+    /// </summary>
+    private static PtAction ToPtAction<TResponse, TRequest>(PtAction<TimeCode, TResponse, TRequest> callBack) {
+        return (PtAction)Delegate.CreateDelegate(typeof(PtAction), callBack.Target, callBack.Method);
+    }
+
+    public static void Send<TResponse, TRequest>(string proto, SpObject request, PtAction<TimeCode, TResponse, TRequest> callBack, bool isWait = true) {
+        Send(proto, request, ToPtAction(callBack), isWait);
+    }
+
+    public static void RemoveProtocolCallback<TResponse, TRequest>(string proto, PtAction<TimeCode, TResponse, TRequest> callback) {
+        RemoveProtocolCallback(proto, ToPtAction(callback));
+    }
 
     public class Session {
         public int sessionId;

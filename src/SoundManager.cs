@@ -111,7 +111,7 @@ public class SoundManager : MonoBehaviour
 		}
 	}
 		
-	public void PlayingSound(SoundType type)
+	public void PlayingSound(SoundType type = SoundType.BUTTON_CLICK)
 	{
 		PlayingSound(type, soundVolume);
 	}

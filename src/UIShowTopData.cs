@@ -10,8 +10,13 @@ using System.Collections.Generic;
 /// Scan screen that reads a top's id by NFC, QR code or a Bluetooth battle plate, then asks the
 /// server for that top's record.
 /// </summary>
-public class UIShowTopData : UIBaseWindow
+public class UIScan : UIBaseWindow
 {
+    /// <summary>
+    /// What the tag read is for: the top's record, a login, or activating the locked top.
+    /// </summary>
+    public static ScanViewType scanViewType;
+
     GameObject btnBLE;
     GameObject btnNFC;
     GameObject btnQrcode;
@@ -39,7 +44,7 @@ public class UIShowTopData : UIBaseWindow
 
 
 
-    public UIShowTopData()
+    public UIScan()
     {
         ble_nfc_id = string.Empty;
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the toy app's data beans.
+/// </summary>
+public class BaseBean
+{
+}

@@ -1,0 +1,4 @@
+public interface IOTManager
+{
+    string GetOT(string key);
+}

@@ -1,0 +1,5 @@
+public enum Language
+{
+    ZH_CN = 0,
+    EN_US = 1,
+}

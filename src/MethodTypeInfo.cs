@@ -1,0 +1,5 @@
+public enum MethodTypeInfo
+{
+    GET = 1,
+    POST = 4,
+}

@@ -1,0 +1,69 @@
+/// <summary>
+/// Protocol names of the game server; each value is the name on the wire.
+/// </summary>
+public static class MsgType
+{
+    public const string CG_ACTIVE_TOP = "CG_ACTIVE_TOP";
+    public const string CG_APPLY_FOR_NATIONAL_COMPETITION = "CG_APPLY_FOR_NATIONAL_COMPETITION";
+    public const string CG_BINDING_PLAYER_INFO = "CG_BINDING_PLAYER_INFO";
+    public const string CG_BIND_ACCOUNT = "CG_BIND_ACCOUNT";
+    public const string CG_CHANGE_UNION_NAME = "CG_CHANGE_UNION_NAME";
+    public const string CG_CHANGE_USED_ACCESSORY = "CG_CHANGE_USED_ACCESSORY";
+    public const string CG_CHAR_INFO = "CG_CHAR_INFO";
+    public const string CG_COACH_CHANGE_NAME = "CG_COACH_CHANGE_NAME";
+    public const string CG_COACH_GET_NOTICE_TASK = "CG_COACH_GET_NOTICE_TASK";
+    public const string CG_COACH_LOGIN = "CG_COACH_LOGIN";
+    public const string CG_COACH_RELEASE_NOTICE = "CG_COACH_RELEASE_NOTICE";
+    public const string CG_COACH_RELEASE_TASK = "CG_COACH_RELEASE_TASK";
+    public const string CG_CREATE_ACCOUNT_BY_PLATFORM = "CG_CREATE_ACCOUNT_BY_PLATFORM";
+    public const string CG_CREATE_ROOM = "CG_CREATE_ROOM";
+    public const string CG_ENTER_FINAL_MONTH_MATCH = "CG_ENTER_FINAL_MONTH_MATCH";
+    public const string CG_ENTER_ROOM = "CG_ENTER_ROOM";
+    public const string CG_FRIEND_ADD = "CG_FRIEND_ADD";
+    public const string CG_FRIEND_ADD_REPLY = "CG_FRIEND_ADD_REPLY";
+    public const string CG_FRIEND_ADD_TIPS = "CG_FRIEND_ADD_TIPS";
+    public const string CG_FRIEND_DELETE = "CG_FRIEND_DELETE";
+    public const string CG_FRIEND_FIND = "CG_FRIEND_FIND";
+    public const string CG_FRIEND_FIND_BY_ID = "CG_FRIEND_FIND_BY_ID";
+    public const string CG_FRIEND_SEARCH = "CG_FRIEND_SEARCH";
+    public const string CG_FRIEND_SEARCH_SAME_CITY = "CG_FRIEND_SEARCH_SAME_CITY";
+    public const string CG_GET_ACTIVITY_DATA = "CG_GET_ACTIVITY_DATA";
+    public const string CG_GET_ACTIVITY_REWARD = "CG_GET_ACTIVITY_REWARD";
+    public const string CG_GET_BINDING_REWARD = "CG_GET_BINDING_REWARD";
+    public const string CG_GET_CHAT_TIPS = "CG_GET_CHAT_TIPS";
+    public const string CG_GET_COACH_ASSESS_DATA = "CG_GET_COACH_ASSESS_DATA";
+    public const string CG_GET_CONTESTANTS = "CG_GET_CONTESTANTS";
+    public const string CG_GET_CYCC_CITY_OR_ACT_LIST = "CG_GET_CYCC_CITY_OR_ACT_LIST";
+    public const string CG_GET_EXCHANGE_TOP_RECORDS = "CG_GET_EXCHANGE_TOP_RECORDS";
+    public const string CG_GET_MACTH_RESULT = "CG_GET_MACTH_RESULT";
+    public const string CG_GET_MESSAGE_BOARD = "CG_GET_MESSAGE_BOARD";
+    public const string CG_GET_PET_REWARD = "CG_GET_PET_REWARD";
+    public const string CG_GET_ROOMS_INFO = "CG_GET_ROOMS_INFO";
+    public const string CG_GET_ROOM_DATA = "CG_GET_ROOM_DATA";
+    public const string CG_GET_SHARE_REWARD = "CG_GET_SHARE_REWARD";
+    public const string CG_GET_SPRINT_MEDAL = "CG_GET_SPRINT_MEDAL";
+    public const string CG_GET_TASK_LIST = "CG_GET_TASK_LIST";
+    public const string CG_GET_TASK_REWARD = "CG_GET_TASK_REWARD";
+    public const string CG_GET_TOP_BASIC_INFO = "CG_GET_TOP_BASIC_INFO";
+    public const string CG_GET_TOP_INFO = "CG_GET_TOP_INFO";
+    public const string CG_GOLD_EXCHANGE_HUNLI = "CG_GOLD_EXCHANGE_HUNLI";
+    public const string CG_LEAVE_A_MESSAGE_TO_FRIEND = "CG_LEAVE_A_MESSAGE_TO_FRIEND";
+    public const string CG_LOGIN = "CG_LOGIN";
+    public const string CG_OUT_OF_ROOM = "CG_OUT_OF_ROOM";
+    public const string CG_PLAYER_CHANGE_NAME = "CG_PLAYER_CHANGE_NAME";
+    public const string CG_RECEIVE_CHAT_MSG = "CG_RECEIVE_CHAT_MSG";
+    public const string CG_SEND_CHAT_MSG = "CG_SEND_CHAT_MSG";
+    public const string CG_SET_10V10_RESULT = "CG_SET_10V10_RESULT";
+    public const string CG_SET_1V1_RESULT = "CG_SET_1V1_RESULT";
+    public const string CG_SET_1V1_TOPS = "CG_SET_1V1_TOPS";
+    public const string CG_SET_2V2_RESULT = "CG_SET_2V2_RESULT";
+    public const string CG_SET_2V2_TOPS = "CG_SET_2V2_TOPS";
+    public const string CG_SET_3V3_RESULT = "CG_SET_3V3_RESULT";
+    public const string CG_SET_3V3_TOPS = "CG_SET_3V3_TOPS";
+    public const string CG_SET_ACTIVITY_WIN_TEL = "CG_SET_ACTIVITY_WIN_TEL";
+    public const string CG_SET_GROUP_MATCH_RESULTE = "CG_SET_GROUP_MATCH_RESULTE";
+    public const string CG_SET_MINI_GAME_RESULT = "CG_SET_MINI_GAME_RESULT";
+    public const string CG_TOP_CHANGE_NAME = "CG_TOP_CHANGE_NAME";
+    public const string CG_TOP_TRAIN = "CG_TOP_TRAIN";
+    public const string CG_UNWRAP_TOP = "CG_UNWRAP_TOP";
+}

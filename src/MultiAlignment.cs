@@ -1,0 +1,6 @@
+public enum MultiAlignment
+{
+    Left,
+    center,
+    right,
+}

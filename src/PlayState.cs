@@ -1,0 +1,8 @@
+public enum PlayState
+{
+    None,
+    Connect,
+    SelectValue,
+    VS,
+    Jiesuan,
+}

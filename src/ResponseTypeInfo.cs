@@ -1,0 +1,4 @@
+public enum ResponseTypeInfo
+{
+    TEXT = 5,
+}

@@ -1,0 +1,6 @@
+public enum UIWindowColliderMode
+{
+    None,
+    Normal,
+    WithBg,
+}

@@ -1,0 +1,7 @@
+public enum UIWindowShowMode
+{
+    DoNothing,
+    HideOther,
+    NeedBack,
+    NoNeedBack,
+}
