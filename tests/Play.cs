@@ -25,3 +25,6 @@ static class Play
         return output.Result + errors.Result;
     }
 }
+
+// Each run starts the game and its servers on fixed local ports, so runs go one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
