@@ -15,19 +15,19 @@ public class HomeTests
     public void ButtonsThatNeedALoginShowATipThatClosesItself()
     {
         string screen = Play.Run("click BtnTask", "show", "wait 2.6", "show", "click BtnRank", "show");
-        string[] shows = screen.Split("> show");
-        Assert.Contains("Tips \"请先登录\"", shows[1]);
-        Assert.DoesNotContain("UITips", shows[2]);
-        Assert.Contains("Tips \"请先登录\"", shows[3]);
+        string[] shows = Play.Shows(screen);
+        Assert.Contains("Tips \"请先登录\"", shows[0]);
+        Assert.DoesNotContain("UITips", shows[1]);
+        Assert.Contains("Tips \"请先登录\"", shows[2]);
     }
 
     [Fact]
     public void BackKeyAsksBeforeQuittingAndCancelCloses()
     {
         string screen = Play.Run("key back", "show", "click btnCancel", "show");
-        string[] shows = screen.Split("> show");
-        Assert.Contains("content \"确定退出游戏吗？\"", shows[1]);
-        Assert.Contains("btnCancel", shows[1]);
-        Assert.DoesNotContain("UIMessageBox", shows[2]);
+        string[] shows = Play.Shows(screen);
+        Assert.Contains("content \"确定退出游戏吗？\"", shows[0]);
+        Assert.Contains("btnCancel", shows[0]);
+        Assert.DoesNotContain("UIMessageBox", shows[1]);
     }
 }

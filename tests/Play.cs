@@ -1,15 +1,25 @@
 using System.Diagnostics;
 
+// Each run starts the game and its servers on fixed local ports, so runs go one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// Runs the game as a player does: the host program with commands on its input, in a fresh
 /// data folder; returns what it printed.
 /// </summary>
 static class Play
 {
-    public static string Run(params string[] commands)
+    public static string Run(params string[] commands) { return Start(null, new string[0], commands); }
+
+    /// <summary>As the player with this account, logged in on an earlier run.</summary>
+    public static string As(string account, params string[] commands) { return Start(account, new string[0], commands); }
+
+    public static string Start(string account, string[] options, params string[] commands)
     {
         string data = Path.Combine(Path.GetTempPath(), "tops-test-" + Guid.NewGuid().ToString("N"));
-        ProcessStartInfo start = new ProcessStartInfo("dotnet", new[] { typeof(Host).Assembly.Location, "--data", data })
+        Directory.CreateDirectory(data);
+        if (account != null) File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"account\":\"s" + account + "\"}");
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", new[] { typeof(Host).Assembly.Location, "--data", data }.Concat(options))
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
@@ -24,7 +34,7 @@ static class Play
         Directory.Delete(data, true);
         return output.Result + errors.Result;
     }
-}
 
-// Each run starts the game and its servers on fixed local ports, so runs go one at a time.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+    /// <summary>What each show printed, in order.</summary>
+    public static string[] Shows(string output) { return output.Split("> show").Skip(1).ToArray(); }
+}

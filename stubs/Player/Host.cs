@@ -17,10 +17,15 @@ public class Host
     readonly Stopwatch clock = Stopwatch.StartNew();
     double lastFrame;
     public bool quit;
+    public GameServer.Server server;
+
+    /// <summary>The host setting that points the app stores' names at the store stand-in.</summary>
+    static readonly string[] storeHosts = { "mapp.qzone.qq.com", "itunes.apple.com", "store-version.example" };
 
     public void Start(ServerType server)
     {
         Device.bleEncrypt = AES.BleEncrypt;
+        foreach (string name in storeHosts) WWW.hosts[name] = "127.0.0.1:" + GameServer.Http.StorePort;
         Launcher.Start(server);
         Frames(0.3f);
     }
@@ -86,11 +91,15 @@ public class Host
                 if (w.Length < 2) cn.sharesdk.unity3d.ShareSDK.SignInAs(null, null);
                 else cn.sharesdk.unity3d.ShareSDK.SignInAs(w[1], w.Length > 2 ? w[2] : w[1]);
                 return "";
+            case "server":
+                if (server == null || w.Length < 3 || w[1] != "delay") return "usage: server delay SECONDS (with the server in this run)";
+                server.delay = float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture);
+                return "";
             case "quit":
                 Application.Quit();
                 quit = true;
                 return "";
-            default: return "unknown command: " + w[0] + " (show, click, type, wait, key back, qr, nfc, plate, qq, quit)";
+            default: return "unknown command: " + w[0] + " (show, click, type, wait, key back, qr, nfc, plate, qq, server delay, quit)";
         }
         Settle();
         if (Application.quitting) quit = true;

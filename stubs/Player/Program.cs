@@ -2,6 +2,8 @@
 // standard input, one a line (README). The run ends on quit or at the end of the input.
 //   --data DIR     where PlayerPrefs and the screenshot are kept (default: a folder in /tmp)
 //   --verbose      also print the game's Debug.Log lines (on standard error)
+//   --no-server    start no game-server stand-in (a server run alone, or none at all)
+//   --store-version V   the version the app stores report (default: the seed's)
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -13,12 +15,21 @@ public static class Program
     {
         Console.OutputEncoding = System.Text.Encoding.UTF8;
         Debug.quiet = true;
+        Host host = new Host();
+        bool server = true;
+        string storeVersion = null;
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--data") Application.persistentDataPath = args[++i];
             else if (args[i] == "--verbose") Debug.quiet = false;
+            else if (args[i] == "--no-server") server = false;
+            else if (args[i] == "--store-version") storeVersion = args[++i];
         }
-        Host host = new Host();
+        if (server)
+        {
+            host.server = GameServer.Program.StartAll(Config.serverPort);
+            if (storeVersion != null) host.server.world.store_version = storeVersion;
+        }
         host.Start(ServerType.LocalServer);
 
         BlockingCollection<string> lines = new BlockingCollection<string>();
