@@ -288,7 +288,7 @@ public class GameData
 {
     public static PlayerData playerData = new PlayerData();
 
-    public static bool isCoachLogin = false;
+    public static bool isCoachLogin { get { return playerData.is_coach == 1; } }
     public static bool isSupportNfc = false;
     public static bool isSupportBle = false;
     public static bool isUsePlate = false;

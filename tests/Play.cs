@@ -1,6 +1,7 @@
 using System.Diagnostics;
 
-// Each run starts the game and its servers on fixed local ports, so runs go one at a time.
+// Runs keep to real time (tips close after 2.5 s, replies time out after 6 s), so they go one
+// at a time; each has its own ports, so test runs side by side don't meet.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
@@ -19,7 +20,8 @@ static class Play
         string data = Path.Combine(Path.GetTempPath(), "tops-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
         if (account != null) File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"account\":\"s" + account + "\"}");
-        ProcessStartInfo start = new ProcessStartInfo("dotnet", new[] { typeof(Host).Assembly.Location, "--data", data }.Concat(options))
+        string port = Random.Shared.Next(20000, 60000).ToString();
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", new[] { typeof(Host).Assembly.Location, "--data", data, "--port", port }.Concat(options))
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,

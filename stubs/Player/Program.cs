@@ -4,6 +4,8 @@
 //   --verbose      also print the game's Debug.Log lines (on standard error)
 //   --no-server    start no game-server stand-in (a server run alone, or none at all)
 //   --store-version V   the version the app stores report (default: the seed's)
+//   --port N       the game server on port N, the pay endpoint on N+1 and the store on N+2
+//                  (default: 5678, 6808, 6809), so that runs side by side don't meet
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -24,6 +26,13 @@ public static class Program
             else if (args[i] == "--verbose") Debug.quiet = false;
             else if (args[i] == "--no-server") server = false;
             else if (args[i] == "--store-version") storeVersion = args[++i];
+            else if (args[i] == "--port")
+            {
+                Config.serverPort = int.Parse(args[++i]);
+                GameServer.Http.PayPort = Config.serverPort + 1;
+                GameServer.Http.StorePort = Config.serverPort + 2;
+                WWW.hosts["127.0.0.1:6808"] = "127.0.0.1:" + GameServer.Http.PayPort;
+            }
         }
         if (server)
         {
