@@ -134,6 +134,7 @@ public class UICoachLogin : UIBaseWindow
 			{
 				if (timeCode == TimeCode.TimeOut)
 				{
+					UIManager.GetInstance().HideNetDelay();
 					UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_network_not_good", new string[0]));
 				}
 			}

@@ -88,6 +88,36 @@ public class UIScan : UIBaseWindow
         UIEventListener.Get(btnBLE).onClick = OnClickBLE;
         UIEventListener.Get(btnNFC).onClick = OnClickNFC;
         UIEventListener.Get(btnQrcode).onClick = OnClickQrCode;
+        UIEventListener.Get(GameUtility.FindDeepChild(gameObject, "btnClose").gameObject).onClick = OnClickClose;
+    }
+
+    private void OnClickClose(GameObject go)
+    {
+        SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
+        PlatformTools.StopNFCScan();
+        UIManager.GetInstance().ReturnWindow();
+    }
+
+    /// <summary>
+    /// In the Login and Activate modes a tag read here does what UILogin and UIMain do with a QR
+    /// code: it logs in, or activates the top for the account on the home screen. A tag read by
+    /// NFC or on the plate goes as an NFC id.
+    /// </summary>
+    private void UseTag(string id, bool isQrCode)
+    {
+        if (scanViewType == ScanViewType.Login)
+        {
+            UILogin login = UIManager.GetInstance().GetGameWindowScript<UILogin>(WindowID.WindowID_Login);
+            SpObject req = new SpObject(SpObject.ArgType.Table, "type", isQrCode ? 3 : 2, "id", id);
+            Message.Send(MsgType.CG_LOGIN, req, login.Login_Callback);
+        }
+        else
+        {
+            UIManager.GetInstance().ShowWindow(WindowID.WindowID_Main);
+            UIMain main = UIManager.GetInstance().GetGameWindowScript<UIMain>(WindowID.WindowID_Main);
+            SpObject req = new SpObject(SpObject.ArgType.Table, "type", isQrCode ? 2 : 1, "id", id, "account", GameData.playerData.account);
+            Message.Send(MsgType.CG_ACTIVE_TOP, req, main.Active_Top_Callback);
+        }
     }
 
     public override void InitWindowData()
@@ -185,6 +215,13 @@ public class UIScan : UIBaseWindow
     public override void OnMessage(IMessage message)
     {
         string name = message.Name;
+        if (scanViewType != ScanViewType.ShowTopData && (name == "nfc_id_get" || name == "qrcode_get" || name == "ble_nfc_id_get"))
+        {
+            isUseNfc = false;
+            tips.SetActive(false);
+            UseTag((string)message.Body, name == "qrcode_get");
+            return;
+        }
         switch (name)
         {
             case "nfc_not_support":

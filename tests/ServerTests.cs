@@ -27,3 +27,26 @@ public class ServerTests
         Assert.Contains("btnRecharge", screen);
     }
 }
+
+public class SlowServerTests
+{
+    const string CoachLogin = "click HeadIcon\nclick btnCoachLogin\ntype account/input coach01\ntype password/input 123456";
+
+    [Fact]
+    public void ALateReplyShowsTheWaitingIndicator()
+    {
+        string[] shows = Play.Shows(Play.Run(CoachLogin, "server delay 3", "click btnLogin", "wait 0.5", "show", "wait 1.5", "show"));
+        Assert.Contains("NetDelay (loading)", shows[0]);
+        Assert.DoesNotContain("NetDelay", shows[1]);
+        Assert.Contains("lblName \"王教练\"", shows[1]);
+    }
+
+    [Fact]
+    public void AReplyThatNeverComesTimesOut()
+    {
+        string[] shows = Play.Shows(Play.Run(CoachLogin, "server delay 9", "click btnLogin", "wait 5", "show"));
+        Assert.Contains("Tips \"网络不给力，请稍后再试\"", shows[0]);
+        Assert.Contains("UICoachLogin", shows[0]);
+        Assert.DoesNotContain("NetDelay", shows[0]);
+    }
+}

@@ -178,6 +178,11 @@ namespace UnityEngine
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             Coroutine c = new Coroutine { owner = owner, root = routine, methodName = methodName };
+            if (routine != null && !owner.gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+                routine = null;
+            }
             if (routine == null) { c.done = true; return c; }
             c.stack.Push(routine);
             coroutines.Add(c);

@@ -125,5 +125,29 @@ namespace GameServer
             Player p = world.Player(Str(req, "account"));
             return Sp("tips_account", p == null ? new List<string>() : p.chat_tips);
         }
+    
+        public SpObject CG_COACH_CHANGE_NAME(SpObject req)
+        {
+            Coach c = world.coaches.FirstOrDefault(x => x.account == Str(req, "account"));
+            if (c != null) c.name = Str(req, "name");
+            return Sp("ok", c != null);
+        }
+
+        // Only the guild's own coach renames it.
+        public SpObject CG_CHANGE_UNION_NAME(SpObject req)
+        {
+            Coach c = world.coaches.FirstOrDefault(x => x.account == Str(req, "account"));
+            Union u = world.unions.FirstOrDefault(x => x.union_id == Int(req, "union_id"));
+            bool ok = c != null && u != null && c.union_ids.Contains(u.union_id);
+            if (ok) u.name = Str(req, "name");
+            return Sp("ok", ok);
+        }
+
+        public SpObject CG_PLAYER_CHANGE_NAME(SpObject req)
+        {
+            Player p = world.Player(Str(req, "account"));
+            if (p != null) p.name = Str(req, "name");
+            return Sp("ok", p != null);
+        }
     }
 }

@@ -1,0 +1,139 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The coach's home: the ways into the windows only a coach reaches (guild notices and tasks, the
+/// assessment figures, the matches) and the coach's renames of itself and of its guilds.
+/// </summary>
+public class UIMainCoach : UIBaseWindow
+{
+    public GameObject unionTemplate;
+
+    private UILabel lblName;
+    private UILabel lblLevel;
+    private UIGrid unionGrid;
+    private List<string> MessageList;
+
+    public UIMainCoach()
+    {
+        MessageList = new List<string>();
+        MessageList.Add("user_data_update");
+    }
+
+    public override void InitWindowOnAwake()
+    {
+        windowID = WindowID.WindowID_MainCoach;
+        InitWindowData();
+        base.InitWindowOnAwake();
+
+        lblName = GameUtility.FindDeepChild<UILabel>(gameObject, "lblName");
+        lblLevel = GameUtility.FindDeepChild<UILabel>(gameObject, "lblLevel");
+        unionGrid = GameUtility.FindDeepChild<UIGrid>(gameObject, "Unions/Grid");
+
+        UIEventListener.Get(GameUtility.FindDeepChild(gameObject, "btnChangeName").gameObject).onClick = OnClickChangeName;
+        UIEventListener.Get(GameUtility.FindDeepChild(gameObject, "btnNotice").gameObject).onClick = OnClickNotice;
+        UIEventListener.Get(GameUtility.FindDeepChild(gameObject, "btnAssessData").gameObject).onClick = OnClickAssessData;
+        UIEventListener.Get(GameUtility.FindDeepChild(gameObject, "btnArena").gameObject).onClick = OnClickArena;
+        UIEventListener.Get(GameUtility.FindDeepChild(gameObject, "btnMatch").gameObject).onClick = OnClickMatch;
+        UIEventListener.Get(GameUtility.FindDeepChild(gameObject, "btnSetting").gameObject).onClick = OnClickSetting;
+    }
+
+    public override void InitWindowData()
+    {
+        base.InitWindowData();
+        windowData.showMode = UIWindowShowMode.HideOther;
+        windowData.windowType = UIWindowType.Normal;
+    }
+
+    public override void ShowWindow()
+    {
+        base.ShowWindow();
+        RegisterMessage(this, MessageList);
+        UIManager.GetInstance().ShowBackgroundByType(BackgroundImgType.Main_BG);
+        UpdateView();
+    }
+
+    public override void HideWindowDirectly()
+    {
+        base.HideWindowDirectly();
+        RemoveMessage(this, MessageList);
+    }
+
+    public override void OnMessage(IMessage message)
+    {
+        if (message.Name == "user_data_update")
+            UpdateView();
+    }
+
+    /// <summary>
+    /// The coach's name and level, and a row for each of its guilds.
+    /// </summary>
+    private void UpdateView()
+    {
+        lblName.text = GameData.playerData.name;
+        lblLevel.text = OTManager.Get("coach_level_name_" + GameData.playerData.coach_level);
+
+        for (int i = unionGrid.transform.childCount - 1; i >= 0; i--)
+        {
+            GameObject row = unionGrid.transform.GetChild(i).gameObject;
+            if (row != unionTemplate)
+            {
+                row.SetActive(false);
+                Destroy(row);
+            }
+        }
+        for (int i = 0; i < GameData.playerData.union_list.Count; i++)
+        {
+            GameObject row = NGUITools.AddChild(unionGrid.gameObject, unionTemplate);
+            row.name = "Union" + i;
+            row.SetActive(true);
+            GameUtility.FindDeepChild<UILabel>(row, "lblUnion").text = GameData.playerData.union_list[i].ToString();
+            int index = i;
+            UIEventListener.Get(GameUtility.FindDeepChild(row, "btnChangeName").gameObject).onClick = delegate(GameObject go)
+            {
+                SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
+                GameData.curSelectUnion = index;
+                UIChangeName.changeType = 2;
+                UIManager.GetInstance().ShowWindow(WindowID.WindowID_ChangeName);
+            };
+        }
+        unionGrid.Reposition();
+    }
+
+    private void OnClickChangeName(GameObject go)
+    {
+        SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
+        UIChangeName.changeType = 1;
+        UIManager.GetInstance().ShowWindow(WindowID.WindowID_ChangeName);
+    }
+
+    private void OnClickNotice(GameObject go)
+    {
+        SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
+        UIManager.GetInstance().ShowWindow(WindowID.WindowID_Notice);
+    }
+
+    private void OnClickAssessData(GameObject go)
+    {
+        SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
+        UIManager.GetInstance().ShowWindow(WindowID.WindowID_CoachAssessData);
+    }
+
+    private void OnClickArena(GameObject go)
+    {
+        SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
+        UIManager.GetInstance().ShowWindow(WindowID.WindowID_Arena);
+    }
+
+    private void OnClickMatch(GameObject go)
+    {
+        SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
+        UIManager.GetInstance().ShowWindow(WindowID.WindowID_MatchTypeSelect);
+    }
+
+    private void OnClickSetting(GameObject go)
+    {
+        SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
+        UIManager.GetInstance().ShowWindow(WindowID.WindowID_Setting);
+    }
+}
