@@ -360,6 +360,7 @@ public class GameData
         unionTaskData = null;
         unionNoticDesc = string.Empty;
         matchTaskData.Clear();
+        weeklyTaskDatas.Clear();
 
         activityData.ResetData();
         chatData.ResetData();

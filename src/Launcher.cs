@@ -13,6 +13,7 @@ public static class Launcher
         config.serverType = serverType;
         config.language = Language.ZH_CN;
 
+        MultiLocalize.Init(OTManager.instance);
         new GameObject("UI Root");
         GameObject camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";

@@ -45,6 +45,7 @@ public static class MsgType
     public const string CG_GET_TASK_LIST = "CG_GET_TASK_LIST";
     public const string CG_GET_TASK_REWARD = "CG_GET_TASK_REWARD";
     public const string CG_GET_TOP_BASIC_INFO = "CG_GET_TOP_BASIC_INFO";
+    public const string CG_GET_UNION_MEMBERS = "CG_GET_UNION_MEMBERS";
     public const string CG_GET_TOP_INFO = "CG_GET_TOP_INFO";
     public const string CG_GOLD_EXCHANGE_HUNLI = "CG_GOLD_EXCHANGE_HUNLI";
     public const string CG_LEAVE_A_MESSAGE_TO_FRIEND = "CG_LEAVE_A_MESSAGE_TO_FRIEND";

@@ -3,15 +3,19 @@ using UnityEngine;
 
 /// <summary>
 /// The coach's home: the ways into the windows only a coach reaches (guild notices and tasks, the
-/// assessment figures, the matches) and the coach's renames of itself and of its guilds.
+/// assessment figures, the matches), the coach's renames of itself and of its guilds, and the
+/// students of the selected guild.
 /// </summary>
 public class UIMainCoach : UIBaseWindow
 {
     public GameObject unionTemplate;
+    public GameObject studentTemplate;
 
     private UILabel lblName;
     private UILabel lblLevel;
     private UIGrid unionGrid;
+    private UIGrid studentGrid;
+    private SpObject students;
     private List<string> MessageList;
 
     public UIMainCoach()
@@ -29,6 +33,7 @@ public class UIMainCoach : UIBaseWindow
         lblName = GameUtility.FindDeepChild<UILabel>(gameObject, "lblName");
         lblLevel = GameUtility.FindDeepChild<UILabel>(gameObject, "lblLevel");
         unionGrid = GameUtility.FindDeepChild<UIGrid>(gameObject, "Unions/Grid");
+        studentGrid = GameUtility.FindDeepChild<UIGrid>(gameObject, "Students/Grid");
 
         UIEventListener.Get(GameUtility.FindDeepChild(gameObject, "btnChangeName").gameObject).onClick = OnClickChangeName;
         UIEventListener.Get(GameUtility.FindDeepChild(gameObject, "btnNotice").gameObject).onClick = OnClickNotice;
@@ -51,12 +56,80 @@ public class UIMainCoach : UIBaseWindow
         RegisterMessage(this, MessageList);
         UIManager.GetInstance().ShowBackgroundByType(BackgroundImgType.Main_BG);
         UpdateView();
+        GetStudents();
     }
 
     public override void HideWindowDirectly()
     {
         base.HideWindowDirectly();
         RemoveMessage(this, MessageList);
+        Message.RemoveProtocolCallback(MsgType.CG_GET_UNION_MEMBERS, Get_Union_Members_Callback);
+        Message.RemoveProtocolCallback(MsgType.CG_GET_CHAT_TIPS, Get_Chat_Tips_Callback);
+    }
+
+    /// <summary>
+    /// Asks for the selected guild's students and for who has written to the coach.
+    /// </summary>
+    private void GetStudents()
+    {
+        if (GameData.curSelectUnion >= GameData.playerData.union_list.Count)
+            return;
+        SpObject req = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account, "union_id", GameData.playerData.union_list[GameData.curSelectUnion]);
+        Message.Send(MsgType.CG_GET_UNION_MEMBERS, req, Get_Union_Members_Callback);
+        Message.Send(MsgType.CG_GET_CHAT_TIPS, new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account, "acc_type", 1), Get_Chat_Tips_Callback);
+    }
+
+    public void Get_Union_Members_Callback(TimeCode timeCode, SpObject response = null, SpObject request = null)
+    {
+        if (timeCode == TimeCode.OK)
+        {
+            UIManager.GetInstance().HideNetDelay();
+            students = response["members"];
+            UpdateStudents();
+        }
+        else if (timeCode == TimeCode.TimeDelay)
+        {
+            UIManager.GetInstance().ShowNetDelay();
+        }
+        else if (timeCode == TimeCode.TimeOut)
+        {
+            UIManager.GetInstance().HideNetDelay();
+        }
+    }
+
+    public void Get_Chat_Tips_Callback(TimeCode timeCode, SpObject response = null, SpObject request = null)
+    {
+        if (timeCode == TimeCode.OK)
+        {
+            GameData.chatData.SetTipsAccount(response);
+            UpdateStudents();
+        }
+    }
+
+    private void UpdateStudents()
+    {
+        ClearRows(studentGrid, studentTemplate);
+        for (int i = 0; students != null && i < students.GetCount(); i++)
+        {
+            GameObject row = NGUITools.AddChild(studentGrid.gameObject, studentTemplate);
+            row.name = "Student" + i;
+            row.SetActive(true);
+            row.GetComponent<StudentItem>().InitItem(students[i], GameData.chatData.IsHasTipsByAccount(SOReader.ReadString(students[i], "account")));
+        }
+        studentGrid.Reposition();
+    }
+
+    private void ClearRows(UIGrid grid, GameObject template)
+    {
+        for (int i = grid.transform.childCount - 1; i >= 0; i--)
+        {
+            GameObject row = grid.transform.GetChild(i).gameObject;
+            if (row != template)
+            {
+                row.SetActive(false);
+                Destroy(row);
+            }
+        }
     }
 
     public override void OnMessage(IMessage message)
@@ -73,15 +146,7 @@ public class UIMainCoach : UIBaseWindow
         lblName.text = GameData.playerData.name;
         lblLevel.text = OTManager.Get("coach_level_name_" + GameData.playerData.coach_level);
 
-        for (int i = unionGrid.transform.childCount - 1; i >= 0; i--)
-        {
-            GameObject row = unionGrid.transform.GetChild(i).gameObject;
-            if (row != unionTemplate)
-            {
-                row.SetActive(false);
-                Destroy(row);
-            }
-        }
+        ClearRows(unionGrid, unionTemplate);
         for (int i = 0; i < GameData.playerData.union_list.Count; i++)
         {
             GameObject row = NGUITools.AddChild(unionGrid.gameObject, unionTemplate);
@@ -89,6 +154,12 @@ public class UIMainCoach : UIBaseWindow
             row.SetActive(true);
             GameUtility.FindDeepChild<UILabel>(row, "lblUnion").text = GameData.playerData.union_list[i].ToString();
             int index = i;
+            UIEventListener.Get(row).onClick = delegate(GameObject go)
+            {
+                SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
+                GameData.curSelectUnion = index;
+                GetStudents();
+            };
             UIEventListener.Get(GameUtility.FindDeepChild(row, "btnChangeName").gameObject).onClick = delegate(GameObject go)
             {
                 SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);

@@ -23,6 +23,9 @@ namespace UnityEngine
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 
         volatile bool done;
+        static int running;
+        /// <summary>Requests under way, for a host waiting for the game to settle.</summary>
+        public static int inFlight { get { return running; } }
         public string text { get; private set; }
         public string error { get; private set; }
         public byte[] bytes { get { return text == null ? new byte[0] : System.Text.Encoding.UTF8.GetBytes(text); } }
@@ -43,6 +46,7 @@ namespace UnityEngine
                 done = true;
                 return;
             }
+            System.Threading.Interlocked.Increment(ref running);
             Task.Run(async () =>
             {
                 try
@@ -53,6 +57,7 @@ namespace UnityEngine
                 }
                 catch (Exception e) { error = e.Message; }
                 done = true;
+                System.Threading.Interlocked.Decrement(ref running);
             });
         }
 

@@ -97,13 +97,6 @@ namespace GameServer
             return Sp("err_code", 0, "uid", c.uid, "level", c.level, "name", c.name, "union_ids", c.union_ids);
         }
 
-        public SpObject CG_GET_TASK_LIST(SpObject req)
-        {
-            Player p = world.Player(Str(req, "account"));
-            if (p == null) return Sp();
-            return Sp("task_datas", Items(p.tasks, t => Sp("task_type", t.task_type, "task_id", t.task_id, "task_value", t.task_value, "status", t.status, "left_time", t.left_time)));
-        }
-
         // err_code 1 when the activity centre is open.
         public SpObject CG_GET_ACTIVITY_DATA(SpObject req)
         {

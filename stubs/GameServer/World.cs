@@ -81,12 +81,30 @@ namespace GameServer
         public List<string> chat_tips = new List<string>();
         public List<TaskState> tasks = new List<TaskState>();
         public List<Activity> activities = new List<Activity>();
+        /// <summary>Progress on the guild task the coach last posted.</summary>
+        public TaskState union_task;
     }
 
     public class Union
     {
         public int union_id;
         public string name;
+        public string notice_info = "";
+        /// <summary>Unix end times in seconds; 0 means for ever.</summary>
+        public long notice_left_time;
+        public int task_id;
+        public long task_left_time;
+    }
+
+    /// <summary>A task's target and rewards, as the game's TaskConfig has them.</summary>
+    public class TaskConfig
+    {
+        public int task_type;
+        public int task_id;
+        public int target;
+        public int gold;
+        public int exp;
+        public int hunli;
     }
 
     public class Coach
@@ -97,6 +115,12 @@ namespace GameServer
         public int level;
         public string name;
         public List<int> union_ids = new List<int>();
+        /// <summary>The matches the coach has run, for the assessment figures.</summary>
+        public int m1v1_cnt;
+        public int m2v2_cnt;
+        public int m3v3_cnt;
+        public int m10v10_cnt;
+        public int m10v10_top_cnt;
     }
 
     public class World
@@ -115,12 +139,21 @@ namespace GameServer
         public bool recharge_open;
         public List<Dictionary<string, int>> goods = new List<Dictionary<string, int>>();
         public List<string> orders = new List<string>();
+        public List<TaskConfig> task_configs = new List<TaskConfig>();
 
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 
         public static World Load(string file) { return JsonSerializer.Deserialize<World>(File.ReadAllText(file), options); }
 
         public Player Player(string account) { return players.FirstOrDefault(p => p.account == account); }
+        public Coach Coach(string account) { return coaches.FirstOrDefault(c => c.account == account); }
+        public Union Union(int id) { return unions.FirstOrDefault(u => u.union_id == id); }
+
+        public static long Now { get { return System.DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
+
+        /// <summary>An end time in Unix seconds, lifetime seconds from now; 0 stays for ever.</summary>
+        public static long EndTime(int lifetime) { return lifetime == 0 ? 0 : Now + lifetime; }
+        public static bool Expired(long end) { return end != 0 && end < Now; }
 
         public Top TopByTag(int type, string id)
         {

@@ -28,6 +28,7 @@ public class Host
         foreach (string name in storeHosts) WWW.hosts[name] = "127.0.0.1:" + GameServer.Http.StorePort;
         Launcher.Start(server);
         Frames(0.3f);
+        Settle(5);
     }
 
     /// <summary>Runs frames in real time for the given seconds.</summary>
@@ -50,16 +51,21 @@ public class Host
 
     static readonly FieldInfo pending = typeof(Message).GetField("sendList", BindingFlags.NonPublic | BindingFlags.Static);
 
-    /// <summary>Lets a command take effect: a few frames, and the server's replies if any are due.</summary>
-    void Settle()
+    /// <summary>
+    /// Lets a command take effect: a few frames, and the replies of the servers that are due, up
+    /// to a time (below the 2 s after which the game shows its waiting indicator).
+    /// </summary>
+    void Settle(float max = 1.8f)
     {
         double start = clock.Elapsed.TotalSeconds;
+        int quiet = 0;
         while (true)
         {
             Frame();
             double t = clock.Elapsed.TotalSeconds - start;
-            bool waiting = ((ICollection)pending.GetValue(null)).Count > 0;
-            if (t > 1.8 || (t > 0.2 && !waiting)) return;
+            bool waiting = ((ICollection)pending.GetValue(null)).Count > 0 || WWW.inFlight > 0;
+            quiet = waiting ? 0 : quiet + 1;
+            if (t > max || (t > 0.2 && quiet >= 3)) return;
         }
     }
 
