@@ -376,13 +376,13 @@ public class AccessoryContent : MonoBehaviour
         if (config != null)
         {
             lblName.text = config.name;
-            // The last two digits of accessory_type give the kind: 1 is a pet, 2 is a halo,
+            // The hundreds of accessory_type give the kind: 1 is a pet, 2 is a halo,
             // anything else is a skin.
-            if (config.accessory_type % 100 == 1)
+            if (config.accessory_type / 100 == 1)
             {
                 lblEt.text = OTManager.Get("text_pet_effect");
             }
-            else if (config.accessory_type % 100 == 2)
+            else if (config.accessory_type / 100 == 2)
             {
                 lblEt.text = OTManager.Get("text_halo_effect");
             }

@@ -7,6 +7,7 @@ public static class MsgType
     public const string CG_APPLY_FOR_NATIONAL_COMPETITION = "CG_APPLY_FOR_NATIONAL_COMPETITION";
     public const string CG_BINDING_PLAYER_INFO = "CG_BINDING_PLAYER_INFO";
     public const string CG_BIND_ACCOUNT = "CG_BIND_ACCOUNT";
+    public const string CG_BUY_ACCESSORY = "CG_BUY_ACCESSORY";
     public const string CG_CHANGE_UNION_NAME = "CG_CHANGE_UNION_NAME";
     public const string CG_CHANGE_USED_ACCESSORY = "CG_CHANGE_USED_ACCESSORY";
     public const string CG_CHAR_INFO = "CG_CHAR_INFO";

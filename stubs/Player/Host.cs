@@ -18,6 +18,8 @@ public class Host
     double lastFrame;
     public bool quit;
     public GameServer.Server server;
+    /// <summary>The build's language (the Config inspector value): ZH_CN, or EN_US for the English build.</summary>
+    public Language language = Language.ZH_CN;
 
     /// <summary>The host setting that points the app stores' names at the store stand-in.</summary>
     static readonly string[] storeHosts = { "mapp.qzone.qq.com", "itunes.apple.com", "store-version.example" };
@@ -27,6 +29,7 @@ public class Host
         Device.bleEncrypt = AES.BleEncrypt;
         foreach (string name in storeHosts) WWW.hosts[name] = "127.0.0.1:" + GameServer.Http.StorePort;
         Launcher.Start(server);
+        Config.instance.language = language;
         Frames(0.3f);
     }
 
@@ -118,6 +121,14 @@ public class Host
         List<GameObject> found = new List<GameObject>();
         if (root != null) Collect(root.transform, "", path, found);
         if (found.Count == 1) return found[0];
+        // PATH#N: the N-th of several alike, in screen order (list items cloned from one template)
+        int hash = path.LastIndexOf('#'), n;
+        if (found.Count == 0 && hash > 0 && int.TryParse(path.Substring(hash + 1), out n))
+        {
+            List<GameObject> alike = new List<GameObject>();
+            if (root != null) Collect(root.transform, "", path.Substring(0, hash), alike);
+            if (n >= 1 && n <= alike.Count) return alike[n - 1];
+        }
         error = found.Count == 0 ? "nothing visible at " + path : "more than one " + path + ": " + string.Join(", ", found.Select(PathOf));
         return null;
     }

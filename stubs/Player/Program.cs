@@ -4,6 +4,7 @@
 //   --verbose      also print the game's Debug.Log lines (on standard error)
 //   --no-server    start no game-server stand-in (a server run alone, or none at all)
 //   --store-version V   the version the app stores report (default: the seed's)
+//   --language L   the build's language, ZH_CN (default) or EN_US
 //   --port N       the game server on port N, the pay endpoint on N+1 and the store on N+2
 //                  (default: 5678, 6808, 6809), so that runs side by side don't meet
 using System;
@@ -26,6 +27,7 @@ public static class Program
             else if (args[i] == "--verbose") Debug.quiet = false;
             else if (args[i] == "--no-server") server = false;
             else if (args[i] == "--store-version") storeVersion = args[++i];
+            else if (args[i] == "--language") host.language = (Language)Enum.Parse(typeof(Language), args[++i]);
             else if (args[i] == "--port")
             {
                 Config.serverPort = int.Parse(args[++i]);
