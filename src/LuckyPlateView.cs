@@ -55,6 +55,10 @@ public class LuckyPlateView : MonoBehaviour
 					{
 						reward_value = list[i].reward_value * 2;
 					}
+					else
+					{
+						reward_value = list[i].reward_value;
+					}
 				}
 				else
 				{

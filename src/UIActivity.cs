@@ -811,6 +811,7 @@ public class UIActivity : UIBaseWindow {
 						}
 						btnSprint.transform.GetChild(2).gameObject.SetActive(GameData.activityData.IsSprintHasReward());
 						ActivityConfig.SprintStruct config = ConfigData.instance.activityConfig.GetSprintConfig(rewardId);
+						GameData.playerData.gold += config.reward_gold;
 						List<RewardData> list = new List<RewardData>();
 						RewardData rd = new RewardData(1, config.reward_gold);
 						list.Add(rd);
@@ -1094,7 +1095,7 @@ public class UIActivity : UIBaseWindow {
 		if (GameData.activityData.IsHeroHasReward()) {
 			SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
 			luckyPlate.SetActive(true);
-			luckyPlateView.ShowLuckyPlateView(3, GameData.activityData.signData["activity_id"].AsInt());
+			luckyPlateView.ShowLuckyPlateView(3, GameData.activityData.heroData["activity_id"].AsInt());
 		}
 	}
 

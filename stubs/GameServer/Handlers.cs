@@ -109,8 +109,8 @@ namespace GameServer
         {
             Player p = world.Player(Str(req, "account"));
             if (p == null || !world.activity_open) return Sp("err_code", 0);
-            return Sp("err_code", 1, "activity_datas", Items(p.activities, a => Sp("activity_type", a.activity_type, "activity_id", a.activity_id,
-                "activity_status", a.activity_status, "reward_status", a.reward_status, "activity_value", a.activity_value)));
+            return WithPrizes(p, Sp("err_code", 1, "activity_datas", Items(p.activities, a => Sp("activity_type", a.activity_type, "activity_id", a.activity_id,
+                "activity_status", a.activity_status, "reward_status", a.reward_status, "activity_value", a.activity_value))));
         }
 
         public SpObject CG_FRIEND_ADD_TIPS(SpObject req)

@@ -81,6 +81,11 @@ namespace GameServer
         public List<string> chat_tips = new List<string>();
         public List<TaskState> tasks = new List<TaskState>();
         public List<Activity> activities = new List<Activity>();
+        /// <summary>The activity prizes, tickets and ranks (CG_GET_ACTIVITY_DATA).</summary>
+        public Prizes prizes = new Prizes();
+        public string addr_id = "";
+        /// <summary>The national competition entry: age, class, qq, school.</summary>
+        public Dictionary<string, string> cycc_entry = new Dictionary<string, string>();
     }
 
     public class Union
@@ -138,5 +143,33 @@ namespace GameServer
             players.Add(p);
             return p;
         }
+
+        /// <summary>The wheel slots of the sign-in and hero draws, [reward_type, reward_value]
+        /// each; the VS entries [target, exp, tickets]; the sprint tasks [target, gold]; the bind
+        /// rewards of QQ and contact details [gold, hunli].</summary>
+        public List<int[]> sign_rewards = new List<int[]>(), hero_rewards = new List<int[]>();
+        public List<int[]> vs_rewards = new List<int[]>(), sprint_rewards = new List<int[]>();
+        public List<int[]> bind_rewards = new List<int[]>();
+        /// <summary>The next VS ticket number; this week's phone-winning ticket; the hunli of
+        /// last week's 50th hero.</summary>
+        public int next_ticket;
+        public int win_phone_ticket;
+        public int last_week_50rank_hunli;
+        /// <summary>The national competition's city matches and activities (name, time, addr,
+        /// reward, other), and its three contestant lists.</summary>
+        public List<Dictionary<string, string>> cycc_cities = new List<Dictionary<string, string>>();
+        public List<Dictionary<string, string>> cycc_acts = new List<Dictionary<string, string>>();
+        public List<string> contestants = new List<string>();
+    }
+
+    public class Prizes
+    {
+        public bool is_win_top, is_win_ipad;
+        public List<int> this_week_tickets = new List<int>(), last_week_tickets = new List<int>();
+        public int last_week_hero_myrank, last_week_hero_myhunli;
+        /// <summary>0 not earned, 1 earned and not claimed, 2 claimed.</summary>
+        public int sprint_medal;
+        /// <summary>Delivery details per prize (1 top, 2 phone, 3 iPad): tel, address, name.</summary>
+        public Dictionary<int, string[]> deliveries = new Dictionary<int, string[]>();
     }
 }

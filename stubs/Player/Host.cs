@@ -108,16 +108,21 @@ public class Host
 
     static GameObject UIRoot { get { return GameObject.Find("UI Root"); } }
 
-    /// <summary>An active object by its path under the UI root, or by the end of its path.</summary>
+    /// <summary>An active object by its path under the UI root, or by the end of its path;
+    /// PATH[N] is the Nth of several (list rows of one name).</summary>
     public static GameObject Find(string path, out string error)
     {
         error = null;
         GameObject root = UIRoot;
-        Transform t = root == null ? null : root.transform.Find(path);
+        int nth = 0;
+        if (path.EndsWith("]") && path.LastIndexOf('[') > 0 && int.TryParse(path.Substring(path.LastIndexOf('[') + 1).TrimEnd(']'), out nth))
+            path = path.Substring(0, path.LastIndexOf('['));
+        Transform t = root == null || nth > 0 ? null : root.transform.Find(path);
         if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
         List<GameObject> found = new List<GameObject>();
         if (root != null) Collect(root.transform, "", path, found);
-        if (found.Count == 1) return found[0];
+        if (nth > 0 && nth <= found.Count) return found[nth - 1];
+        if (found.Count == 1 && nth == 0) return found[0];
         error = found.Count == 0 ? "nothing visible at " + path : "more than one " + path + ": " + string.Join(", ", found.Select(PathOf));
         return null;
     }

@@ -4,6 +4,8 @@
 //   --verbose      also print the game's Debug.Log lines (on standard error)
 //   --no-server    start no game-server stand-in (a server run alone, or none at all)
 //   --store-version V   the version the app stores report (default: the seed's)
+//   --bind-gift    the bind-gift button shown on the home screen (GameData.isOpenBindGift, a
+//                  release switch that is off in this build)
 //   --port N       the game server on port N, the pay endpoint on N+1 and the store on N+2
 //                  (default: 5678, 6808, 6809), so that runs side by side don't meet
 using System;
@@ -26,6 +28,7 @@ public static class Program
             else if (args[i] == "--verbose") Debug.quiet = false;
             else if (args[i] == "--no-server") server = false;
             else if (args[i] == "--store-version") storeVersion = args[++i];
+            else if (args[i] == "--bind-gift") GameData.isOpenBindGift = true;
             else if (args[i] == "--port")
             {
                 Config.serverPort = int.Parse(args[++i]);
