@@ -6,8 +6,8 @@ public class RechargeTests
     public void RechargeListsThePayEndpointsPacksAndAnOrderEndsUnpaid()
     {
         string output = Play.As("10001", "wait 1",
-            "click btnRecharge", "click RechargeItem(Clone)#2", "show",
-            "click btnAlipay", "click RechargeItem(Clone)#3", "click btnWechat",
+            "click btnRecharge", "click RechargeItem(Clone)[2]", "show",
+            "click btnAlipay", "click RechargeItem(Clone)[3]", "click btnWechat",
             "click btnClose", "click BtnShop", "click btnClose", "show");
         string[] shows = Play.Shows(output);
         Assert.Contains("lblGold \"300金币\"", shows[0]);

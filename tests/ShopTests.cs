@@ -6,7 +6,7 @@ public class ShopTests
     public void ShopOpensOnTheTopCardsAndBuyingATopGoesToTheWebShop()
     {
         // Not logged in (no activated top): the Chinese build opens the shop, without accessory tabs.
-        string screen = Play.Run("click BtnShop", "show", "click btnBuy#3", "click btnClose", "show");
+        string screen = Play.Run("click BtnShop", "show", "click btnBuy[3]", "click btnClose", "show");
         string[] shows = Play.Shows(screen);
         Assert.Contains("lblName \"雷霆猎豹\"", shows[0]);
         Assert.Contains("topIcon (topicon_4)", shows[0]);
@@ -31,7 +31,7 @@ public class ShopTests
             "click BtnShop", "click btnHalo", "show",
             "click btnPet", "click btnRight", "click btnAddTime", "show",
             "click btnAddTime", "click btnRun", "show",
-            "click btnSkin", "click AccessoryItem(Clone)#2", "show",
+            "click btnSkin", "click AccessoryItem(Clone)[2]", "show",
             "click btnAdd", "show"));
         Assert.Contains("lblEt \"光环效果\"", shows[0]);
         Assert.Contains("tips \"光环在对战中可获得额外加成\"", shows[0]);
@@ -54,10 +54,10 @@ public class ShopTests
     public void BuyingAnAccessoryTakesTheTopsHunliAndTheHomeScreenShowsIt()
     {
         string output = Play.As("10001", "wait 1",
-            "click BtnShop", "click btnHalo", "click ShopTopNameItem(Clone)#2", "show",
+            "click BtnShop", "click btnHalo", "click ShopTopNameItem(Clone)[2]", "show",
             "click btnAddTime", "click btnAddTime", "click btnBuy", "show", "click btnOK", "show",
             "click btnBuy", "show",
-            "click ShopTopNameItem(Clone)#1", "click btnAddTime", "click btnAddTime", "click btnBuy", "show",
+            "click ShopTopNameItem(Clone)[1]", "click btnAddTime", "click btnAddTime", "click btnBuy", "show",
             "click btnClose", "show", "click TurnRight", "show");
         string[] shows = Play.Shows(output);
         Assert.Contains("lblHunli \"6000\"", shows[0]);

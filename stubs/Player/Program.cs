@@ -5,6 +5,8 @@
 //   --no-server    start no game-server stand-in (a server run alone, or none at all)
 //   --store-version V   the version the app stores report (default: the seed's)
 //   --language L   the build's language, ZH_CN (default) or EN_US
+//   --bind-gift    the bind-gift button shown on the home screen (GameData.isOpenBindGift, a
+//                  release switch that is off in this build)
 //   --port N       the game server on port N, the pay endpoint on N+1 and the store on N+2
 //                  (default: 5678, 6808, 6809), so that runs side by side don't meet
 using System;
@@ -28,6 +30,7 @@ public static class Program
             else if (args[i] == "--no-server") server = false;
             else if (args[i] == "--store-version") storeVersion = args[++i];
             else if (args[i] == "--language") host.language = (Language)Enum.Parse(typeof(Language), args[++i]);
+            else if (args[i] == "--bind-gift") GameData.isOpenBindGift = true;
             else if (args[i] == "--port")
             {
                 Config.serverPort = int.Parse(args[++i]);
