@@ -30,6 +30,7 @@ public static class Launcher
         sound.SetActive(true);
 
         Object.Instantiate(Resources.Load("Scene/ModelManager") as GameObject).name = "ModelManager";
+        Object.Instantiate(Resources.Load("Scene/MiniGameMangager") as GameObject).name = "MiniGameMangager";
 
         new GameObject("InternalMsgManager").AddComponent<InternalMsgManager>();
 

@@ -38,6 +38,7 @@ public static class MsgType
     public const string CG_GET_MACTH_RESULT = "CG_GET_MACTH_RESULT";
     public const string CG_GET_MESSAGE_BOARD = "CG_GET_MESSAGE_BOARD";
     public const string CG_GET_PET_REWARD = "CG_GET_PET_REWARD";
+    public const string CG_GET_RANK_LIST = "CG_GET_RANK_LIST";
     public const string CG_GET_ROOMS_INFO = "CG_GET_ROOMS_INFO";
     public const string CG_GET_ROOM_DATA = "CG_GET_ROOM_DATA";
     public const string CG_GET_SHARE_REWARD = "CG_GET_SHARE_REWARD";

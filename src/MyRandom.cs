@@ -3,10 +3,8 @@
 /// </summary>
 public static class MyRandom
 {
-    private static System.Random random = new System.Random();
-
     public static int Range(int min, int max)
     {
-        return max <= min ? min : random.Next(min, max);
+        return UnityEngine.Random.Range(min, max);
     }
 }

@@ -129,6 +129,9 @@ public class UIMiniGame : UIBaseWindow
 		bright.SetActive(false);
 		// 初始化游戏数据
 		GameData.miniGameData.ResetData();
+		// A game left without Exit (the window hidden by a profile opened from the rank) gives
+		// its boards back first, so the pools are full again and the piece is the chosen top's.
+		MiniGameMangager.GetInstance().OverMiniGame();
 		// 开始迷你游戏
 		MiniGameMangager.GetInstance().StartMiniGame();
 		// 更新迷你游戏界面

@@ -168,7 +168,9 @@ namespace UnityEngine
 
     public static class Random
     {
-        static readonly System.Random rnd = new System.Random();
+        static System.Random rnd = new System.Random();
+        /// <summary>The host's --seed: the same numbers on every run.</summary>
+        public static void InitState(int seed) { rnd = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : rnd.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)rnd.NextDouble() * (max - min); }
         public static float value { get { return (float)rnd.NextDouble(); } }

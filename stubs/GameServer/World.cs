@@ -30,6 +30,8 @@ namespace GameServer
         public int all_cnt;
         public int left_time;
         public List<Accessory> accessories = new List<Accessory>();
+        /// <summary>The hunli the top had when activated (every top starts with 1000); the rank of hunli gained counts from it.</summary>
+        public int start_hunli = 1000;
     }
 
     public class TaskState

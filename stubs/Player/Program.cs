@@ -6,6 +6,7 @@
 //   --store-version V   the version the app stores report (default: the seed's)
 //   --port N       the game server on port N, the pay endpoint on N+1 and the store on N+2
 //                  (default: 5678, 6808, 6809), so that runs side by side don't meet
+//   --seed N       the engine's random numbers start from seed N (the same on every run)
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -26,6 +27,7 @@ public static class Program
             else if (args[i] == "--verbose") Debug.quiet = false;
             else if (args[i] == "--no-server") server = false;
             else if (args[i] == "--store-version") storeVersion = args[++i];
+            else if (args[i] == "--seed") UnityEngine.Random.InitState(int.Parse(args[++i]));
             else if (args[i] == "--port")
             {
                 Config.serverPort = int.Parse(args[++i]);
