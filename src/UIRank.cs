@@ -123,6 +123,7 @@ public class UIRank : UIBaseWindow
 			List<GameObject> items = FillGrid(grid, rankItemTemplate, cnt);
 			for (int i = 0; i < cnt; i++)
 			{
+				// Not a friend's row (type 1), and a click here opens the profile for the rank.
 				items[i].GetComponent<FriendItem>().InitItem(datas[i], 2, i + 1);
 				UIEventListener.Get(items[i]).onClick = OnClickItem;
 			}
