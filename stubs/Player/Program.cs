@@ -9,6 +9,7 @@
 //                  release switch that is off in this build)
 //   --port N       the game server on port N, the pay endpoint on N+1 and the store on N+2
 //                  (default: 5678, 6808, 6809), so that runs side by side don't meet
+//   --seed N       the engine's random numbers start from seed N (the same on every run)
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -31,6 +32,7 @@ public static class Program
             else if (args[i] == "--store-version") storeVersion = args[++i];
             else if (args[i] == "--language") host.language = (Language)Enum.Parse(typeof(Language), args[++i]);
             else if (args[i] == "--bind-gift") GameData.isOpenBindGift = true;
+            else if (args[i] == "--seed") UnityEngine.Random.InitState(int.Parse(args[++i]));
             else if (args[i] == "--port")
             {
                 Config.serverPort = int.Parse(args[++i]);
