@@ -25,6 +25,7 @@ public static class MsgType
     public const string CG_FRIEND_DELETE = "CG_FRIEND_DELETE";
     public const string CG_FRIEND_FIND = "CG_FRIEND_FIND";
     public const string CG_FRIEND_FIND_BY_ID = "CG_FRIEND_FIND_BY_ID";
+    public const string CG_FRIEND_LIKE = "CG_FRIEND_LIKE";
     public const string CG_FRIEND_SEARCH = "CG_FRIEND_SEARCH";
     public const string CG_FRIEND_SEARCH_SAME_CITY = "CG_FRIEND_SEARCH_SAME_CITY";
     public const string CG_GET_ACTIVITY_DATA = "CG_GET_ACTIVITY_DATA";
@@ -35,6 +36,7 @@ public static class MsgType
     public const string CG_GET_CONTESTANTS = "CG_GET_CONTESTANTS";
     public const string CG_GET_CYCC_CITY_OR_ACT_LIST = "CG_GET_CYCC_CITY_OR_ACT_LIST";
     public const string CG_GET_EXCHANGE_TOP_RECORDS = "CG_GET_EXCHANGE_TOP_RECORDS";
+    public const string CG_GET_FRIEND_LIST = "CG_GET_FRIEND_LIST";
     public const string CG_GET_MACTH_RESULT = "CG_GET_MACTH_RESULT";
     public const string CG_GET_MESSAGE_BOARD = "CG_GET_MESSAGE_BOARD";
     public const string CG_GET_PET_REWARD = "CG_GET_PET_REWARD";

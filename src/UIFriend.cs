@@ -1,5 +1,183 @@
 using UnityEngine;
 using System;
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// 社区: the player's coach, the system account and the friends, most hunli first. A popup over
+/// the home screen; the rows open the friend info and the chat.
+/// </summary>
+public class UIFriend : UIBaseWindow
+{
+	public GameObject friendItemTemplate;
+
+	private GameObject btnClose;
+	private GameObject btnAddFriend;
+	private UIScrollView scrollView;
+	private UIGrid grid;
+
+	private List<string> MessageList = new List<string> {
+		"click_btn_like",
+		"delete_friend_update_friend_view"
+	};
+
+	public override void InitWindowOnAwake ()
+	{
+		windowID = WindowID.WindowID_Friend;
+		InitWindowData ();
+		base.InitWindowOnAwake ();
+
+		btnClose = GameUtility.FindDeepChild (gameObject, "BG/btnClose").gameObject;
+		btnAddFriend = GameUtility.FindDeepChild (gameObject, "BG/btnAddFriend").gameObject;
+		scrollView = GameUtility.FindDeepChild<UIScrollView> (gameObject, "BG/ScrollView");
+		grid = GameUtility.FindDeepChild<UIGrid> (gameObject, "BG/ScrollView/Grid");
+
+		UIEventListener.Get (btnClose).onClick = delegate {
+			SoundManager.instance.PlayingSound (SoundType.BUTTON_CLICK);
+			UIManager.GetInstance ().ReturnWindow ();
+		};
+		UIEventListener.Get (btnAddFriend).onClick = delegate {
+			SoundManager.instance.PlayingSound (SoundType.BUTTON_CLICK);
+			UIManager.GetInstance ().ShowWindow (WindowID.WindowID_AddFriend);
+		};
+	}
+
+	public override void InitWindowData ()
+	{
+		base.InitWindowData ();
+		windowData.showMode = UIWindowShowMode.NeedBack;
+		windowData.windowType = UIWindowType.PopUp;
+	}
+
+	public override void ShowWindow ()
+	{
+		base.ShowWindow ();
+		RegisterMessage (this, MessageList);
+
+		SpObject request = new SpObject (SpObject.ArgType.Table, "account", GameData.playerData.account);
+		Message.Send (MsgType.CG_GET_FRIEND_LIST, request, Get_Friend_List_Callback);
+	}
+
+	public override void HideWindow (Action action = null)
+	{
+		base.HideWindow (action);
+		RemoveMessage (this, MessageList);
+		Message.RemoveProtocolCallback (MsgType.CG_GET_FRIEND_LIST, Get_Friend_List_Callback);
+		Message.RemoveProtocolCallback (MsgType.CG_FRIEND_LIKE, Friend_Like_Callback);
+	}
+
+	public void Get_Friend_List_Callback (TimeCode timeCode, SpObject response = null, SpObject request = null)
+	{
+		if (timeCode == TimeCode.OK) {
+			UIManager.GetInstance ().HideNetDelay ();
+			StartCoroutine (_FillFriendItem (response));
+		} else if (timeCode == TimeCode.TimeDelay) {
+			UIManager.GetInstance ().ShowNetDelay ();
+		} else if (timeCode == TimeCode.TimeOut) {
+			UIManager.GetInstance ().HideNetDelay ();
+			UIManager.GetInstance ().ShowTipsView (OTManager.Get ("tips_network_not_good"));
+		}
+	}
+
+	IEnumerator _FillFriendItem (SpObject data)
+	{
+		string coachAccount = SOReader.ReadString (data, "coach_account", string.Empty);
+		SpObject friends = data ["friend_datas"];
+		int friendCnt = (friends == null ? 0 : friends.GetCount ());
+		// The coach row (when the player has a coach), the system row, then one row a friend.
+		int membsCnt = (coachAccount == string.Empty ? 0 : 1) + 1 + friendCnt;
+
+		int cnt = 0;
+		if (membsCnt < grid.transform.childCount) {
+			cnt = grid.transform.childCount - 1;
+			while (cnt > membsCnt - 1) {
+				Destroy (grid.transform.GetChild (cnt).gameObject);
+				cnt--;
+			}
+			yield return new WaitForEndOfFrame ();
+		} else {
+			cnt = grid.transform.childCount;
+			while (cnt < membsCnt) {
+				NGUITools.AddChild (grid.gameObject, friendItemTemplate);
+				cnt++;
+			}
+		}
+
+		int i = 0;
+		if (coachAccount != string.Empty) {
+			GetItem (i).InitCoachItem (SOReader.ReadString (data, "coach_name", string.Empty), SOReader.ReadInt (data, "coach_level", 0),
+				coachAccount, GameData.chatData.IsHasTipsByAccount (coachAccount));
+			i++;
+		}
+		GetItem (i).InitSystemItem ();
+		i++;
+		for (int j = 0; j < friendCnt; j++, i++) {
+			FriendItem item = GetItem (i);
+			item.InitItem (friends [j], 1, j + 1, GameData.chatData.IsHasTipsByAccount (SOReader.ReadString (friends [j], "account", string.Empty)));
+			item.InitLikeMsg (friends [j]);
+		}
+		// Each row is named after its account.
+		for (i = 0; i < membsCnt; i++) {
+			grid.transform.GetChild (i).name = GetItem (i).friendAccount;
+		}
+		grid.Reposition ();
+		scrollView.ResetPosition ();
+	}
+
+	private FriendItem GetItem (int index)
+	{
+		GameObject itemObj = grid.transform.GetChild (index).gameObject;
+		itemObj.SetActive (true);
+		return itemObj.GetComponent<FriendItem> ();
+	}
+
+	private FriendItem GetItemByAccount (string account)
+	{
+		foreach (Transform child in grid.transform) {
+			FriendItem item = child.GetComponent<FriendItem> ();
+			if (item.friendAccount == account)
+				return item;
+		}
+		return null;
+	}
+
+	public override void OnMessage (IMessage message)
+	{
+		switch (message.Name) {
+		case "click_btn_like":
+			SpObject request = new SpObject (SpObject.ArgType.Table,
+			                                 "account", GameData.playerData.account,
+			                                 "friend_account", (string)message.Body);
+			Message.Send (MsgType.CG_FRIEND_LIKE, request, Friend_Like_Callback);
+			break;
+		case "delete_friend_update_friend_view":
+			FriendItem item = GetItemByAccount ((string)message.Body);
+			if (item != null) {
+				item.transform.parent = null;
+				Destroy (item.gameObject);
+				grid.Reposition ();
+			}
+			break;
+		}
+	}
+
+	public void Friend_Like_Callback (TimeCode timeCode, SpObject response = null, SpObject request = null)
+	{
+		if (timeCode == TimeCode.OK) {
+			UIManager.GetInstance ().HideNetDelay ();
+			FriendItem item = GetItemByAccount (request ["friend_account"].AsString ());
+			if (SOReader.ReadBool (response, "ok", false) && item != null) {
+				item.AddLikeCnt ();
+			}
+		} else if (timeCode == TimeCode.TimeDelay) {
+			UIManager.GetInstance ().ShowNetDelay ();
+		} else if (timeCode == TimeCode.TimeOut) {
+			UIManager.GetInstance ().HideNetDelay ();
+			UIManager.GetInstance ().ShowTipsView (OTManager.Get ("tips_network_not_good"));
+		}
+	}
+}
+
 
 /// <summary>
 /// One row in the friend list, set up as a coach, the system account or a player; the init method

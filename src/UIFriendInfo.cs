@@ -346,8 +346,7 @@ public class UIFriendInfo : UIBaseWindow
 
 		int i = 0;
 		// Iterates childCount rather than the top count, so it relies on the trim above having
-		// taken effect; with an empty tops list no buttons remain and btnTops[curShowIndex] below
-		// is out of range.
+		// taken effect.
 		while(i < grid.transform.childCount)
 		{
 			GameObject itemObj = grid.transform.GetChild(i).gameObject;
@@ -385,7 +384,8 @@ public class UIFriendInfo : UIBaseWindow
 			btnRight.SetActive(false);
 		}
 		
-		OnClickTopIcon (btnTops[curShowIndex]);
+		if (btnTops.Count > 0)
+			OnClickTopIcon (btnTops[curShowIndex]);
 
 		// Arrow clicks are ignored until the list is built, then again while each slide tween
 		// runs; the tween's finish callback re-enables them.

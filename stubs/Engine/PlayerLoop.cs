@@ -138,8 +138,9 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines(false);
             foreach (MonoBehaviour mb in Live()) if (mb.m_Started) Call(mb, "LateUpdate");
-            RunCoroutines(true);
+            // Destroyed objects are gone before rendering, so before WaitForEndOfFrame resumes.
             EndOfFrame();
+            RunCoroutines(true);
             Input.EndFrame();
         }
 

@@ -81,6 +81,11 @@ namespace GameServer
         public List<string> chat_tips = new List<string>();
         public List<TaskState> tasks = new List<TaskState>();
         public List<Activity> activities = new List<Activity>();
+        /// <summary>Likes from friends, and the friends this player liked today.</summary>
+        public int like_cnt;
+        public List<string> liked_today = new List<string>();
+        /// <summary>The messages friends left on this player's board.</summary>
+        public List<BoardMsg> board = new List<BoardMsg>();
     }
 
     public class Union
@@ -138,5 +143,27 @@ namespace GameServer
             players.Add(p);
             return p;
         }
+
+        /// <summary>The most friends an account may have (CG_FRIEND_ADD err_code 1 and 2).</summary>
+        public int friend_max = 50;
+        /// <summary>Chat messages not yet fetched by their receiver.</summary>
+        public List<ChatMsg> chats = new List<ChatMsg>();
+        /// <summary>The system account; its chat is the whole list of system messages.</summary>
+        public string system_account;
+        public List<string> system_msgs = new List<string>();
+    }
+
+    public class BoardMsg
+    {
+        public string f_account;
+        public string msg;
+        public int leave_time;
+    }
+
+    public class ChatMsg
+    {
+        public string from;
+        public string to;
+        public string msg;
     }
 }
