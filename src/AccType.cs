@@ -1,9 +1,10 @@
 /// <summary>
-/// Account kinds of a chat partner; 3 is the system account.
+/// Account kinds of a chat partner, as the chat sends them: 1 a coach, 2 a player, 3 the system
+/// account.
 /// </summary>
 public enum AccType
 {
-    PLAYER = 1,
-    COACH = 2,
+    COACH = 1,
+    PLAYER = 2,
     REDACK_PLAYER = 3,
 }
