@@ -22,7 +22,7 @@ public class LoginTests
         string[] shows = Play.Shows(Play.Run(Login, "click btnQrCode", "qr TOP0006", "show", "click btnOK", "show", "click btnQrCode", "qr TOP0006", "show"));
         Assert.Contains("content \"该陀螺还没有激活，是否现在激活？\"", shows[0]);
         Assert.Contains("Label \"冰霜巨龙\"", shows[1]);
-        Assert.Contains("lblID \"ID:10004\"", shows[1]);
+        Assert.Contains("lblID \"ID:10006\"", shows[1]);
     }
 
     [Fact]

@@ -90,6 +90,11 @@ namespace GameServer
         public string addr_id = "";
         /// <summary>The national competition entry: age, class, qq, school.</summary>
         public Dictionary<string, string> cycc_entry = new Dictionary<string, string>();
+        /// <summary>Likes from friends, and the friends this player liked today.</summary>
+        public int like_cnt;
+        public List<string> liked_today = new List<string>();
+        /// <summary>The messages friends left on this player's board.</summary>
+        public List<BoardMsg> board = new List<BoardMsg>();
     }
 
     public class Union
@@ -195,6 +200,13 @@ namespace GameServer
         public List<Dictionary<string, string>> cycc_cities = new List<Dictionary<string, string>>();
         public List<Dictionary<string, string>> cycc_acts = new List<Dictionary<string, string>>();
         public List<string> contestants = new List<string>();
+        /// <summary>The most friends an account may have (CG_FRIEND_ADD err_code 1 and 2).</summary>
+        public int friend_max = 50;
+        /// <summary>Chat messages not yet fetched by their receiver.</summary>
+        public List<ChatMsg> chats = new List<ChatMsg>();
+        /// <summary>The system account; its chat is the whole list of system messages.</summary>
+        public string system_account;
+        public List<string> system_msgs = new List<string>();
     }
 
     public class Prizes
@@ -206,5 +218,19 @@ namespace GameServer
         public int sprint_medal;
         /// <summary>Delivery details per prize (1 top, 2 phone, 3 iPad): tel, address, name.</summary>
         public Dictionary<int, string[]> deliveries = new Dictionary<int, string[]>();
+    }
+
+    public class BoardMsg
+    {
+        public string f_account;
+        public string msg;
+        public int leave_time;
+    }
+
+    public class ChatMsg
+    {
+        public string from;
+        public string to;
+        public string msg;
     }
 }
