@@ -863,6 +863,7 @@ public class UIMain:UIBaseWindow
             if (response["tops"] != null)
             {
                 List<int> oldTopIds = new List<int>();
+                bool isAfterActivity = isActivityTop;
                 // isActivityTop is set by Active_Top_Callback. The top ids from before the
                 // activation are kept so the newly activated top can be picked out. The flag is
                 // consumed here, so the snapshot is only taken once.
@@ -905,9 +906,8 @@ public class UIMain:UIBaseWindow
                     }
 
                     // A top whose id is in the old snapshot is not new, despite the variable name.
-                    // A top that is absent counts as new: it becomes the shown top, shows with
-                    // showType 1, and triggers the share notice. When no snapshot was taken, every
-                    // top counts as new, and the last one in the reply ends up shown.
+                    // After an activation, a top that is absent counts as new: it becomes the shown
+                    // top, shows with showType 1, and triggers the share notice.
                     bool isNewActivityTop = false;
                     for (int j = 0; j < oldTopIds.Count; j++)
                     {
@@ -917,7 +917,7 @@ public class UIMain:UIBaseWindow
                             break;
                         }
                     }
-                    if (!isNewActivityTop)
+                    if (isAfterActivity && !isNewActivityTop)
                     {
                         curShowTopIndex = i;
                         topData.showType = 1;

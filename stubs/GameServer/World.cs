@@ -81,6 +81,8 @@ namespace GameServer
         public List<string> chat_tips = new List<string>();
         public List<TaskState> tasks = new List<TaskState>();
         public List<Activity> activities = new List<Activity>();
+        /// <summary>Whether the QQ-share reward was got.</summary>
+        public bool share_reward_got;
     }
 
     public class Union
@@ -138,5 +140,19 @@ namespace GameServer
             players.Add(p);
             return p;
         }
+
+        /// <summary>Tops the players got for gold, as the exchange records list them.</summary>
+        public List<ExchangeRecord> exchange_records = new List<ExchangeRecord>();
+    }
+
+    public class ExchangeRecord
+    {
+        public string account;
+        public string name;
+        public string tel;
+        public string addr;
+        /// <summary>Unix seconds.</summary>
+        public int exchange_time;
+        public int top_type;
     }
 }

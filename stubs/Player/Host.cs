@@ -177,7 +177,8 @@ public class Host
     static void Print(Transform t, int depth, StringBuilder sb)
     {
         GameObject go = t.gameObject;
-        if (!go.activeSelf) return;
+        // Nothing is seen of an object scaled to nothing (a collapsed menu).
+        if (!go.activeSelf || t.localScale.x == 0 || t.localScale.y == 0) return;
         sb.Append(' ', depth * 2).Append(go.name);
         UILabel label = go.GetComponent<UILabel>();
         if (label != null) sb.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');

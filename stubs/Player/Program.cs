@@ -6,6 +6,7 @@
 //   --store-version V   the version the app stores report (default: the seed's)
 //   --port N       the game server on port N, the pay endpoint on N+1 and the store on N+2
 //                  (default: 5678, 6808, 6809), so that runs side by side don't meet
+//   --hardware S   what the phone reports having: bit 0 NFC, bit 1 Bluetooth (default 3: both)
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -26,6 +27,7 @@ public static class Program
             else if (args[i] == "--verbose") Debug.quiet = false;
             else if (args[i] == "--no-server") server = false;
             else if (args[i] == "--store-version") storeVersion = args[++i];
+            else if (args[i] == "--hardware") Stubs.Device.hardwareStatus = args[++i];
             else if (args[i] == "--port")
             {
                 Config.serverPort = int.Parse(args[++i]);
