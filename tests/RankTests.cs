@@ -27,8 +27,7 @@ public class RankTests
         Assert.DoesNotContain("UIRank", shows[4]);
     }
 
-    // After the merge with the friends' windows: remove the Skip.
-    [Fact(Skip = "needs UIFriendInfo's view (issue 10)")]
+    [Fact]
     public void ARowOpensTheProfileWhichClosesBackToTheRank()
     {
         string[] shows = Play.Shows(Play.Start("10001", new[] { "--seed", "4" }, "wait 1", "click btnMiniGame",

@@ -95,6 +95,8 @@ namespace GameServer
         public List<string> liked_today = new List<string>();
         /// <summary>The messages friends left on this player's board.</summary>
         public List<BoardMsg> board = new List<BoardMsg>();
+        /// <summary>Whether the QQ-share reward was got.</summary>
+        public bool share_reward_got;
     }
 
     public class Union
@@ -207,6 +209,8 @@ namespace GameServer
         /// <summary>The system account; its chat is the whole list of system messages.</summary>
         public string system_account;
         public List<string> system_msgs = new List<string>();
+        /// <summary>Tops the players got for gold, as the exchange records list them.</summary>
+        public List<ExchangeRecord> exchange_records = new List<ExchangeRecord>();
     }
 
     public class Prizes
@@ -232,5 +236,16 @@ namespace GameServer
         public string from;
         public string to;
         public string msg;
+    }
+
+    public class ExchangeRecord
+    {
+        public string account;
+        public string name;
+        public string tel;
+        public string addr;
+        /// <summary>Unix seconds.</summary>
+        public int exchange_time;
+        public int top_type;
     }
 }

@@ -10,6 +10,7 @@
 //   --port N       the game server on port N, the pay endpoint on N+1 and the store on N+2
 //                  (default: 5678, 6808, 6809), so that runs side by side don't meet
 //   --seed N       the engine's random numbers start from seed N (the same on every run)
+//   --hardware S   what the phone reports having: bit 0 NFC, bit 1 Bluetooth (default 3: both)
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -33,6 +34,7 @@ public static class Program
             else if (args[i] == "--language") host.language = (Language)Enum.Parse(typeof(Language), args[++i]);
             else if (args[i] == "--bind-gift") GameData.isOpenBindGift = true;
             else if (args[i] == "--seed") UnityEngine.Random.InitState(int.Parse(args[++i]));
+            else if (args[i] == "--hardware") Stubs.Device.hardwareStatus = args[++i];
             else if (args[i] == "--port")
             {
                 Config.serverPort = int.Parse(args[++i]);
