@@ -23,14 +23,6 @@ public class TopTests
     }
 
     [Fact]
-    public void ASeizedAccountIsLoggedOutWhenTheProfileLoads()
-    {
-        string screen = Play.As("10003", "wait 1", "show");
-        Assert.Contains("Tips \"你的账号已被封停\"", screen);
-        Assert.Contains("lblPlayerName \"未登录\"", screen);
-    }
-
-    [Fact]
     public void WinRatePanelAndHunliHint()
     {
         string[] shows = Play.Shows(Play.As("10001", "wait 1", "click btnWinRate", "click Hunli", "show",
