@@ -15,7 +15,7 @@ public class ActivityTests
     [Fact]
     public void OpensOnTheSprintTabSwitchesTabsWatchesLiveAndCloses()
     {
-        string output = Play.As("10001", "wait 1", "click btnActivity", "show", "click btnHero", "show", "click btnWatch", "click btnClose", "wait 1", "show");
+        string output = Play.As("10001", "click btnActivity", "show", "click btnHero", "show", "click btnWatch", "click btnClose", "wait 1", "show");
         string[] shows = Play.Shows(output);
         Assert.Contains("selected \"冲刺活动\"", shows[0]);
         Assert.Contains("taskPro2 \"(10/10)\"", shows[0]);
@@ -30,7 +30,7 @@ public class ActivityTests
     [Fact]
     public void SignInWheelGivesTodaysDoubledGoldOnce()
     {
-        string[] shows = Play.Shows(Play.As("10001", "wait 1", "click btnActivity", "click btnSign", "click Day_4/Icon", "show",
+        string[] shows = Play.Shows(Play.As("10001", "click btnActivity", "click btnSign", "click Day_4/Icon", "show",
             "click btnStart", "wait 14", "click LuckyPlate/mask", "click Day_4/Icon", "show",
             "click btnClose", "wait 1", "show", "click btnActivity", "click btnSign", "show"));
         Assert.Contains("lblName \"陀螺\"\n        lblCnt \"x1\"", shows[0]);
@@ -45,7 +45,7 @@ public class ActivityTests
     [Fact]
     public void HeroDrawWorksWithoutASignInActivity()
     {
-        string[] shows = Play.Shows(Play.As("10002", "wait 1", "click btnActivity", "show",
+        string[] shows = Play.Shows(Play.As("10002", "click btnActivity", "show",
             "click btnStartGet", "click btnStart", "wait 14", "click LuckyPlate/mask", "show"));
         Assert.Contains("lblMyRank \"未上榜\"", shows[0]);
         Assert.Contains("Label \"开始抽奖\"", shows[0]);
@@ -56,7 +56,7 @@ public class ActivityTests
     [Fact]
     public void VsEntryClaimGivesATicketAndLastWeeksTicketsShow()
     {
-        string[] shows = Play.Shows(Play.As("10001", "wait 1", "click btnActivity", "click btnVS",
+        string[] shows = Play.Shows(Play.As("10001", "click btnActivity", "click btnVS",
             "click act_3/Icon", "click act_1/Icon", "show", "click btnLastWeek", "show"));
         Assert.Contains("Tips \"领取成功！获得100经验和1张抽奖券\"", shows[0]);
         Assert.Contains("act_1\n          Icon (xiang3)", shows[0]);
@@ -69,7 +69,7 @@ public class ActivityTests
     [Fact]
     public void PrizeFormBindsDetailsThenSendsThemForDelivery()
     {
-        string[] shows = Play.Shows(Play.As("10001", new[] { "wait 1", "click btnActivity", "click btnVS", "click btnGetReward", "show", "click content1/btnOK" }
+        string[] shows = Play.Shows(Play.As("10001", new[] { "click btnActivity", "click btnVS", "click btnGetReward", "show", "click content1/btnOK" }
             .Concat(BindDetails).Concat(new[] { "show", "click content2/btnOK", "show",
             "click btnClose", "wait 1", "click btnActivity", "click btnVS", "click btnGetReward", "show" }).ToArray()));
         Assert.Contains("Label \"恭喜获得手机\"\n    content1", shows[0]);
@@ -84,7 +84,7 @@ public class ActivityTests
     [Fact]
     public void SprintTaskRewardAndTheMedalAfterBindingDetails()
     {
-        string[] shows = Play.Shows(Play.As("10001", new[] { "wait 1", "click btnActivity", "click btnGetTask1", "show",
+        string[] shows = Play.Shows(Play.As("10001", new[] { "click btnActivity", "click btnGetTask1", "show",
             "click btnGetTask2", "show", "wait 2.6", "click btnGetMedal", "show", "click btnOK" }
             .Concat(BindDetails).Concat(new[] { "click btnGetMedal", "show" }).ToArray()));
         Assert.Contains("Tips \"你还没有完成任务\"", shows[0]);

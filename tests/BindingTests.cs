@@ -7,7 +7,7 @@ public class BindingTests
     [Fact]
     public void BindQqAndDetailsThenClaimEachReward()
     {
-        string[] shows = Play.Shows(Play.Start("10002", new[] { "--bind-gift" }, new[] { "wait 1", "click btnBindGift", "click btnQQ", "show",
+        string[] shows = Play.Shows(Play.Start("10002", new[] { "--bind-gift" }, new[] { "click btnBindGift", "click btnQQ", "show",
             "qq qq10001 小明", "click btnQQ", "show", "qq qq20002 小红", "click btnQQ", "show", "click btnQQ", "show", "click btnInfo" }
             .Concat(ActivityTests.BindDetails).Concat(new[] { "show", "click btnInfo", "show" }).ToArray()));
         Assert.Contains("Tips \"QQ登录失败\"", shows[0]);
@@ -24,7 +24,7 @@ public class BindingTests
     [Fact]
     public void DetailsFormChecksEachFieldInTurn()
     {
-        string[] shows = Play.Shows(Play.As("10001", "wait 1", "click btnActivity", "click btnVS", "click btnGetReward", "click content1/btnOK",
+        string[] shows = Play.Shows(Play.As("10001", "click btnActivity", "click btnVS", "click btnGetReward", "click content1/btnOK",
             "click InfoContent/content/btnOK", "show", "type input1 张三", "click InfoContent/content/btnOK", "show",
             "type input2 1380013800", "type input3 体育西路1号", "click InfoContent/content/btnOK", "show",
             "click input4", "click AddressSelectItem(Clone)[1]", "click AddressSelectItem(Clone)[1]", "click AddressSelectItem(Clone)[1]",
@@ -39,7 +39,7 @@ public class BindingTests
     [Fact]
     public void RegionPickerGoesBackByItsCrumbsAndCloses()
     {
-        string[] shows = Play.Shows(Play.As("10001", "wait 1", "click btnActivity", "click btnVS", "click btnGetReward", "click content1/btnOK",
+        string[] shows = Play.Shows(Play.As("10001", "click btnActivity", "click btnVS", "click btnGetReward", "click content1/btnOK",
             "click input4", "show", "click AddressSelectItem(Clone)[2]", "show", "click select1", "click select1", "show", "click UISelectAddress/mask", "show"));
         Assert.Contains("select1 \"[u][ffd633]请选择\"", shows[0]);
         Assert.Contains("AddressSelectItem(Clone) \"[00fcff]江苏省\"", shows[0]);

@@ -6,7 +6,7 @@ public class CompetitionTests
     [Fact]
     public void TabsListMatchesContestantsAndActivities()
     {
-        string output = Play.As("10001", "wait 1", "click btnCycc", "show", "click tabCity", "click MatchOrActItem(Clone)[1]", "show",
+        string output = Play.As("10001", "click btnCycc", "show", "click tabCity", "click MatchOrActItem(Clone)[1]", "show",
             "click MatchInfo/mask", "click MatchOrActItem(Clone)[3]", "click tabPlayers", "show", "click btnMore",
             "click tabActs", "show", "click btnClose", "wait 1", "show");
         string[] shows = Play.Shows(output);
@@ -25,7 +25,7 @@ public class CompetitionTests
     [Fact]
     public void ApplyAsksForDetailsFirstAndTheFormFollowsTheirChange()
     {
-        string[] shows = Play.Shows(Play.As("10001", new[] { "wait 1", "click btnCycc", "click tabApply", "click ApplyContent/btnApply", "show", "click btnOK" }
+        string[] shows = Play.Shows(Play.As("10001", new[] { "click btnCycc", "click tabApply", "click ApplyContent/btnApply", "show", "click btnOK" }
             .Concat(ActivityTests.BindDetails).Concat(new[] { "click ApplyContent/btnApply", "click ApplyInfo/btnModify", "type input1 王五" })
             .Concat(ActivityTests.BindDetails.Skip(1)).Concat(new[] { "show", "type ageObj/input 10", "click ApplyInfo/btnApply", "show" }).ToArray()));
         Assert.Contains("content \"需要先绑定个人信息，是否现在绑定？\"", shows[0]);

@@ -39,7 +39,7 @@ public class FriendTests
         Assert.Contains("Tips \"已向小强发送好友申请\"", sent[1]);
         Assert.Equal(2, sent[1].Split("btnAdded").Length - 1);
 
-        string[] accepted = Screens(Play.Start("10004", server, "wait 1", "show", "click btnFriendRequest", "show",
+        string[] accepted = Screens(Play.Start("10004", server, "show", "click btnFriendRequest", "show",
             "click btnAccept", "show", "click BtnCommunity", "show"));
         Assert.Contains("btnFriendRequest", accepted[0]);
         Assert.Contains("name \"小明\"", accepted[1]);
@@ -48,7 +48,7 @@ public class FriendTests
         Assert.DoesNotContain("btnFriendRequest", accepted[2]);
         Assert.Contains("lblPlayerName \"小明\"", accepted[3]);
 
-        string refused = Screens(Play.Start("10005", server, "wait 1", "click btnFriendRequest", "click btnRefuse", "show"))[0];
+        string refused = Screens(Play.Start("10005", server, "click btnFriendRequest", "click btnRefuse", "show"))[0];
         Assert.DoesNotContain("btnFriendRequest", refused);
         Assert.DoesNotContain("UITips", refused);
 
@@ -116,12 +116,12 @@ public class FriendTests
     public void MessageSentAsOnePlayerAppearsInTheOthersChat()
     {
         string[] server = SharedServer();
-        string sent = Screens(Play.Start("10001", server, "wait 1", "click BtnCommunity", "click 10002/Player/btnChat2",
+        string sent = Screens(Play.Start("10001", server, "click BtnCommunity", "click 10002/Player/btnChat2",
             "type Content/input 在吗", "click btnSend", "show"))[0];
         Assert.Contains("lblMsg \"小明：在吗\"", sent);
         Assert.DoesNotContain("red", sent);
 
-        string[] got = Screens(Play.Start("10002", server, "wait 1", "show", "click BtnCommunity", "click 10001/Player/btnChat1", "show"));
+        string[] got = Screens(Play.Start("10002", server, "show", "click BtnCommunity", "click 10001/Player/btnChat1", "show"));
         Assert.Contains("BtnCommunity\n        hot", got[0]);
         Assert.Contains("title \"与小明聊天\"", got[1]);
         Assert.Contains("His\n              lblMsg \"小明：在吗\"", got[1]);
@@ -130,7 +130,7 @@ public class FriendTests
     [Fact]
     public void SystemChatIsReadOnlyAndAFailedMessageIsResent()
     {
-        string[] shows = Screens(Play.As("10001", "wait 1", "click BtnCommunity", "click account14480/Player/btnChat2", "show",
+        string[] shows = Screens(Play.As("10001", "click BtnCommunity", "click account14480/Player/btnChat2", "show",
             "click Content/btnClose", "click 10002/Player/btnChat2", "server delay 7",
             "type Content/input 在吗", "click btnSend", "wait 5", "show", "server delay 0", "click My/red", "show"));
         Assert.Contains("lblMsg \"系统消息：欢迎来到陀螺世界！\"", shows[0]);

@@ -14,7 +14,7 @@ public class MiniGameTests
     [Fact]
     public void JumpsScoreUntilAMissThenTheResultIsSavedAndTheBestKept()
     {
-        string[] shows = Play.Shows(Play.Start("10001", seed, "wait 1", "click btnMiniGame", "show",
+        string[] shows = Play.Shows(Play.Start("10001", seed, "click btnMiniGame", "show",
             "click btnRight", "wait 0.5", "show", "click btnLeft", "wait 0.8", "show",
             "click Over/btnAgain", "show", "click btnRight", "wait 0.8", "show",
             "click Over/btnExit", "click BtnRank", "click btnMiniGameRank", "show"));
@@ -38,7 +38,7 @@ public class MiniGameTests
     [Fact]
     public void TheClockRunsFromTheFirstJumpAndStopsForPauseAndRank()
     {
-        string[] shows = Play.Shows(Play.Start("10001", seed, "wait 1", "click btnMiniGame",
+        string[] shows = Play.Shows(Play.Start("10001", seed, "click btnMiniGame",
             "click btnRight", "wait 1", "click btnPause", "show", "wait 1.5", "show",
             "click btnContinue", "wait 1", "show", "click btnRank", "show", "wait 1.5", "show",
             "click btnClose", "wait 1.5", "show", "click btnPause", "click Pause/btnExit", "show",

@@ -5,7 +5,7 @@ public class RankTests
     [Fact]
     public void TheFourRankingsComeFromTheServerWithTheirRewards()
     {
-        string[] shows = Play.Shows(Play.As("10001", "wait 1", "click BtnRank", "show", "click btnTopRank", "show",
+        string[] shows = Play.Shows(Play.As("10001", "click BtnRank", "show", "click btnTopRank", "show",
             "click btnHunliRank", "show", "click btnMiniGameRank", "show", "click btnClose", "show"));
         string rank = shows[0].Substring(shows[0].IndexOf("UIRank"));
         // players by exp; the seized account is on no list
@@ -30,7 +30,7 @@ public class RankTests
     [Fact]
     public void ARowOpensTheProfileWhichClosesBackToTheRank()
     {
-        string[] shows = Play.Shows(Play.Start("10001", new[] { "--seed", "4" }, "wait 1", "click btnMiniGame",
+        string[] shows = Play.Shows(Play.Start("10001", new[] { "--seed", "4" }, "click btnMiniGame",
             "click btnRight", "wait 0.5", "click btnRank", "click btnPlayerRank",
             "click UIRank/ScrollView/Grid/RankItem(Clone)", "show", "click btnClose", "show",
             "click btnClose", "click btnMiniGame", "show"));

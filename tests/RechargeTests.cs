@@ -5,8 +5,7 @@ public class RechargeTests
     [Fact]
     public void RechargeListsThePayEndpointsPacksAndAnOrderEndsUnpaid()
     {
-        string output = Play.As("10001", "wait 1",
-            "click btnRecharge", "click RechargeItem(Clone)[2]", "show",
+        string output = Play.As("10001", "click btnRecharge", "click RechargeItem(Clone)[2]", "show",
             "click btnAlipay", "click RechargeItem(Clone)[3]", "click btnWechat",
             "click btnClose", "click BtnShop", "click btnClose", "show");
         string[] shows = Play.Shows(output);

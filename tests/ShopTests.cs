@@ -27,8 +27,7 @@ public class ShopTests
     [Fact]
     public void AccessoryTabsShowEachKindWithItsPeriodsAndPrices()
     {
-        string[] shows = Play.Shows(Play.As("10001", "wait 1",
-            "click BtnShop", "click btnHalo", "show",
+        string[] shows = Play.Shows(Play.As("10001", "click BtnShop", "click btnHalo", "show",
             "click btnPet", "click btnRight", "click btnAddTime", "show",
             "click btnAddTime", "click btnRun", "show",
             "click btnSkin", "click AccessoryItem(Clone)[2]", "show",
@@ -53,8 +52,7 @@ public class ShopTests
     [Fact]
     public void BuyingAnAccessoryTakesTheTopsHunliAndTheHomeScreenShowsIt()
     {
-        string output = Play.As("10001", "wait 1",
-            "click BtnShop", "click btnHalo", "click ShopTopNameItem(Clone)[2]", "show",
+        string output = Play.As("10001", "click BtnShop", "click btnHalo", "click ShopTopNameItem(Clone)[2]", "show",
             "click btnAddTime", "click btnAddTime", "click btnBuy", "show", "click btnOK", "show",
             "click btnBuy", "show",
             "click ShopTopNameItem(Clone)[1]", "click btnAddTime", "click btnAddTime", "click btnBuy", "show",

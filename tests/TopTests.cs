@@ -6,7 +6,7 @@ public class TopTests
     [Fact]
     public void HomeShowsTheProfileWithTheFirstTopAndBrowsesAllTops()
     {
-        string[] shows = Play.Shows(Play.As("10001", "wait 1", "show", "click TurnRight", "show",
+        string[] shows = Play.Shows(Play.As("10001", "show", "click TurnRight", "show",
             "click TurnRight", "click btnChangeMod", "show", "click TurnLeft", "click TurnLeft", "click TurnLeft", "show"));
         Assert.Contains("lblPlayerName \"小明\"", shows[0]);
         Assert.Contains("lblID \"ID:10001\"", shows[0]);
@@ -25,7 +25,7 @@ public class TopTests
     [Fact]
     public void WinRatePanelAndHunliHint()
     {
-        string[] shows = Play.Shows(Play.As("10001", "wait 1", "click btnWinRate", "click Hunli", "show",
+        string[] shows = Play.Shows(Play.As("10001", "click btnWinRate", "click Hunli", "show",
             "click mask", "click TurnRight", "click Hunli", "show"));
         Assert.Contains("winRate \"66.7%\"", shows[0]);
         Assert.Contains("allCnt \"6\"", shows[0]);
@@ -37,7 +37,7 @@ public class TopTests
     [Fact]
     public void TrainingATopAddsHunliAndStartsTheCountdown()
     {
-        string screen = Play.Shows(Play.As("10001", "wait 1", "click btnHunliAdd", "show"))[0];
+        string screen = Play.Shows(Play.As("10001", "click btnHunliAdd", "show"))[0];
         Assert.Contains("Tips \"训练成功！烈焰战神获得100魂力\"", screen);
         Assert.Contains("hunliValue \"魂力：1300\"", screen);
         Assert.Matches("lblLeftTime \"0(8:00:00|7:59:5)", screen);
@@ -47,7 +47,7 @@ public class TopTests
     [Fact]
     public void RenamingATopSendsOnlyANewName()
     {
-        string[] shows = Play.Shows(Play.As("10001", "wait 1", "click btnNameModify", "type input 火神", "click btnChange", "show",
+        string[] shows = Play.Shows(Play.As("10001", "click btnNameModify", "type input 火神", "click btnChange", "show",
             "wait 2.6", "click btnNameModify", "type input 火神", "click btnChange", "show"));
         Assert.Contains("Label \"火神\"", shows[0]);
         Assert.Contains("Tips \"修改成功\"", shows[0]);
@@ -58,7 +58,7 @@ public class TopTests
     [Fact]
     public void UnwrappingReloadsTheProfileWhichKeepsTrainingAndName()
     {
-        string[] shows = Play.Shows(Play.As("10001", "wait 1", "click btnHunliAdd", "click btnNameModify", "type input 火神",
+        string[] shows = Play.Shows(Play.As("10001", "click btnHunliAdd", "click btnNameModify", "type input 火神",
             "click btnChange", "wait 2.6", "click TurnRight", "click btnUnwrap", "click btnCancel", "show",
             "click btnUnwrap", "click btnOK", "show"));
         Assert.DoesNotContain("UIMessageBox", shows[0]);
@@ -72,7 +72,7 @@ public class TopTests
     [Fact]
     public void ActivatingByQRCodeShowsTheNewTopAndOffersTheShareReward()
     {
-        string output = Play.Start("10001", new[] { "--hardware", "2" }, "wait 1", "click TurnLeft", "click btnLock", "qr TOP0005", "show",
+        string output = Play.Start("10001", new[] { "--hardware", "2" }, "click TurnLeft", "click btnLock", "qr TOP0005", "show",
             "click btnOK", "show", "click btnShare", "show", "click btnQQReward", "show");
         string[] shows = Play.Shows(output);
         Assert.Contains("content \"是否将该陀螺激活到账号小明？\"", shows[0]);
@@ -89,7 +89,7 @@ public class TopTests
     [Fact]
     public void ActivationRefusesKnownAndUnknownCodesAndMakesAnAccountForAFirstTop()
     {
-        string[] shows = Play.Shows(Play.Start(null, new[] { "--hardware", "2" }, "wait 1", "click btnLock", "qr TOP0001", "show",
+        string[] shows = Play.Shows(Play.Start(null, new[] { "--hardware", "2" }, "click btnLock", "qr TOP0001", "show",
             "wait 2.6", "click btnLock", "qr NOSUCH", "show", "wait 2.6", "click btnLock", "qr TOP0006", "show"));
         Assert.Contains("Tips \"该陀螺已被激活\"", shows[0]);
         Assert.Contains("Tips \"陀螺不存在\"", shows[1]);
@@ -102,7 +102,7 @@ public class TopTests
     [Fact]
     public void PetGivesItsRewardOnce()
     {
-        string[] shows = Play.Shows(Play.As("10000", "wait 1", "click btnPet", "show", "click btnOK", "click btnPet", "show"));
+        string[] shows = Play.Shows(Play.As("10000", "click btnPet", "show", "click btnOK", "click btnPet", "show"));
         Assert.Contains("content \"恭喜获得100魂力\"", shows[0]);
         Assert.Contains("hunliValue \"魂力：3100\"", shows[0]);
         Assert.DoesNotContain("UIMessageBox", shows[1]);
@@ -111,7 +111,7 @@ public class TopTests
     [Fact]
     public void AccessoryInfoPagesThroughHalosAndUsesOne()
     {
-        string[] shows = Play.Shows(Play.As("10000", "wait 1", "click btnHaloInfo", "show", "click btnRight", "click btnUseOrHide", "show",
+        string[] shows = Play.Shows(Play.As("10000", "click btnHaloInfo", "show", "click btnRight", "click btnUseOrHide", "show",
             "click mask", "click btnHaloInfo", "show"));
         Assert.Contains("lblName \"光环：烈焰光环\"", shows[0]);
         Assert.Contains("lblLeftTime \"永久\"", shows[0]);
@@ -127,7 +127,7 @@ public class TopTests
     [Fact]
     public void ExchangingGoldForHunliChecksTheAmount()
     {
-        string[] shows = Play.Shows(Play.As("10001", "wait 1", "click btnChangeHunli", "click btnOK", "show",
+        string[] shows = Play.Shows(Play.As("10001", "click btnChangeHunli", "click btnOK", "show",
             "type input 0", "click btnOK", "show", "type input 6000", "click btnOK", "show", "type input 100", "click btnOK", "show"));
         Assert.Contains("Tips \"金币数量必须大于0\"", shows[0]);
         Assert.Contains("Tips \"金币数量必须大于0\"", shows[1]);
@@ -142,7 +142,7 @@ public class TopTests
     [Fact]
     public void HelpVideoAndBuyingATopGoToThePhone()
     {
-        string output = Play.As("10001", "wait 1", "click btnHelp", "click btnCancel", "show", "click btnHelp", "click btnOK",
+        string output = Play.As("10001", "click btnHelp", "click btnCancel", "show", "click btnHelp", "click btnOK",
             "click TurnLeft", "click btnBuyTop");
         Assert.DoesNotContain("UIMessageBox", Play.Shows(output)[0]);
         Assert.Contains("[device] open url http://v.qq.com/x/page/a0337y5lnp3.html", output);
@@ -152,7 +152,7 @@ public class TopTests
     [Fact]
     public void IconsShowFriendRequestsMatchResultsAndSystemMessages()
     {
-        string screen = Play.As("10000", "wait 1", "show");
+        string screen = Play.As("10000", "show");
         Assert.Contains("btnFriendRequest", screen);
         Assert.Contains("btnMatchResult", screen);
         Assert.Contains("btnSystem", screen);
