@@ -66,6 +66,7 @@ public class PlayerInfoItem : MonoBehaviour {
 			headIcon.spriteName = "X_touxiang" + info ["char_icon"].AsInt ().ToString ();
 			lblPlayerName.text = info ["char_name"].AsString ();
 			lblLevelName.text = ConfigData.instance.gradeConfig.GetGradeNameByExp (info ["char_exp"].AsInt ());
+			levelIcon.spriteName = "huizhang_" + ConfigData.instance.gradeConfig.GetGradeLevelByExp (info ["char_exp"].AsInt ());
 		} else {
 			headIcon.spriteName = string.Empty;
 			lblPlayerName.text = string.Empty;

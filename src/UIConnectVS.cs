@@ -637,6 +637,11 @@ public class UIConnectVS : UIBaseWindow
                     GameData.playState = PlayState.VS;
                     UpdateViewByState();
                 }
+                else
+                {
+                    GameData.playState = PlayState.SelectValue;
+                    UpdateViewByState();
+                }
             }
         }
         else if (timeCode == TimeCode.TimeOut)
@@ -903,6 +908,7 @@ public class UIConnectVS : UIBaseWindow
         {
             case "nfc_not_support":
                 GameData.isSupportNfc = false;
+                GameData.playerData.lastConnectType = ConnectType.QrCode;
                 ShowConnectState();
                 break;
             case "nfc_not_open":

@@ -456,6 +456,7 @@ List<string> MessageList = null;
 		{
 		case "nfc_not_support":
 			GameData.isSupportNfc = false;
+			GameData.playerData.lastConnectType = ConnectType.QrCode;
 			ShowConnectState();
 			break;
 		case "nfc_not_open":
@@ -718,6 +719,11 @@ List<string> MessageList = null;
 				{
 					GameData.model2v2Data.pk_key = response["pk_key"].AsString();
 					GameData.playState = PlayState.VS;
+					UpdateViewByState();
+				}
+				else
+				{
+					GameData.playState = PlayState.SelectValue;
 					UpdateViewByState();
 				}
 			}

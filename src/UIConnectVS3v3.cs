@@ -444,6 +444,7 @@ public class UIConnectVS3v3 : UIBaseWindow
                 // Once NFC is known to be unsupported, the view is redrawn so the change button is
                 // hidden in QR mode.
                 GameData.isSupportNfc = false;
+                GameData.playerData.lastConnectType = ConnectType.QrCode;
                 ShowConnectState();
                 break;
 
@@ -686,6 +687,9 @@ public class UIConnectVS3v3 : UIBaseWindow
                         // CG_SET_3V3_RESULT request.
                         GameData.model3v3Data.pk_key = response["pk_key"].AsString();
                         GameData.playState = PlayState.VS;
+                        UpdateViewByState();
+                    } else {
+                        GameData.playState = PlayState.SelectValue;
                         UpdateViewByState();
                     }
                 }

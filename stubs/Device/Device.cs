@@ -100,7 +100,9 @@ namespace Stubs
                     bleScanning = false;
                     return null;
                 case "DisconnectBle":
+                    // the plug-in reports the link it dropped, as it does a lost plate
                     Record("plate disconnect");
+                    UnitySendMessage("GetBleStatus", "false");
                     return null;
                 case "SendBleCommand":
                     Record("plate command " + arg);

@@ -138,5 +138,22 @@ namespace GameServer
             players.Add(p);
             return p;
         }
+
+        /// <summary>The table matches, settled or not.</summary>
+        public List<Match> matches = new List<Match>();
+    }
+}
+
+namespace GameServer
+{
+    /// <summary>A table match from its line-up (CG_SET_*_TOPS) to its result, kept by pk_key.</summary>
+    public class Match
+    {
+        public string pk_key;
+        /// <summary>The tops by seat: the left side first, then the right.</summary>
+        public List<int> tops = new List<int>();
+        public int hunli;
+        public string coach_account = "";
+        public bool settled;
     }
 }
