@@ -131,4 +131,39 @@ public class BattleTests
         Assert.Contains("lblHunli \"1200\"", sides[0]);
         Assert.Contains("lblChangeHunli \"-200\"", sides[1]);
     }
+
+    [Fact]
+    public void TeamTwoVsTwoSeatsEachSideByOnePlayerAndAnyTopWins()
+    {
+        string[] shows = Play.Shows(Play.As("10001", "click BtnPlay", "click btn2v2_per", "nfc 04A10009", "wait 0.5", "nfc 04A10003", "show",
+            "wait 0.5", "nfc 04A10010", "wait 0.5", "nfc 04A10011", "show", "wait 0.5", "nfc 04A10001", "wait 0.5", "nfc 04A10002", "show",
+            "click SelectValue/Value_4/btn", "wait 5", "click btnJiesuan", "nfc 04A10002", "wait 1", "show",
+            "click Right/Grid/ResultItem(Clone)/playerInfo/reward1/btnTips", "show"));
+        Assert.Contains("Tips \"该陀螺不属于当前账号\"", shows[0]);
+        Assert.Contains("Tips \"同一账号的陀螺不能对战\"", shows[1]);
+        Assert.DoesNotContain("btnCancel", shows[2]);
+        Assert.Contains("valueBg", shows[2]);
+        string[] sides = shows[3].Split("Right");
+        Assert.Contains("lblChangeHunli \"-360\"", sides[0]);
+        Assert.Contains("win", sides[1]);
+        Assert.Contains("lblHunli \"6400\"", sides[1]);
+        Assert.Contains("Tips \"本场对战无法获得经验\"", shows[4]);
+    }
+
+    [Fact]
+    public void TeamThreeVsThreeChecksTheStakeOfEveryTop()
+    {
+        string[] shows = Play.Shows(Play.As("10001", "click BtnPlay", "click btn3v3_per", "click btnChange",
+            "click PlayerInfo_1/btnQrCode", "qr TOP0005", "click PlayerInfo_2/btnQrCode", "qr TOP0006", "click PlayerInfo_3/btnQrCode", "qr TOP0007",
+            "click PlayerInfo_4/btnQrCode", "qr TOP0009", "click PlayerInfo_5/btnQrCode", "qr TOP0010", "click PlayerInfo_6/btnQrCode", "qr TOP0011",
+            "click SelectValue/Value_4/btn", "show", "click SelectValue/Value_3/btn", "wait 5", "click btnJiesuan", "show",
+            "click btnqrcode", "qr TOP0011", "wait 1", "show"));
+        Assert.Contains("Tips \"陀螺魂力不足\"", shows[0]);
+        Assert.Contains("qrcodeTips \"请扫描获胜陀螺的二维码\"", shows[1]);
+        string[] sides = shows[2].Split("Right");
+        Assert.Contains("tips \"未绑定账号\"", sides[0]);
+        Assert.Contains("lblHunli \"700\"", sides[0]);
+        Assert.Contains("win", sides[1]);
+        Assert.Contains("lblHunli \"600\"", sides[1]);
+    }
 }
