@@ -78,7 +78,7 @@ public class BattleTests
         string[] shows = Play.Shows(Play.As("10001", "click BtnPlay", "click btn1v1", "server delay 7", "nfc 04A10001", "wait 6.5", "show",
             "server delay 0", "click btnOK", "wait 0.5", "nfc 04A10002", "show", "wait 0.5", "nfc 04A10011", "click SelectValue/Value_4/btn", "show",
             "click btnRightCancel", "show", "wait 0.5", "nfc 04A10004", "click SelectValue/Value_1/btn", "show",
-            "click btnLeftCancel", "nfc nfcnotsupport", "show"));
+            "click btnLeftCancel", "nfc nfcnotsupport", "show", "click BtnClose", "show", "click btn1v1", "show"));
         Assert.Contains("content \"连接超时，是否重试？\"", shows[0]);
         Assert.Contains("Tips \"同一账号的陀螺不能对战\"", shows[1]);
         Assert.Contains("playerName \"小明\"", shows[1]);
@@ -89,6 +89,8 @@ public class BattleTests
         Assert.Contains("SelectValue", shows[4]);
         Assert.Contains("qrcodeTips", shows[5]);
         Assert.DoesNotContain("btnChange", shows[5]);
+        Assert.Contains("UISelectModel", shows[6]);
+        Assert.DoesNotContain("小刚", shows[7]);
     }
 
     [Fact]
@@ -96,23 +98,24 @@ public class BattleTests
     {
         string[] shows = Play.Shows(Play.Run(CoachLogin, "click btnMatch", "click btnNormal", "click btn2v2",
             "nfc 04A10001", "wait 0.5", "nfc 04A10002", "wait 0.5", "nfc 04A10005", "wait 0.5", "nfc 04A10009", "wait 0.5", "nfc 04A10003", "show",
-            "click PlayerInfo_2/btnCancel", "show", "click PlayerInfo_2/btnQrCode", "qr TOP0005", "click SelectValue/Value_4/btn", "wait 5",
+            "click PlayerInfo_2/btnCancel", "show", "nfc enterSettingFalse", "show", "click PlayerInfo_2/btnQrCode", "qr TOP0005", "click SelectValue/Value_4/btn", "wait 5",
             "click btnJiesuan", "click btnqrcode", "qr TOP0005", "show", "click btnqrcode", "qr TOP0009", "wait 1", "show", "click btnClose", "show"));
         Assert.Contains("Tips \"同一账号的陀螺不能对战\"", shows[0]);
         Assert.Contains("levelIcon (huizhang_3)", shows[0]);
         Assert.Contains("SelectValue", shows[0]);
         Assert.Contains("nfcTips", shows[1]);
         Assert.DoesNotContain("valueBg", shows[1]);
-        Assert.Contains("qrcodeTips \"请扫描获胜队伍队长陀螺的二维码\"", shows[2]);
-        Assert.Contains("Tips \"该陀螺不是队长\"", shows[2]);
-        string[] sides = shows[3].Split("Right");
+        Assert.Contains("qrcodeTips \"请扫描陀螺上的二维码\"", shows[2]);
+        Assert.Contains("qrcodeTips \"请扫描获胜队伍队长陀螺的二维码\"", shows[3]);
+        Assert.Contains("Tips \"该陀螺不是队长\"", shows[3]);
+        string[] sides = shows[4].Split("Right");
         Assert.Contains("lblChangeHunli \"-380\"", sides[0]);
         Assert.Contains("tips \"未绑定账号\"", sides[0]);
         Assert.Contains("win", sides[1]);
         Assert.Contains("effect \"(光环加成)\"", sides[1]);
         Assert.Contains("lblCoin \"+50\"", sides[1]);
         Assert.Contains("lblHunli \"1280\"", sides[1]);
-        Assert.Contains("UIMatchTypeSelect", shows[4]);
+        Assert.Contains("UIMatchTypeSelect", shows[5]);
     }
 
     [Fact]
@@ -165,5 +168,16 @@ public class BattleTests
         Assert.Contains("lblHunli \"700\"", sides[0]);
         Assert.Contains("win", sides[1]);
         Assert.Contains("lblHunli \"600\"", sides[1]);
+    }
+
+    [Fact]
+    public void ScanWindowTellsWhatTheNfcReaderReports()
+    {
+        string[] shows = Play.Shows(Play.Run("click HeadIcon", "click btnLogin", "click btnNFC", "click UIScan/btnNFC", "show",
+            "nfc nfcnotopen", "show", "nfc enterSettingFalse", "nfc nfcnotsupport", "show"));
+        Assert.Contains("tips \"开启NFC扫描。。。\"", shows[0]);
+        Assert.Contains("Tips \"NFC没开启\"", shows[1]);
+        Assert.Contains("Tips \"手机不支持NFC\"", shows[2]);
+        Assert.DoesNotContain("开启NFC扫描", shows[2]);
     }
 }
