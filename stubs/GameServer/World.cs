@@ -211,6 +211,8 @@ namespace GameServer
         public List<string> system_msgs = new List<string>();
         /// <summary>Tops the players got for gold, as the exchange records list them.</summary>
         public List<ExchangeRecord> exchange_records = new List<ExchangeRecord>();
+        /// <summary>The table matches, settled or not.</summary>
+        public List<Match> matches = new List<Match>();
     }
 
     public class Prizes
@@ -247,5 +249,16 @@ namespace GameServer
         /// <summary>Unix seconds.</summary>
         public int exchange_time;
         public int top_type;
+    }
+
+    /// <summary>A table match from its line-up (CG_SET_*_TOPS) to its result, kept by pk_key.</summary>
+    public class Match
+    {
+        public string pk_key;
+        /// <summary>The tops by seat: the left side first, then the right.</summary>
+        public List<int> tops = new List<int>();
+        public int hunli;
+        public string coach_account = "";
+        public bool settled;
     }
 }
