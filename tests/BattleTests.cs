@@ -51,7 +51,7 @@ public class BattleTests
         string[] shows = Play.Shows(Play.As("10001", "click BtnPlay", "click btn1v1", "show", "click btnChange", "click btnqrcode", "qr NOSUCHTOP", "show",
             "click LeftMsg/btnQrCode", "qr TOP0001", "click RightMsg/btnQrCode", "qr TOP0001", "show",
             "click RightMsg/btnQrCode", "qr TOP0003", "show", "click SelectValue/Value_4/btn", "show", "wait 5", "click btnJiesuan",
-            "click btnqrcode", "qr TOP0005", "show", "click btnqrcode", "qr TOP0001", "wait 1", "show", "click btnClose", "click TurnLeft", "show"));
+            "click btnqrcode", "qr TOP0005", "show", "click btnqrcode", "qr TOP0001", "wait 1", "show", "click btnClose", "show"));
         Assert.Contains("nfcTips \"请将陀螺靠近手机的NFC区域\"", shows[0]);
         Assert.Contains("Tips \"陀螺不存在\"", shows[1]);
         Assert.Contains("qrcodeTips \"请扫描陀螺上的二维码\"", shows[1]);
