@@ -131,13 +131,12 @@ public class UIMonthMatchRoom : UIBaseWindow
 	{
 		SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
 
-		// The player's own group entry is looked up by display name; the indexer below is read
-		// without a null check, so the player must be in group_datas.
+		// The player's own group entry is looked up by display name.
 		SpObject pd = GameData.modelMonthMatchData.GetGroupDataByName(GameData.playerData.name);
 
-		// With match_status 0 every leaver is asked to confirm; once it is non-zero only the owner
-		// is asked and anyone else leaves at once.
-		if(pd["match_status"].AsInt() == 0)
+		// With no group or match_status 0 every leaver is asked to confirm; once it is non-zero
+		// only the owner is asked and anyone else leaves at once.
+		if(pd == null || pd["match_status"].AsInt() == 0)
 		{
 			if(GameData.modelMonthMatchData.room_owner_account == GameData.playerData.account)
 			{

@@ -464,7 +464,7 @@ public class UISmallVS : UIBaseWindow {
             }
         }
         else {
-            UIManager.GetInstance().ShowTipsView("tips_someone_has_not_settlement");
+            UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_someone_has_not_settlement"));
         }
         
     }

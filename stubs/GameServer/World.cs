@@ -138,5 +138,48 @@ namespace GameServer
             players.Add(p);
             return p;
         }
+
+        /// <summary>The month-match rooms, and the results of matches by their key.</summary>
+        public List<Room> rooms = new List<Room>();
+        public int room_seq;
+        public Dictionary<string, MatchResult> results = new Dictionary<string, MatchResult>();
+    }
+
+    /// <summary>A month-match room: a group for each coach in it (20 at most), then the final.</summary>
+    public class Room
+    {
+        public string pk_key;
+        public string room_name;
+        public string room_password;
+        public string owner;
+        public int hunli;
+        public bool final_started;
+        public List<Group> groups = new List<Group>();
+    }
+
+    public class Group
+    {
+        public int coach_no;
+        public string account;
+        public string coach_name;
+        /// <summary>0 playing, 1 finished with its winner.</summary>
+        public int match_status;
+        public string win_name = "";
+        public int win_top_id;
+    }
+
+    /// <summary>1 small match, 2 month-match group; the rows come champion first.</summary>
+    public class MatchResult
+    {
+        public int match_type;
+        public string room_name = "";
+        public List<ResultRow> rows = new List<ResultRow>();
+    }
+
+    public class ResultRow
+    {
+        public int player_no;
+        public string char_name;
+        public string top_name;
     }
 }

@@ -128,9 +128,26 @@ public class Host
         {
             if (!c.gameObject.activeSelf) continue;
             string p = prefix + c.name;
-            if (p == path || p.EndsWith("/" + path)) found.Add(c.gameObject);
+            if (p == path || p.EndsWith("/" + path) || (path.Contains("[") && Matches(c, path.Split('/')))) found.Add(c.gameObject);
             Collect(c, p + "/", path, found);
         }
+    }
+
+    /// <summary>
+    /// Whether the path ends at t, where a part NAME[N] is the Nth visible one of that name
+    /// among its siblings (list rows that all have one name).
+    /// </summary>
+    static bool Matches(Transform t, string[] parts)
+    {
+        for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
+        {
+            string name = parts[i];
+            int n = 0, b = name.LastIndexOf('[');
+            if (b > 0 && name.EndsWith("]") && int.TryParse(name.Substring(b + 1, name.Length - b - 2), out n)) name = name.Substring(0, b);
+            if (t == null || t.name != name) return false;
+            if (n > 0 && t.parent.Cast<Transform>().Where(x => x.gameObject.activeSelf && x.name == name).ToList().IndexOf(t) != n - 1) return false;
+        }
+        return true;
     }
 
     static string PathOf(GameObject go)
