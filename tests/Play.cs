@@ -1,3 +1,4 @@
+using System.Text;
 using System.Diagnostics;
 
 // Runs keep to real time (tips close after 2.5 s, replies time out after 6 s), so they go one
@@ -39,4 +40,52 @@ static class Play
 
     /// <summary>What each show printed, in order.</summary>
     public static string[] Shows(string output) { return output.Split("> show").Skip(1).ToArray(); }
+}
+
+/// <summary>
+/// A run that stays open, as one of two phones at once: each Do sends a batch of commands and
+/// returns what the batch printed, once it has run. The first phone starts the game server on the
+/// port, the second uses it.
+/// </summary>
+sealed class Phone : IDisposable
+{
+    readonly Process p;
+    readonly StringBuilder output = new StringBuilder();
+    readonly string data = Path.Combine(Path.GetTempPath(), "tops-test-" + Guid.NewGuid().ToString("N"));
+    int batches;
+
+    public Phone(int port, bool server)
+    {
+        Directory.CreateDirectory(data);
+        List<string> args = new List<string> { typeof(Host).Assembly.Location, "--data", data, "--port", port.ToString() };
+        if (!server) args.Add("--no-server");
+        p = Process.Start(new ProcessStartInfo("dotnet", args) { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true });
+        p.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+        p.ErrorDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+        p.BeginOutputReadLine();
+        p.BeginErrorReadLine();
+    }
+
+    public string Do(params string[] commands)
+    {
+        int start;
+        lock (output) start = output.Length;
+        string mark = "> # batch " + (++batches);
+        foreach (string c in commands) p.StandardInput.WriteLine(c);
+        p.StandardInput.WriteLine(mark.Substring(2));
+        for (DateTime end = DateTime.Now.AddSeconds(120); DateTime.Now < end; Thread.Sleep(50))
+            lock (output)
+            {
+                int i = output.ToString().IndexOf(mark, start);
+                if (i >= 0) return output.ToString(start, i - start);
+            }
+        throw new TimeoutException(output.ToString());
+    }
+
+    public void Dispose()
+    {
+        p.StandardInput.Close();
+        if (!p.WaitForExit(30000)) p.Kill(true);
+        Directory.Delete(data, true);
+    }
 }

@@ -1,0 +1,71 @@
+using Xunit;
+
+/// <summary>The month match: the hall's rooms, a room's groups and the final.</summary>
+public class MonthMatchTests
+{
+    const string Coach02Login = "click HeadIcon\nclick btnCoachLogin\ntype account/input coach02\ntype password/input 654321\nclick btnLogin";
+
+    [Fact]
+    public void ARoomIsEnteredWithItsPasswordPlayedInGroupsAndTakenToTheFinal()
+    {
+        int port = Random.Shared.Next(20000, 60000);
+        using Phone owner = new Phone(port, true);
+        string[] a = Play.Shows(owner.Do(SmallMatchTests.CoachLogin, "click btnMatch", "click btnLarge", "click btnCreate",
+            "type InputName 周末赛", "type InputHunli 500", "type CreateRoom/InputPassword 888", "click btnCreateOK", "show"));
+        Assert.Contains("Title \"周末赛\"", a[0]);
+        Assert.Contains("lblHunli \"500\"", a[0]);
+        Assert.Contains("lblName \"王教练\"", a[0]);
+        Assert.Contains("btnFinalMatch", a[0]);
+
+        using Phone coach = new Phone(port, false);
+        string[] b = Play.Shows(coach.Do(Coach02Login, "click btnMatch", "click btnLarge", "show",
+            "click RoomItem(Clone)", "type EnterRoom/InputPassword 111", "click btnEnterOK", "show", "type EnterRoom/InputPassword 888", "click btnEnterOK", "show",
+            "click btnStart", SmallMatchTests.Register(3, 4), "click btnStartMatch", "show", "click btnResult", "click btnLeftWin", "click btnNext", "show",
+            "click btnClose", "show"));
+        Assert.Contains("lblName \"周末赛\"", b[0]);
+        Assert.DoesNotContain("btnCreate", b[0]);
+        Assert.Contains("Tips \"密码错误\"", b[1]);
+        Assert.Contains("lblNo \"2号教练\"", b[2]);
+        Assert.Contains("lblName \"李教练\"", b[2]);
+        Assert.DoesNotContain("btnFinalMatch", b[2]);
+        Assert.Contains("Title \"小组赛决赛\"", b[3]);
+        Assert.Contains("Title \"周末赛小组赛\"", b[4]);
+        Assert.Equal(2, b[4].Split("SmallMatchRankItem(Clone)").Length - 1);
+        Assert.Matches("win\n +name \"小[红刚]\"", b[5]);
+
+        a = Play.Shows(owner.Do("click btnRefresh", "click btnFinalMatch", "show",
+            "click btnStart", SmallMatchTests.Register(1, 5), "click btnStartMatch", "click btnResult", "click btnLeftWin", "click btnNext", "click btnClose",
+            "click btnFinalMatch", "show", "click btnResult", "click btnLeftWin", "click btnNext", "show", "click btnClose", "show",
+            "click btnCreate", "type InputName 周末赛", "click btnCreateOK", "show"));
+        Assert.Contains("Tips \"至少两个小组结束后才能进入决赛\"", a[0]);
+        Assert.Contains("UIMonthFinalMatchVS", a[1]);
+        Assert.Contains("Title \"周末赛决赛\"", a[1]);
+        Assert.Contains("Title \"周末赛决赛\"", a[2]);
+        Assert.Equal(2, a[2].Split("SmallMatchRankItem(Clone)").Length - 1);
+        Assert.Contains("UIMonthMatchHall", a[3]);
+        Assert.Contains("Tips \"已有同名房间，请换一个名字\"", a[4]);
+
+        b = Play.Shows(coach.Do("click BasicContent/btnClose", "show", "click RoomItem(Clone)", "type EnterRoom/InputPassword 888", "click btnEnterOK", "show"));
+        Assert.Contains("UIMonthMatchHall", b[0]);
+        Assert.Contains("Tips \"比赛已结束\"", b[1]);
+    }
+
+    [Fact]
+    public void MyGroupSignsInAndTheOwnerClosesTheRoom()
+    {
+        string[] shows = Play.Shows(Play.Run(SmallMatchTests.CoachLogin, "click btnMatch", "click btnLarge", "click btnCreate",
+            "server delay 1.5", "click btnCreateOK", "click BasicContent/btnClose", "show", "click btnCancel", "server delay 0", "wait 1.5", "show",
+            "click btnStart", SmallMatchTests.Register(1, 1), "show", "click btnAllMatch", "show", "click btnMyMatch", "show",
+            "click btnCancel", "wait 2.5", "plate off", "show", "click BasicContent/btnClose", "click btnOK", "show"));
+        Assert.Contains("content \"你是房主，退出后房间将解散，确定退出吗？\"", shows[0]);
+        Assert.Contains("Title \"英雄争霸赛\"", shows[1]);
+        Assert.DoesNotContain("Hunli", shows[1]);
+        Assert.Contains("Tips \"该陀螺已经加入\"", shows[2]);
+        Assert.DoesNotContain("\n  Connect\n", shows[3]);
+        Assert.Contains("lblName \"小明\"", shows[4]);
+        Assert.Contains("Tips \"对战盘已断开，请用NFC或扫码连接陀螺\"", shows[5]);
+        Assert.DoesNotContain("小明", shows[5]);
+        Assert.Contains("UIMonthMatchHall", shows[6]);
+        Assert.DoesNotContain("RoomItem", shows[6]);
+    }
+}
