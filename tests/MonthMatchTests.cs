@@ -3,7 +3,16 @@ using Xunit;
 /// <summary>The month match: the hall's rooms, a room's groups and the final.</summary>
 public class MonthMatchTests
 {
-    const string Coach02Login = "click HeadIcon\nclick btnCoachLogin\ntype account/input coach02\ntype password/input 654321\nclick btnLogin";
+    static string Login(string account, string password)
+    {
+        return "click HeadIcon\nclick btnCoachLogin\ntype account/input " + account + "\ntype password/input " + password + "\nclick btnLogin";
+    }
+
+    /// <summary>The coach starts its group with these tops and decides its one pairing.</summary>
+    static string PlayGroup(int top1, int top2)
+    {
+        return "click btnStart\n" + SmallMatchTests.Register(top1, top2) + "\nclick btnStartMatch\nclick btnResult\nclick btnLeftWin";
+    }
 
     [Fact]
     public void ARoomIsEnteredWithItsPasswordPlayedInGroupsAndTakenToTheFinal()
@@ -17,11 +26,14 @@ public class MonthMatchTests
         Assert.Contains("lblName \"王教练\"", a[0]);
         Assert.Contains("btnFinalMatch", a[0]);
 
+        // Another coach on another phone plays the second group, leaves, and a third coach enters.
         using Phone coach = new Phone(port, false);
-        string[] b = Play.Shows(coach.Do(Coach02Login, "click btnMatch", "click btnLarge", "show",
+        string[] b = Play.Shows(coach.Do(Login("coach02", "654321"), "click btnMatch", "click btnLarge", "show",
             "click RoomItem(Clone)", "type EnterRoom/InputPassword 111", "click btnEnterOK", "show", "type EnterRoom/InputPassword 888", "click btnEnterOK", "show",
-            "click btnStart", SmallMatchTests.Register(3, 4), "click btnStartMatch", "show", "click btnResult", "click btnLeftWin", "click btnNext", "show",
-            "click btnClose", "show"));
+            PlayGroup(3, 4), "show", "click btnNext", "show", "click btnClose", "show",
+            "click BasicContent/btnClose", "click btnClose", "show", "click btnClose", "click btnSetting", "click btnLogout",
+            Login("coach03", "112233"), "click btnMatch", "click btnLarge", "click RoomItem(Clone)", "type EnterRoom/InputPassword 888", "click btnEnterOK",
+            PlayGroup(5, 6)));
         Assert.Contains("lblName \"周末赛\"", b[0]);
         Assert.DoesNotContain("btnCreate", b[0]);
         Assert.Contains("Tips \"密码错误\"", b[1]);
@@ -32,22 +44,26 @@ public class MonthMatchTests
         Assert.Contains("Title \"周末赛小组赛\"", b[4]);
         Assert.Equal(2, b[4].Split("SmallMatchRankItem(Clone)").Length - 1);
         Assert.Matches("win\n +name \"小[红刚]\"", b[5]);
+        Assert.Contains("UIMatchTypeSelect", b[6]);
 
-        a = Play.Shows(owner.Do("click btnRefresh", "click btnFinalMatch", "show",
-            "click btnStart", SmallMatchTests.Register(1, 5), "click btnStartMatch", "click btnResult", "click btnLeftWin", "click btnNext", "click btnClose",
-            "click btnFinalMatch", "show", "click btnResult", "click btnLeftWin", "click btnNext", "show", "click btnClose", "show",
+        // The owner plays the first group and takes the room to its final before the third ends.
+        a = Play.Shows(owner.Do("click btnRefresh", "click btnFinalMatch", "show", PlayGroup(1, 7), "click btnNext", "click btnClose",
+            "click btnFinalMatch", "show", "click btnOK", "show", "click btnResult", "click btnLeftWin", "click btnNext", "show", "click btnClose", "show",
             "click btnCreate", "type InputName 周末赛", "click btnCreateOK", "show"));
         Assert.Contains("Tips \"至少两个小组结束后才能进入决赛\"", a[0]);
-        Assert.Contains("UIMonthFinalMatchVS", a[1]);
-        Assert.Contains("Title \"周末赛决赛\"", a[1]);
+        Assert.Contains("content \"还有小组赛没有结束，确定进入决赛吗？\"", a[1]);
         Assert.Contains("Title \"周末赛决赛\"", a[2]);
-        Assert.Equal(2, a[2].Split("SmallMatchRankItem(Clone)").Length - 1);
-        Assert.Contains("UIMonthMatchHall", a[3]);
-        Assert.Contains("Tips \"已有同名房间，请换一个名字\"", a[4]);
+        Assert.Contains("lblNo \"2\"", a[2]);
+        Assert.Contains("Title \"周末赛决赛\"", a[3]);
+        Assert.Equal(2, a[3].Split("SmallMatchRankItem(Clone)").Length - 1);
+        Assert.Contains("UIMonthMatchHall", a[4]);
+        Assert.Contains("Tips \"已有同名房间，请换一个名字\"", a[5]);
 
-        b = Play.Shows(coach.Do("click BasicContent/btnClose", "show", "click RoomItem(Clone)", "type EnterRoom/InputPassword 888", "click btnEnterOK", "show"));
-        Assert.Contains("UIMonthMatchHall", b[0]);
-        Assert.Contains("Tips \"比赛已结束\"", b[1]);
+        b = Play.Shows(coach.Do("click btnNext", "show", "click BasicContent/btnClose", "click btnOK", "show",
+            "click RoomItem(Clone)", "type EnterRoom/InputPassword 888", "click btnEnterOK", "show"));
+        Assert.Contains("Tips \"比赛已进入决赛或已结束\"", b[0]);
+        Assert.Contains("UIMonthMatchHall", b[1]);
+        Assert.Contains("Tips \"比赛已结束\"", b[2]);
     }
 
     [Fact]
