@@ -22,16 +22,8 @@ namespace GameServer
         {
             Top t = world.TopByTag(Int(req, "type"), Str(req, "id"));
             if (t == null) return Sp("err_code", 1);
-            SpObject o = Sp("err_code", 0, "top_id", t.top_id, "top_name", t.name, "top_type", t.type, "top_hunli", t.hunli,
-                "top_nfcid", t.nfc, "top_qrcode", t.qr,
-                "accessory_datas", Items(t.accessories, a => Sp("type", a.type, "left_time", a.left_time, "left_cnt", a.left_cnt, "is_use", a.is_use)));
-            Player p = world.Player(t.owner);
-            if (p != null)
-            {
-                o.Insert("char_name", p.name);
-                o.Insert("char_icon", p.icon);
-                o.Insert("char_exp", p.exp);
-            }
+            SpObject o = TopDetails(t);
+            o.Insert("err_code", 0);
             return o;
         }
 
