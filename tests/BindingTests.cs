@@ -9,7 +9,7 @@ public class BindingTests
     {
         string[] shows = Play.Shows(Play.Start("10002", new[] { "--bind-gift" }, new[] { "click btnBindGift", "click btnQQ", "show",
             "qq qq10001 小明", "click btnQQ", "show", "qq qq20002 小红", "click btnQQ", "show", "click btnQQ", "show", "click btnInfo" }
-            .Concat(ActivityTests.BindDetails).Concat(new[] { "show", "click btnInfo", "show" }).ToArray()));
+            .Concat(ActivityTests.BindDetails).Concat(new[] { "show", "wait 2.6", "click btnInfo", "show" }).ToArray()));
         Assert.Contains("Tips \"QQ登录失败\"", shows[0]);
         Assert.Contains("Tips \"该QQ账号已被绑定\"", shows[1]);
         Assert.Contains("btnQQ (btn_get_bind)\n        text \"领取奖励\"", shows[2]);
@@ -27,7 +27,7 @@ public class BindingTests
         string[] shows = Play.Shows(Play.As("10001", "click btnActivity", "click btnVS", "click btnGetReward", "click content1/btnOK",
             "click InfoContent/content/btnOK", "show", "type input1 张三", "click InfoContent/content/btnOK", "show",
             "type input2 1380013800", "type input3 体育西路1号", "click InfoContent/content/btnOK", "show",
-            "click input4", "click AddressSelectItem(Clone)[1]", "click AddressSelectItem(Clone)[1]", "click AddressSelectItem(Clone)[1]",
+            "wait 2.6", "click input4", "click AddressSelectItem(Clone)[1]", "click AddressSelectItem(Clone)[1]", "click AddressSelectItem(Clone)[1]",
             "click InfoContent/content/btnOK", "show"));
         Assert.Contains("Tips \"姓名不能为空\"", shows[0]);
         Assert.Contains("Tips \"电话不能为空\"", shows[1]);

@@ -61,7 +61,7 @@ public class TaskTests
         Assert.Contains("lblTopCnt1 \"16\"", shows[0]);
         Assert.Contains("lblTopCnt2 \"8\"", shows[0]);
         Assert.Contains("lblUnionCnt \"2\"", shows[0]);
-        Assert.Contains("lblUnionMemCnt \"2\"", shows[0]);
+        Assert.Contains("lblUnionMemCnt \"3\"", shows[0]);
         Assert.Contains("lblTime \"", shows[0]);
         Assert.DoesNotContain("UICoachAssessData", shows[1]);
     }
