@@ -7,7 +7,7 @@ using UnityEngine;
 /// through modelPer2v2Data.AddTopInfo (the left side fills first). It follows UIConnectVS2V2: scan
 /// by NFC, QR code or plate, choose the stake, count down, settle by scanning any top of the
 /// winning side, on the 2V2 protocols. A seated top is not removed (the model has no delete):
-/// leaving starts again.
+/// leaving starts again. UIConnectPer3V3 is the same table with 3 tops a side.
 /// </summary>
 public class UIConnectPer2V2 : UIBaseWindow
 {
@@ -45,7 +45,7 @@ public class UIConnectPer2V2 : UIBaseWindow
         base.InitWindowOnAwake();
 
         btnClose = GameUtility.FindDeepChild(gameObject, "BtnClose").gameObject;
-        for (int i = 1; i <= 4; i++)
+        for (int i = 1; i <= seats; i++)
         {
             playerInfoList.Add(GameUtility.FindDeepChild<PlayerInfoItem>(gameObject, "PlayerInfoList/PlayerInfo_" + i));
         }
@@ -102,7 +102,7 @@ public class UIConnectPer2V2 : UIBaseWindow
         RemoveMessage(this, MessageList);
         RegisterMessage(this, MessageList);
 
-        ModelManager.Instance.ShowPedestal(2);
+        ModelManager.Instance.ShowPedestal(seats / 2);
         ModelManager.Instance.SetVSCamera();
         UIManager.GetInstance().ShowBackgroundByType(BackgroundImgType.VS_BG);
 
@@ -137,7 +137,7 @@ public class UIConnectPer2V2 : UIBaseWindow
             titleSp.SetActive(false);
         }
 
-        Umeng.GA.StartLevel("Level_Per2V2");
+        Umeng.GA.StartLevel(level);
     }
 
     public override void HideWindowDirectly()
@@ -151,15 +151,37 @@ public class UIConnectPer2V2 : UIBaseWindow
         UIManager.GetInstance().ShowBackgroundByType(BackgroundImgType.Main_BG);
 
         Message.RemoveProtocolCallback(MsgType.CG_GET_TOP_INFO, Get_Top_Info_Callback);
-        Message.RemoveProtocolCallback(MsgType.CG_SET_2V2_TOPS, Set_Tops_Callback);
-        Message.RemoveProtocolCallback(MsgType.CG_SET_2V2_RESULT, Set_Result_Callback);
+        Message.RemoveProtocolCallback(setTopsProto, Set_Tops_Callback);
+        Message.RemoveProtocolCallback(setResultProto, Set_Result_Callback);
 
         PlatformTools.StopNFCScan();
         GameData.isReceiveBle = false;
     }
 
+    // The table's size, protocols and model: the team 3V3 table changes these.
+    protected virtual int seats { get { return 4; } }
+    protected virtual int seatOffset { get { return 1; } }
+    protected virtual PlayerInfoItemType itemType { get { return PlayerInfoItemType.VS_2v2; } }
+    protected virtual string level { get { return "Level_Per2V2"; } }
+    protected virtual string setTopsProto { get { return MsgType.CG_SET_2V2_TOPS; } }
+    protected virtual string setResultProto { get { return MsgType.CG_SET_2V2_RESULT; } }
+    protected virtual WindowID resultWindow { get { return WindowID.WindowID_ResultPer2V2; } }
+    protected virtual int selectHunli { get { return GameData.modelPer2v2Data.selectHunli; } set { GameData.modelPer2v2Data.selectHunli = value; } }
+    protected virtual string pk_key { get { return GameData.modelPer2v2Data.pk_key; } set { GameData.modelPer2v2Data.pk_key = value; } }
+    protected virtual void ResetModel() { GameData.modelPer2v2Data.ResetData(); }
+    protected virtual int AddTopInfo(SpObject info) { return GameData.modelPer2v2Data.AddTopInfo(info); }
+    protected virtual bool IsPlayerFull() { return GameData.modelPer2v2Data.IsPlayerFull(); }
+    protected virtual bool IsAllTopsEnoughHunli(int hunli) { return GameData.modelPer2v2Data.IsAllTopsEnoughHunli(hunli); }
+    protected virtual int GetTopIdByNFCIdOrQrCode(string id) { return GameData.modelPer2v2Data.GetTopIdByNFCIdOrQrCode(id); }
+    protected virtual void SetWinTop(int top_id) { GameData.modelPer2v2Data.win_top_id = top_id; }
+    protected virtual void SetResults(SpObject left, SpObject right)
+    {
+        GameData.modelPer2v2Data.leftResult = left;
+        GameData.modelPer2v2Data.rightResult = right;
+    }
+
     /// <summary>The seated tops in seat order, the left side first.</summary>
-    SpObject[] Tops()
+    protected virtual SpObject[] Tops()
     {
         ModelPer2v2Data data = GameData.modelPer2v2Data;
         return new SpObject[] { data.leftTopMsg1, data.leftTopMsg2, data.rightTopMsg1, data.rightTopMsg2 };
@@ -169,10 +191,10 @@ public class UIConnectPer2V2 : UIBaseWindow
     {
         SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
         UIManager.GetInstance().ShowWindow(WindowID.WindowID_SelectModel);
-        GameData.modelPer2v2Data.ResetData();
+        ResetModel();
         GameData.playState = PlayState.None;
 
-        Umeng.GA.FailLevel("Level_Per2V2");
+        Umeng.GA.FailLevel(level);
     }
 
     void OnClickChange(GameObject go)
@@ -199,15 +221,14 @@ public class UIConnectPer2V2 : UIBaseWindow
     void OnClickSelectValue(GameObject go)
     {
         SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
-        ModelPer2v2Data data = GameData.modelPer2v2Data;
         for (int i = 0; i < btnSelectValues.Count; i++)
         {
             if (btnSelectValues[i] == go)
             {
-                data.selectHunli = (i + 1) * 100;
-                if (data.IsPlayerFull() && data.IsAllTopsEnoughHunli(data.selectHunli))
+                selectHunli = (i + 1) * 100;
+                if (IsPlayerFull() && IsAllTopsEnoughHunli(selectHunli))
                 {
-                    SpObject obj = new SpObject(SpObject.ArgType.Table, "hunli", data.selectHunli,
+                    SpObject obj = new SpObject(SpObject.ArgType.Table, "hunli", selectHunli,
                         "coach_account", GameData.isCoachLogin ? GameData.playerData.account : string.Empty);
                     SpObject[] tops = Tops();
                     for (int j = 0; j < tops.Length; j++)
@@ -216,7 +237,7 @@ public class UIConnectPer2V2 : UIBaseWindow
                     }
                     GameData.playState = PlayState.None;
                     UpdateViewByState();
-                    Message.Send(MsgType.CG_SET_2V2_TOPS, obj, Set_Tops_Callback, true);
+                    Message.Send(setTopsProto, obj, Set_Tops_Callback, true);
                 }
                 else
                 {
@@ -311,7 +332,7 @@ public class UIConnectPer2V2 : UIBaseWindow
     {
         for (int i = 0; i < lblSelectValues.Count; i++)
         {
-            if (GameData.modelPer2v2Data.IsAllTopsEnoughHunli((i + 1) * 100))
+            if (IsAllTopsEnoughHunli((i + 1) * 100))
             {
                 lblSelectValues[i].color = new Color(1, 240 / 255.0f, 0);
             }
@@ -350,7 +371,7 @@ public class UIConnectPer2V2 : UIBaseWindow
                 OnTopScanned((string)message.Body, 1, false);
                 break;
             case "plate_disconnect":
-                GameData.modelPer2v2Data.ResetData();
+                ResetModel();
                 GameData.playState = PlayState.None;
                 GameData.isUsePlate = false;
                 if (GameData.isCoachLogin)
@@ -390,12 +411,12 @@ public class UIConnectPer2V2 : UIBaseWindow
         }
         else if (GameData.playState == PlayState.Jiesuan)
         {
-            int top_id = GameData.modelPer2v2Data.GetTopIdByNFCIdOrQrCode(id);
+            int top_id = GetTopIdByNFCIdOrQrCode(id);
             if (top_id != 0)
             {
-                GameData.modelPer2v2Data.win_top_id = top_id;
-                SpObject obj = new SpObject(SpObject.ArgType.Table, "top_id", top_id, "pk_key", GameData.modelPer2v2Data.pk_key);
-                Message.Send(MsgType.CG_SET_2V2_RESULT, obj, Set_Result_Callback, true);
+                SetWinTop(top_id);
+                SpObject obj = new SpObject(SpObject.ArgType.Table, "top_id", top_id, "pk_key", pk_key);
+                Message.Send(setResultProto, obj, Set_Result_Callback, true);
             }
             else
             {
@@ -432,10 +453,10 @@ public class UIConnectPer2V2 : UIBaseWindow
             }
             if (response["err_code"].AsInt() == 0)
             {
-                int pos = GameData.modelPer2v2Data.AddTopInfo(response);
+                int pos = AddTopInfo(response);
                 if (pos > 0)
                 {
-                    playerInfoList[pos - 1].ShowPlayerInfo(response, PlayerInfoItemType.VS_2v2, (TopVSPosition)(pos + 1));
+                    playerInfoList[pos - 1].ShowPlayerInfo(response, itemType, (TopVSPosition)(pos + seatOffset));
                     playerInfoList[pos - 1].SetCancelBtnActive(false);
                 }
                 else if (pos == -1)
@@ -456,7 +477,7 @@ public class UIConnectPer2V2 : UIBaseWindow
                 UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_top_nonexistence"));
             }
 
-            if (GameData.modelPer2v2Data.IsPlayerFull())
+            if (IsPlayerFull())
             {
                 GameData.playState = PlayState.SelectValue;
                 UpdateViewByState();
@@ -503,7 +524,7 @@ public class UIConnectPer2V2 : UIBaseWindow
         if (timeCode == TimeCode.Success && response != null && response["err_code"].AsInt() == 0)
         {
             UIManager.GetInstance().HideNetDelay();
-            GameData.modelPer2v2Data.pk_key = response["pk_key"].AsString();
+            pk_key = response["pk_key"].AsString();
             GameData.playState = PlayState.VS;
             UpdateViewByState();
         }
@@ -529,11 +550,10 @@ public class UIConnectPer2V2 : UIBaseWindow
         if (timeCode == TimeCode.Success && response != null && response["err_code"].AsInt() == 0)
         {
             UIManager.GetInstance().HideNetDelay();
-            GameData.modelPer2v2Data.leftResult = response["left_result"];
-            GameData.modelPer2v2Data.rightResult = response["right_result"];
+            SetResults(response["left_result"], response["right_result"]);
             GameData.playState = PlayState.None;
             UpdateViewByState();
-            UIManager.GetInstance().ShowWindow(WindowID.WindowID_ResultPer2V2);
+            UIManager.GetInstance().ShowWindow(resultWindow);
         }
         else if (timeCode == TimeCode.TimeDelay)
         {

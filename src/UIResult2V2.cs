@@ -1,97 +1,29 @@
-using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
-
 /// <summary>
-/// The 2V2 result, opened by UIConnectVS2V2 once CG_SET_2V2_RESULT is set: a ResultItem row for
-/// each top in seat order (the left side's 2, then the right side's) read from model2v2Data, the
-/// winning side marked, the exp and hunli changes counted up over a second. Close leads back as in
-/// UIResult.
+/// The 2V2 result, opened by UIConnectVS2V2 once CG_SET_2V2_RESULT is set: UIResult with a row for
+/// each top in seat order (the left side's 2, then the right side's) read from model2v2Data.
 /// </summary>
-public class UIResult2V2 : UIBaseWindow
+public class UIResult2V2 : UIResult
 {
-    public GameObject itemTemplate;
-
-    GameObject btnClose;
-    GameObject leftWin;
-    GameObject rightWin;
-    List<ResultItem> items = new List<ResultItem>();
-
     public override void InitWindowOnAwake()
     {
-        windowID = WindowID.WindowID_Result2V2;
-
-        InitWindowData();
         base.InitWindowOnAwake();
-
-        btnClose = GameUtility.FindDeepChild(gameObject, "btnClose").gameObject;
-        leftWin = GameUtility.FindDeepChild(gameObject, "Left/win").gameObject;
-        rightWin = GameUtility.FindDeepChild(gameObject, "Right/win").gameObject;
-        for (int i = 0; i < 4; i++)
-        {
-            GameObject grid = GameUtility.FindDeepChild(gameObject, i < 2 ? "Left/Grid" : "Right/Grid").gameObject;
-            items.Add(NGUITools.AddChild(grid, itemTemplate).GetComponent<ResultItem>());
-        }
-
-        UIEventListener.Get(btnClose).onClick = OnClickClose;
+        windowID = WindowID.WindowID_Result2V2;
     }
 
-    public override void InitWindowData()
-    {
-        base.InitWindowData();
-        windowData.showMode = UIWindowShowMode.HideOther;
-        windowData.windowType = UIWindowType.Normal;
-    }
+    protected override int seats { get { return 4; } }
+    protected override string level { get { return "Level_2V2"; } }
 
-    public override void ShowWindow()
+    protected override bool ShowResult()
     {
-        base.ShowWindow();
-
         Model2v2Data data = GameData.model2v2Data;
         bool isLeftWin = data.IsLeftWin();
-        leftWin.SetActive(isLeftWin);
-        rightWin.SetActive(!isLeftWin);
+        MarkWinner(isLeftWin);
         // Row i is seat i + 1, and the i-th entry of the result's per-player lists.
         for (int i = 0; i < items.Count; i++)
         {
-            items[i].InitPlayerInfo(data.GetPlayerInfoByIndex(i + 1), data.resultMsg, i < 2 ? isLeftWin : !isLeftWin, i);
-        }
-        StartCoroutine(ShowChange());
-
-        if (data.IsMyselfWin())
-        {
-            Umeng.GA.FinishLevel("Level_2V2");
-        }
-        else
-        {
-            Umeng.GA.FailLevel("Level_2V2");
+            items[i].InitPlayerInfo(data.GetPlayerInfoByIndex(i + 1), data.resultMsg, i < seats / 2 ? isLeftWin : !isLeftWin, i);
         }
         data.SendTopUsedToUmeng();
-    }
-
-    IEnumerator ShowChange()
-    {
-        int frameCnt = 30;
-        for (int i = 1; i <= frameCnt; i++)
-        {
-            for (int j = 0; j < items.Count; j++)
-            {
-                items[j].DelayShow(i, frameCnt);
-            }
-            yield return null;
-        }
-    }
-
-    void OnClickClose(GameObject go)
-    {
-        SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
-        if (GameData.isCoachLogin)
-        {
-            UIManager.GetInstance().ShowWindow(WindowID.WindowID_MatchTypeSelect);
-        }
-        else
-        {
-            UIManager.GetInstance().ShowWindow(WindowID.WindowID_Main);
-        }
+        return data.IsMyselfWin();
     }
 }

@@ -1,104 +1,24 @@
-using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
-
 /// <summary>
-/// The team 3V3 result, opened by UIConnectPer3V3: a ResultItem row for each top, each side read
-/// from its own result (modelPer3v3Data.leftResult, rightResult), the winning side marked, the exp
-/// and hunli changes counted up over a second. Close leads back as in UIResult.
+/// The team 3V3 result, opened by UIConnectPer3V3: UIResultPer2V2 with 3 tops a side, read from
+/// modelPer3v3Data.
 /// </summary>
-public class UIResultPer3V3 : UIBaseWindow
+public class UIResultPer3V3 : UIResultPer2V2
 {
-    public GameObject itemTemplate;
-
-    GameObject btnClose;
-    GameObject leftWin;
-    GameObject rightWin;
-    List<ResultItem> items = new List<ResultItem>();
-
     public override void InitWindowOnAwake()
     {
-        windowID = WindowID.WindowID_ResultPer3V3;
-
-        InitWindowData();
         base.InitWindowOnAwake();
-
-        btnClose = GameUtility.FindDeepChild(gameObject, "btnClose").gameObject;
-        leftWin = GameUtility.FindDeepChild(gameObject, "Left/win").gameObject;
-        rightWin = GameUtility.FindDeepChild(gameObject, "Right/win").gameObject;
-        for (int i = 0; i < 6; i++)
-        {
-            GameObject grid = GameUtility.FindDeepChild(gameObject, i < 3 ? "Left/Grid" : "Right/Grid").gameObject;
-            items.Add(NGUITools.AddChild(grid, itemTemplate).GetComponent<ResultItem>());
-        }
-
-        UIEventListener.Get(btnClose).onClick = OnClickClose;
+        windowID = WindowID.WindowID_ResultPer3V3;
     }
 
-    public override void InitWindowData()
-    {
-        base.InitWindowData();
-        windowData.showMode = UIWindowShowMode.HideOther;
-        windowData.windowType = UIWindowType.Normal;
-    }
+    protected override int seats { get { return 6; } }
+    protected override string level { get { return "Level_Per3V3"; } }
 
-    public override void ShowWindow()
+    protected override bool ShowResult()
     {
-        base.ShowWindow();
-
         ModelPer3v3Data data = GameData.modelPer3v3Data;
-        bool isLeftWin = data.IsLeftWin();
-        leftWin.SetActive(isLeftWin);
-        rightWin.SetActive(!isLeftWin);
-        SpObject[] tops = new SpObject[] { data.leftTopMsg1, data.leftTopMsg2, data.leftTopMsg3, data.rightTopMsg1, data.rightTopMsg2, data.rightTopMsg3 };
-        // Row i is seat i + 1; a side's result lists its tops in seat order.
-        for (int i = 0; i < items.Count; i++)
-        {
-            if (i < 3)
-            {
-                items[i].InitPlayerInfo(tops[i], data.leftResult, isLeftWin, i);
-            }
-            else
-            {
-                items[i].InitPlayerInfo(tops[i], data.rightResult, !isLeftWin, i - 3);
-            }
-        }
-        StartCoroutine(ShowChange());
-
-        if (data.IsMyselfWin())
-        {
-            Umeng.GA.FinishLevel("Level_Per3V3");
-        }
-        else
-        {
-            Umeng.GA.FailLevel("Level_Per3V3");
-        }
+        ShowSides(data.IsLeftWin(), new SpObject[] { data.leftTopMsg1, data.leftTopMsg2, data.leftTopMsg3, data.rightTopMsg1, data.rightTopMsg2, data.rightTopMsg3 },
+            data.leftResult, data.rightResult);
         data.SendTopUsedToUmeng();
-    }
-
-    IEnumerator ShowChange()
-    {
-        int frameCnt = 30;
-        for (int i = 1; i <= frameCnt; i++)
-        {
-            for (int j = 0; j < items.Count; j++)
-            {
-                items[j].DelayShow(i, frameCnt);
-            }
-            yield return null;
-        }
-    }
-
-    void OnClickClose(GameObject go)
-    {
-        SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
-        if (GameData.isCoachLogin)
-        {
-            UIManager.GetInstance().ShowWindow(WindowID.WindowID_MatchTypeSelect);
-        }
-        else
-        {
-            UIManager.GetInstance().ShowWindow(WindowID.WindowID_Main);
-        }
+        return data.IsMyselfWin();
     }
 }
