@@ -5,7 +5,7 @@ public class FriendTests
     /// <summary>One game server for several runs, as two phones meet on one server: the host options.</summary>
     static string[] SharedServer()
     {
-        int port = Random.Shared.Next(20000, 60000);
+        int port = Play.FreePort();
         GameServer.Http.PayPort = port + 1;
         GameServer.Http.StorePort = port + 2;
         GameServer.Program.StartAll(port);

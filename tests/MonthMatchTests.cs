@@ -17,7 +17,7 @@ public class MonthMatchTests
     [Fact]
     public void ARoomIsEnteredWithItsPasswordPlayedInGroupsAndTakenToTheFinal()
     {
-        int port = Random.Shared.Next(20000, 60000);
+        int port = Play.FreePort();
         using Phone owner = new Phone(port, true);
         string[] a = Play.Shows(owner.Do(SmallMatchTests.CoachLogin, "click btnMatch", "click btnLarge", "click btnCreate",
             "type InputName 周末赛", "type InputHunli 500", "type CreateRoom/InputPassword 888", "click btnCreateOK", "show"));

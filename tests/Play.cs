@@ -21,21 +21,46 @@ static class Play
         string data = Path.Combine(Path.GetTempPath(), "tops-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
         if (account != null) File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"account\":\"s" + account + "\"}");
-        string port = Random.Shared.Next(20000, 60000).ToString();
-        ProcessStartInfo start = new ProcessStartInfo("dotnet", new[] { typeof(Host).Assembly.Location, "--data", data, "--port", port }.Concat(options))
+        // A run whose servers could not take their ports (taken meanwhile by another run) ends
+        // at once with an error; it is started again on other ports.
+        for (int attempt = 1; ; attempt++)
         {
-            RedirectStandardInput = true,
-            RedirectStandardOutput = true,
-            RedirectStandardError = true,
-        };
-        using Process p = Process.Start(start);
-        Task<string> output = p.StandardOutput.ReadToEndAsync();
-        Task<string> errors = p.StandardError.ReadToEndAsync();
-        foreach (string c in commands) p.StandardInput.WriteLine(c);
-        p.StandardInput.Close();
-        if (!p.WaitForExit(120000)) { p.Kill(true); throw new TimeoutException(output.Result); }
-        Directory.Delete(data, true);
-        return output.Result + errors.Result;
+            ProcessStartInfo start = new ProcessStartInfo("dotnet", new[] { typeof(Host).Assembly.Location, "--data", data, "--port", FreePort().ToString() }.Concat(options))
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            using Process p = Process.Start(start);
+            Task<string> output = p.StandardOutput.ReadToEndAsync();
+            Task<string> errors = p.StandardError.ReadToEndAsync();
+            foreach (string c in commands) p.StandardInput.WriteLine(c);
+            p.StandardInput.Close();
+            if (!p.WaitForExit(120000)) { p.Kill(true); throw new TimeoutException(output.Result); }
+            if (p.ExitCode != 0 && attempt < 3) continue;
+            Directory.Delete(data, true);
+            return output.Result + errors.Result;
+        }
+    }
+
+    /// <summary>A port that is free, with the two after it (the pay endpoint and the store).</summary>
+    public static int FreePort()
+    {
+        while (true)
+        {
+            int port = Random.Shared.Next(20000, 60000);
+            try
+            {
+                for (int i = 0; i < 3; i++)
+                {
+                    var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, port + i);
+                    l.Start();
+                    l.Stop();
+                }
+                return port;
+            }
+            catch (System.Net.Sockets.SocketException) { }
+        }
     }
 
     /// <summary>What each show printed, in order.</summary>
