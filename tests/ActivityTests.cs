@@ -31,7 +31,7 @@ public class ActivityTests
     public void SignInWheelGivesTodaysDoubledGoldOnce()
     {
         string[] shows = Play.Shows(Play.As("10001", "click btnActivity", "click btnSign", "click Day_4/Icon", "show",
-            "click btnStart", "wait 14", "click LuckyPlate/mask", "click Day_4/Icon", "show",
+            "click btnStart", "wait 16", "click LuckyPlate/mask", "click Day_4/Icon", "show",
             "click btnClose", "wait 1", "show", "click btnActivity", "click btnSign", "show"));
         Assert.Contains("lblName \"陀螺\"\n        lblCnt \"x1\"", shows[0]);
         Assert.Contains("lblName \"金币\"\n        lblCnt \"400\"", shows[0]);
@@ -46,7 +46,7 @@ public class ActivityTests
     public void HeroDrawWorksWithoutASignInActivity()
     {
         string[] shows = Play.Shows(Play.As("10002", "click btnActivity", "show",
-            "click btnStartGet", "click btnStart", "wait 14", "click LuckyPlate/mask", "show"));
+            "click btnStartGet", "click btnStart", "wait 16", "click LuckyPlate/mask", "show"));
         Assert.Contains("lblMyRank \"未上榜\"", shows[0]);
         Assert.Contains("Label \"开始抽奖\"", shows[0]);
         Assert.Contains("Label \"已抽奖\"", shows[1]);
