@@ -35,4 +35,15 @@ public class CompetitionTests
         Assert.Contains("btnApplied", shows[2]);
         Assert.DoesNotContain("ApplyInfo", shows[2]);
     }
+
+    [Fact]
+    public void ToTheRankingAndBack()
+    {
+        string[] shows = Play.Shows(Play.As("10001", "click btnCycc", "click tabApply", "click ApplyContent/btnToRank", "show",
+            "click UIRank/BG/btnClose", "show"));
+        Assert.Contains("UIRank", shows[0]);
+        Assert.Contains("RankItem(Clone)", shows[0]);
+        Assert.DoesNotContain("UIRank", shows[1]);
+        Assert.Contains("ApplyContent", shows[1]);
+    }
 }
