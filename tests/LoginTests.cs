@@ -104,11 +104,11 @@ public class LoginTests
     {
         string[] shows = Play.Shows(Play.Run("click HeadIcon", "click btnCoachLogin", "type account/input coach01", "type password/input 123456", "click btnLogin",
             "click UIMainCoach/btnChangeName", "type BG/input 张教练", "click btnChange", "show",
-            "click Union1/btnChangeName", "type BG/input 闪电队", "click btnChange", "show",
-            "click btnSetting", "click btnLogout", "click HeadIcon", "click btnLogin", "click btnQrCode", "qr TOP0001",
+            "click Union1/btnChangeName", "type BG/input 闪电队", "click btnChange", "click btnNotice", "click btnUnion2", "show",
+            "click UINotice/Content/btnClose", "click btnSetting", "click btnLogout", "click HeadIcon", "click btnLogin", "click btnQrCode", "qr TOP0001",
             "click HeadIcon", "click btnChangeName", "type BG/input 大明", "click btnChange", "show"));
         Assert.Contains("lblName \"张教练\"", shows[0]);
-        Assert.Contains("Tips \"修改成功\"", shows[1]);
+        Assert.Contains("title \"闪电队\"", shows[1]);
         Assert.Contains("lblPlayerName \"大明\"", shows[2]);
     }
 }

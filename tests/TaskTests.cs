@@ -74,4 +74,16 @@ public class TaskTests
         Assert.Contains("UITask", shows[0]);
         Assert.DoesNotContain("本周赢得10场对战", shows[0]);
     }
+
+    [Fact]
+    public void StudentRowsOpenTheProfileAndTheChat()
+    {
+        string[] shows = Play.Shows(Play.Run(CoachLogin, "click Student0/bg1", "show", "click UIFriendInfo/btnClose", "show",
+            "click Student1/btnChat2", "show"));
+        Assert.Contains("lblPlayerName \"小明\"", shows[0]);
+        Assert.DoesNotContain("btnDelete", shows[0]);
+        Assert.Contains("UIMainCoach", shows[1]);
+        Assert.DoesNotContain("UIFriendInfo", shows[1]);
+        Assert.Contains("title \"与小红聊天\"", shows[2]);
+    }
 }
