@@ -1,7 +1,5 @@
 // The game-server stand-in's answer to the shop's accessory purchase. Prices are the server's
 // price table, the ServerPriceConfig section of the game's AccessoryConfig.xml.
-using System;
-using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -9,14 +7,9 @@ namespace GameServer
 {
     public partial class Handlers
     {
-        static XElement[] prices;
-
         static int Price(int accessoryType, int timeType)
         {
-            if (prices == null)
-                prices = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Resources/Config/AccessoryConfig.xml"))
-                    .Root.Element("ServerPriceConfig").Elements("row").ToArray();
-            XElement row = prices.FirstOrDefault(r => (int)r.Attribute("accessory_type") == accessoryType && (int)r.Attribute("time_type") == timeType);
+            XElement row = GameTable("AccessoryConfig", "ServerPriceConfig").FirstOrDefault(r => (int)r.Attribute("accessory_type") == accessoryType && (int)r.Attribute("time_type") == timeType);
             return row == null ? -1 : (int)row.Attribute("price");
         }
 

@@ -2,6 +2,7 @@
 // and assessment figures.
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Linq;
 
 namespace GameServer
 {
@@ -27,19 +28,30 @@ namespace GameServer
             return res;
         }
 
+        static readonly string[] taskSections = { "SignTaskConfig", "MatchTaskConfig", "UnionTaskConfig", "WeekTaskConfig" };
+
+        /// <summary>A task's row in the game's TaskConfig: the section by type, the id by position.</summary>
+        static XElement TaskRow(int type, int id)
+        {
+            XElement[] rows = type >= 1 && type <= 4 ? GameTable("TaskConfig", taskSections[type - 1]) : new XElement[0];
+            return id >= 1 && id <= rows.Length ? rows[id - 1] : null;
+        }
+
+        static int Attr(XElement row, string name) { return row.Attribute(name) == null ? 0 : (int)row.Attribute(name); }
+
         // ok when the task is finished and not yet claimed; the rewards go to the account (hunli
         // to its first top) at rate 1.
         public SpObject CG_GET_TASK_REWARD(SpObject req)
         {
             Player p = world.Player(Str(req, "account"));
             TaskState t = p == null ? null : Tasks(p).FirstOrDefault(x => x.task_type == Int(req, "task_type") && x.task_id == Int(req, "task_id"));
-            TaskConfig c = t == null ? null : world.task_configs.FirstOrDefault(x => x.task_type == t.task_type && x.task_id == t.task_id);
-            if (c == null || t.status != 0 || t.task_value < c.target) return Sp("ok", false);
+            XElement c = t == null ? null : TaskRow(t.task_type, t.task_id);
+            if (c == null || t.status != 0 || t.task_value < Attr(c, "taskValue")) return Sp("ok", false);
             t.status = 2;
-            p.gold += c.gold;
-            p.exp += c.exp;
+            p.gold += Attr(c, "rewardGold");
+            p.exp += Attr(c, "rewardExp");
             Top top = world.tops.FirstOrDefault(x => x.owner == p.account);
-            if (top != null) top.hunli += c.hunli;
+            if (top != null) top.hunli += Attr(c, "rewardHunli");
             return Sp("ok", true, "rate", 1, "top_id", top == null ? 0 : top.top_id);
         }
 

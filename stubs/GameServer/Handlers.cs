@@ -1,6 +1,9 @@
 // The game-server stand-in's answers to the start-up and login protocols.
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 
 namespace GameServer
 {
@@ -16,6 +19,18 @@ namespace GameServer
             foreach (T item in items) a.Append(map(item));
             return a;
         }
+        static readonly Dictionary<string, XElement[]> tables = new Dictionary<string, XElement[]>();
+
+        /// <summary>The rows of a section of one of the game's config tables, which the server shares.</summary>
+        static XElement[] GameTable(string file, string section)
+        {
+            XElement[] rows;
+            if (!tables.TryGetValue(file + "/" + section, out rows))
+                tables[file + "/" + section] = rows = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Resources/Config/" + file + ".xml"))
+                    .Root.Element(section).Elements("row").ToArray();
+            return rows;
+        }
+
         static string Str(SpObject req, string key) { return req[key] == null ? "" : req[key].AsString(); }
         static int Int(SpObject req, string key) { return req[key] == null ? 0 : req[key].AsInt(); }
 

@@ -110,17 +110,6 @@ namespace GameServer
         public long task_left_time;
     }
 
-    /// <summary>A task's target and rewards, as the game's TaskConfig has them.</summary>
-    public class TaskConfig
-    {
-        public int task_type;
-        public int task_id;
-        public int target;
-        public int gold;
-        public int exp;
-        public int hunli;
-    }
-
     public class Coach
     {
         public string account;
@@ -153,7 +142,6 @@ namespace GameServer
         public bool recharge_open;
         public List<Dictionary<string, int>> goods = new List<Dictionary<string, int>>();
         public List<string> orders = new List<string>();
-        public List<TaskConfig> task_configs = new List<TaskConfig>();
 
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 
