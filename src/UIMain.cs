@@ -1385,8 +1385,11 @@ public class UIMain:UIBaseWindow
                     Message.Send(MsgType.CG_TOP_CHANGE_NAME, topRequest, Top_Change_Name_Callback, true);
                 }
                 break;
+            case "nfc_id_get":
             case "qrcode_get":
                 string qrcode = (string)message.Body;
+                // UIScan hands an NFC id here as nfc_id_get: it activates as type 1, a QR code as type 2.
+                int tagType = message.Name == "nfc_id_get" ? 1 : 2;
                 // The unwrap path first asks for the scanned top's info, so it can be checked
                 // against the shown top before unwrapping.
                 if (isUnwrap)
@@ -1397,14 +1400,14 @@ public class UIMain:UIBaseWindow
                 }
                 else if (GameData.playerData.account == string.Empty || GameData.playerData.activatedTops.Count == 0)
                 {
-                    SpObject dispalyMsg = new SpObject(SpObject.ArgType.Table, "type", 2, "id", qrcode, "account", GameData.playerData.account);
+                    SpObject dispalyMsg = new SpObject(SpObject.ArgType.Table, "type", tagType, "id", qrcode, "account", GameData.playerData.account);
                     Message.Send(MsgType.CG_ACTIVE_TOP, dispalyMsg, Active_Top_Callback, true);
                 }
                 else 
                 {
                     UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_if_activite_top_or_nor", GameData.playerData.name), delegate(GameObject go) {
                         SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
-                            SpObject dispalyMsgObj = new SpObject(SpObject.ArgType.Table, "type", 2, "id", qrcode, "account", GameData.playerData.account);
+                            SpObject dispalyMsgObj = new SpObject(SpObject.ArgType.Table, "type", tagType, "id", qrcode, "account", GameData.playerData.account);
                             Message.Send(MsgType.CG_ACTIVE_TOP, dispalyMsgObj, Active_Top_Callback, true);
                             UIManager.GetInstance().CloseMessageBox();
                         }, delegate(GameObject go) {

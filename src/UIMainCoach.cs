@@ -56,24 +56,52 @@ public class UIMainCoach : UIBaseWindow
         RegisterMessage(this, MessageList);
         UIManager.GetInstance().ShowBackgroundByType(BackgroundImgType.Main_BG);
         UpdateView();
-        GetStudents();
+        // The saved profile keeps no guilds: the coach logs in again with the saved account and
+        // password, as the player's home reloads the profile on show, and the reply asks for the
+        // students.
+        SpObject req = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account, "pwd", GameData.playerData.coach_pwd);
+        Message.Send(MsgType.CG_COACH_LOGIN, req, Coach_Login_Callback);
     }
 
     public override void HideWindowDirectly()
     {
         base.HideWindowDirectly();
         RemoveMessage(this, MessageList);
+        Message.RemoveProtocolCallback(MsgType.CG_COACH_LOGIN, Coach_Login_Callback);
         Message.RemoveProtocolCallback(MsgType.CG_GET_UNION_MEMBERS, Get_Union_Members_Callback);
         Message.RemoveProtocolCallback(MsgType.CG_GET_CHAT_TIPS, Get_Chat_Tips_Callback);
     }
 
+    public void Coach_Login_Callback(TimeCode timeCode, SpObject response = null, SpObject request = null)
+    {
+        if (timeCode == TimeCode.OK && response["err_code"].AsInt() == 0)
+        {
+            SpObject unionIds = response["union_ids"];
+            if (unionIds != null)
+            {
+                GameData.playerData.union_list.Clear();
+                for (int i = 0; i < unionIds.GetCount(); i++)
+                {
+                    GameData.playerData.union_list.Add(unionIds[i].AsInt());
+                }
+            }
+            UpdateView();
+            GetStudents();
+        }
+    }
+
     /// <summary>
-    /// Asks for the selected guild's students and for who has written to the coach.
+    /// Asks for the selected guild's students and for who has written to the coach; with no such
+    /// guild it shows none.
     /// </summary>
     private void GetStudents()
     {
         if (GameData.curSelectUnion >= GameData.playerData.union_list.Count)
+        {
+            students = null;
+            UpdateStudents();
             return;
+        }
         SpObject req = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account, "union_id", GameData.playerData.union_list[GameData.curSelectUnion]);
         Message.Send(MsgType.CG_GET_UNION_MEMBERS, req, Get_Union_Members_Callback);
         Message.Send(MsgType.CG_GET_CHAT_TIPS, new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account, "acc_type", 1), Get_Chat_Tips_Callback);
@@ -164,6 +192,7 @@ public class UIMainCoach : UIBaseWindow
             {
                 SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
                 GameData.curSelectUnion = index;
+                GetStudents();
                 UIChangeName.changeType = 2;
                 UIManager.GetInstance().ShowWindow(WindowID.WindowID_ChangeName);
             };

@@ -490,7 +490,9 @@ public class UIMonthMatchRoom : UIBaseWindow
 			{
 				GameData.modelMonthMatchData.final_member_infos = response["member_infos"];
 				// The final member list is kept and loaded into the final model before the VS
-				// window opens, which reads from that model.
+				// window opens, which reads from that model. The model is emptied first, so a final
+				// entered again holds each player once.
+				GameData.modelMonthMatchData.finalModelData.ResetData();
 				GameData.modelMonthMatchData.finalModelData.AddPlayers(GameData.modelMonthMatchData.final_member_infos);
 				UIManager.GetInstance().ShowWindow(WindowID.WindowID_MonthFinalMatchVS);
 			}

@@ -100,8 +100,9 @@ public class UIScan : UIBaseWindow
 
     /// <summary>
     /// In the Login and Activate modes a tag read here does what UILogin and UIMain do with a QR
-    /// code: it logs in, or activates the top for the account on the home screen. A tag read by
-    /// NFC or on the plate goes as an NFC id.
+    /// code: it logs in, or goes back to the home screen and is handed to UIMain's activation,
+    /// which asks first when the account has tops. A tag read by NFC or on the plate goes as an
+    /// NFC id.
     /// </summary>
     private void UseTag(string id, bool isQrCode)
     {
@@ -115,8 +116,10 @@ public class UIScan : UIBaseWindow
         {
             UIManager.GetInstance().ShowWindow(WindowID.WindowID_Main);
             UIMain main = UIManager.GetInstance().GetGameWindowScript<UIMain>(WindowID.WindowID_Main);
-            SpObject req = new SpObject(SpObject.ArgType.Table, "type", isQrCode ? 2 : 1, "id", id, "account", GameData.playerData.account);
-            Message.Send(MsgType.CG_ACTIVE_TOP, req, main.Active_Top_Callback);
+            // Only the activation's reply loads the profile: a load from the show as well could
+            // answer after it and show the first top again.
+            main.StopCoroutine("GetPlayerInfo");
+            main.OnMessage(new Notification(isQrCode ? "qrcode_get" : "nfc_id_get", id));
         }
     }
 

@@ -29,7 +29,7 @@ public class TaskTests
             "type Content/Notice/Release/ScrollView/input 明天上午九点集合训练", "click Content/Notice/Release/btnRelease",
             "click Content/Task/Release/btnTask3", "click Content/Task/Release/btnRelease", "show",
             "click Content/Notice/Show/btnReAgain", "click Content/Task/Show/btnReAgain", "show",
-            "click btnUnion1", "click btnDelete", "show", "click UINotice/Content/btnClose", "show"));
+            "click btnUnion1", "click btnUnion2", "show", "click UINotice/Content/btnClose", "show"));
         Assert.Contains("title \"星火战队\"", shows[0]);
         Assert.Contains("lblNotice \"周六下午训练，请准时到场\"", shows[0]);
         Assert.Contains("Tips \"公告内容不能少于6个字\"", shows[1]);
@@ -38,7 +38,7 @@ public class TaskTests
         Assert.Contains("lblTask \"参加1场小型赛\"", shows[2]);
         Assert.Contains("Label \"1天\"", shows[3]);
         Assert.Contains("Label \"6小时\"", shows[3]);
-        Assert.DoesNotContain("lblNotice", shows[4]);
+        Assert.Contains("lblNotice \"明天上午九点集合训练\"", shows[4]);
         Assert.DoesNotContain("UINotice", shows[5]);
     }
 
@@ -73,6 +73,19 @@ public class TaskTests
             "click btnQrCode", "qr TOP0003", "click BtnTask", "show"));
         Assert.Contains("UITask", shows[0]);
         Assert.DoesNotContain("本周赢得10场对战", shows[0]);
+    }
+
+    [Fact]
+    public void CoachHomeAfterARestartShowsTheGuildsAndTheirStudents()
+    {
+        // Both runs keep PlayerPrefs in one folder: the host takes the last --data given.
+        string[] data = { "--data", Directory.CreateTempSubdirectory("tops-test-").FullName };
+        Play.Start(null, data, CoachLogin);
+        string[] shows = Play.Shows(Play.Start(null, data, "show", "click Union1", "show", "click btnNotice", "show"));
+        Directory.Delete(data[1], true);
+        Assert.Contains("name \"小红\"", shows[0]);
+        Assert.Contains("name \"小亮\"", shows[1]);
+        Assert.Contains("title \"星火战队\"", shows[2]);
     }
 
     [Fact]
