@@ -15,16 +15,17 @@ public class BattleTests
     }
 
     [Fact]
-    public void CoachChoosesAMatchTypeAndATypedStakeMustBeANumber()
+    public void CoachChoosesAMatchTypeAndATypedStakeTakesDigitsOnly()
     {
-        string[] shows = Play.Shows(Play.Run(CoachLogin, "click btnMatch", "click btnSmall", "type SmallHunliSelect/Input abc", "click btnOK", "show",
+        string[] shows = Play.Shows(Play.Run(CoachLogin, "click btnMatch", "click btnSmall", "type SmallHunliSelect/Input 12a", "show", "click btnOK", "show",
             "click btnClose", "click btnNormal", "show", "click btnClose", "show", "click btnClose", "show"));
-        Assert.Contains("Tips \"魂力必须是100的整数倍\"", shows[0]);
-        Assert.Contains("Input []", shows[0]);
-        Assert.Contains("text \"教练赛\"", shows[1]);
-        Assert.Contains("UIMatchTypeSelect", shows[2]);
-        Assert.Contains("btnNormal", shows[2]);
-        Assert.Contains("UIMainCoach", shows[3]);
+        Assert.Contains("Input [12]", shows[0]);
+        Assert.Contains("Tips \"魂力必须是100的整数倍\"", shows[1]);
+        Assert.Contains("Input []", shows[1]);
+        Assert.Contains("text \"教练赛\"", shows[2]);
+        Assert.Contains("UIMatchTypeSelect", shows[3]);
+        Assert.Contains("btnNormal", shows[3]);
+        Assert.Contains("UIMainCoach", shows[4]);
     }
 
     [Fact]

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using UnityEngine;
 
 public class UIRect : MonoBehaviour
@@ -81,22 +82,25 @@ public class UIProgressBar : UIWidgetContainer
 
 public class UIInput : MonoBehaviour
 {
+    public enum Validation { None, Integer }
+
     public UILabel label;
     public string defaultText = "";
     public int characterLimit;
+    public Validation validation = Validation.None;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public List<EventDelegate> onSubmit = new List<EventDelegate>();
     [SerializeField] string mValue = "";
 
     public static UIInput current;
 
-    /// <summary>Setting a new value runs onChange, as NGUI does.</summary>
+    /// <summary>Setting a new value drops the characters validation refuses and runs onChange, as NGUI does.</summary>
     public string value
     {
         get { return mValue; }
         set
         {
-            value = value ?? "";
+            value = Validate(value ?? "");
             if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
             if (value == mValue) return;
             mValue = value;
@@ -104,6 +108,16 @@ public class UIInput : MonoBehaviour
             EventDelegate.Execute(onChange);
             current = null;
         }
+    }
+
+    /// <summary>Integer keeps digits, and '-' only as the first character.</summary>
+    string Validate(string text)
+    {
+        if (validation == Validation.None) return text;
+        StringBuilder sb = new StringBuilder(text.Length);
+        foreach (char ch in text)
+            if ((ch >= '0' && ch <= '9') || (ch == '-' && sb.Length == 0)) sb.Append(ch);
+        return sb.ToString();
     }
 
     public void Submit()
