@@ -19,7 +19,7 @@ public class ShopTests
     [Fact]
     public void TheEnglishBuildNeedsAnActivatedTopToOpenTheShop()
     {
-        string screen = Play.Start(null, new[] { "--language", "EN_US", "--store-version", "1.0.0" }, "click BtnShop", "show");
+        string screen = Play.Start(null, new[] { "--language", "EN_US" }, "click BtnShop", "show");
         Assert.Contains("Tips \"You need an activated top to open the shop.\"", screen);
         Assert.DoesNotContain("UIShop", screen);
     }

@@ -18,7 +18,7 @@ public class SmallMatchTests
     }
 
     [Fact]
-    public void EightTopsPlayTheirRoundsToTheRankingThatAPlayerSeesToo()
+    public void EightTopsPlayTheirRoundsToTheRankingWhoseRewardsAPlayerGets()
     {
         string output = Play.Run(CoachLogin, "click btnMatch", "click btnSmall", "click btnValue1", Register(1, 3, 4, 5, 6, 7, 8, 15), "show",
             "click btnStartMatch", "show", "click btnOK", "wait 2.2", "show",
@@ -26,7 +26,7 @@ public class SmallMatchTests
             "click btnResult", "click btnLeftWin", "click btnAgain", "click btnRightWin", "show",
             LeftWins(4), "click btnNext", "show", LeftWins(2), "click btnNext", LeftWins(1), "click btnNext", "show",
             "click btnGoldTips", "show", "click btnClose", "click btnClose",
-            "click btnSetting", "click btnLogout", "click HeadIcon", "click btnLogin", "click btnQrCode", "qr TOP0003",
+            "click btnSetting", "click btnLogout", "click HeadIcon", "click btnLogin", "click btnQrCode", "qr TOP0003", "show",
             "click btnMatchResult", "show");
         string[] shows = Play.Shows(output);
         Assert.Contains("lblCnt \"8/20\"", shows[0]);
@@ -42,9 +42,12 @@ public class SmallMatchTests
         Assert.Equal(8, Count(shows[6], "SmallMatchRankItem(Clone)"));
         Assert.Contains("lblHunli \"300\"", shows[6]);
         Assert.Contains("Tips \"每天只有前3场小型赛可以获得金币奖励\"", shows[7]);
-        Assert.Contains("Title \"小型赛\"", shows[8]);
-        Assert.Contains("lblName \"小红\"", shows[8]);
-        Assert.Equal(8, Count(shows[8], "SmallMatchRankItem(Clone)"));
+        // 小红's top and account got the reward of its row: 3000 gold and 1000 hunli before.
+        Assert.Contains("lblCnt \"3010\"", shows[8]);
+        Assert.Contains("hunliValue \"魂力：1050\"", shows[8]);
+        Assert.Contains("Title \"小型赛\"", shows[9]);
+        Assert.Matches("lblName \"小红\"\n.*\n.*Reward\n +lblHunli \"50\"\n +lblExp \"40\"\n +lblGold \"10\"", shows[9]);
+        Assert.Equal(8, Count(shows[9], "SmallMatchRankItem(Clone)"));
     }
 
     [Fact]

@@ -53,9 +53,11 @@ public class TaskTests
     }
 
     [Fact]
-    public void CoachAssessmentFigures()
+    public void CoachAssessmentFiguresCountASettledMatch()
     {
-        string screen = Play.Run(CoachLogin, "click btnAssessData", "show", "click UICoachAssessData/Content/btnClose", "show");
+        string screen = Play.Run(CoachLogin, "click btnAssessData", "show", "click UICoachAssessData/Content/btnClose", "show",
+            "click btnMatch", "click btnNormal", "click btn1v1", "nfc 04A10001", "wait 0.5", "nfc 04A10003", "click SelectValue/Value_1/btn",
+            "wait 5", "click btnJiesuan", "nfc 04A10001", "wait 1", "click btnClose", "click btnClose", "click btnAssessData", "show");
         string[] shows = Play.Shows(screen);
         Assert.Contains("lbl1v1Cnt \"3\"", shows[0]);
         Assert.Contains("lblTopCnt1 \"16\"", shows[0]);
@@ -64,6 +66,8 @@ public class TaskTests
         Assert.Contains("lblUnionMemCnt \"3\"", shows[0]);
         Assert.Contains("lblTime \"", shows[0]);
         Assert.DoesNotContain("UICoachAssessData", shows[1]);
+        Assert.Contains("lbl1v1Cnt \"4\"", shows[2]);
+        Assert.Contains("lblTopCnt1 \"18\"", shows[2]);
     }
 
     [Fact]

@@ -35,13 +35,15 @@ public class TopTests
     }
 
     [Fact]
-    public void TrainingATopAddsHunliAndStartsTheCountdown()
+    public void ATopWhoseTrainingRanOutTrainsAgainAndTheProfileCountsDown()
     {
-        string screen = Play.Shows(Play.As("10001", "click btnHunliAdd", "show"))[0];
-        Assert.Contains("Tips \"训练成功！烈焰战神获得100魂力\"", screen);
-        Assert.Contains("hunliValue \"魂力：1300\"", screen);
-        Assert.Matches("lblLeftTime \"0(8:00:00|7:59:5)", screen);
-        Assert.DoesNotContain("btnHunliAdd", screen);
+        // 10002's top was trained before and its training is over.
+        string[] shows = Play.Shows(Play.As("10002", "click btnHunliAdd", "show", "wait 2", "click BtnShop", "click btnClose", "show"));
+        Assert.Contains("Tips \"训练成功！冰霜巨龙获得100魂力\"", shows[0]);
+        Assert.Contains("hunliValue \"魂力：1100\"", shows[0]);
+        Assert.Matches("lblLeftTime \"0(8:00:00|7:59:5)", shows[0]);
+        Assert.DoesNotContain("btnHunliAdd", shows[0]);
+        Assert.Matches("lblLeftTime \"07:59:[0-5]\\d\"", shows[1]);
     }
 
     [Fact]

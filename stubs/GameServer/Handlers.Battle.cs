@@ -52,7 +52,8 @@ namespace GameServer
         // the stake for a win, a twentieth for a loss) and counts the match. A coach's players also
         // get the coach reward, coach_rewards[0] for a win and [1] for a loss. A used halo or skin
         // adds a tenth of the stake to a top's hunli. The per-seat lists follow the seats;
-        // left_result and right_result hold the same for each side, with its coach reward.
+        // left_result and right_result hold the same for each side, with its coach reward. The
+        // coach's assessment figures count the match.
         SpObject SetResult(SpObject req)
         {
             Match m = world.matches.FirstOrDefault(x => x.pk_key == Str(req, "pk_key"));
@@ -61,6 +62,12 @@ namespace GameServer
             m.settled = true;
             int n = m.tops.Count, half = n / 2, stake = m.hunli;
             Coach c = world.coaches.FirstOrDefault(x => x.account == m.coach_account);
+            if (c != null)
+            {
+                if (n == 2) c.m1v1_cnt++;
+                else if (n == 4) c.m2v2_cnt++;
+                else c.m3v3_cnt++;
+            }
             int[][] coachRewards = c == null ? new int[0][] : new[] { new[] { 10, 50, stake / 10 }, new[] { 5, 20, stake / 20 } };
             var exps = new List<int>(); var extras = new List<SpObject>(); var coached = new List<bool>(); var won = new List<bool>();
             var counted = new HashSet<Player>();

@@ -17,14 +17,14 @@ namespace GameServer
             return world.tops.FirstOrDefault(t => t.top_id == Int(req, "top_id") && t.owner == account && account != "");
         }
 
-        // err_code 0 trained (hunli gained), 1 trained already or not the player's top.
+        // err_code 0 trained (hunli gained), 1 in training or not the player's top.
         public SpObject CG_TOP_TRAIN(SpObject req)
         {
             Top top = OwnTop(req);
-            if (top == null || top.is_train) return Sp("err_code", 1);
+            if (top == null || top.Training) return Sp("err_code", 1);
             top.hunli += TrainHunli;
             top.is_train = true;
-            top.left_time = 8 * 3600;
+            top.train_end = World.EndTime(8 * 3600);
             return Sp("err_code", 0, "hunli", TrainHunli);
         }
 

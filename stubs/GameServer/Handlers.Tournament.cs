@@ -1,7 +1,9 @@
 // The game-server stand-in's answers for the tournaments: the small match's results, the
-// month-match rooms with their groups and final, a player's last result.
+// month-match rooms with their groups and final, a player's last result, and the rewards of
+// the rankings.
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Linq;
 
 namespace GameServer
 {
@@ -26,28 +28,49 @@ namespace GameServer
 
         /// <summary>
         /// Keeps a finished match's ranking (player_infos, champion first) under its key; each
-        /// player in it gets the key as the last match to look up.
+        /// player in it gets the key as the last match to look up, and its top and account the
+        /// reward the ranking shows for its place (PKConfig: the small match's, or a group's).
         /// </summary>
         void RecordResult(string key, int type, string roomName, SpObject infos)
         {
             MatchResult r = new MatchResult { match_type = type, room_name = roomName };
+            XElement[] rewards = GameTable("PKConfig", type == 1 ? "OfficialSmallConfig" : "OfficialNormalConfig");
             for (int i = 0; infos != null && i < infos.GetCount(); i++)
             {
                 Top t = world.tops.FirstOrDefault(x => x.top_id == Int(infos[i], "top_id"));
                 Player p = t == null ? null : world.Player(t.owner);
                 r.rows.Add(new ResultRow { player_no = Int(infos[i], "player_no"), char_name = p == null ? "" : p.name, top_name = t == null ? "" : t.name });
-                if (p != null) p.match_pk_key = key;
+                if (p == null) continue;
+                p.match_pk_key = key;
+                XElement reward = rewards[RewardRank(i + 1, infos.GetCount()) - 1];
+                t.hunli += Attr(reward, "hunli");
+                p.exp += Attr(reward, "exp");
+                p.gold += Attr(reward, "gold");
             }
             world.results[key] = r;
         }
 
-        // A coach's small match, ranked champion first; every entry carries the match's key.
+        /// <summary>The place whose reward a row shows (PKConfig.GetRankByCnt): the fourth row
+        /// shares the third place's when the count halves down to 4; past the fourth, the fourth's.</summary>
+        static int RewardRank(int row, int count)
+        {
+            if (row != 4) return System.Math.Min(row, 4);
+            while (count > 4) count = (count + 1) / 2;
+            return count == 4 ? 3 : 4;
+        }
+
+        // A coach's small match, ranked champion first; every entry carries the match's key. It
+        // counts with its tops in the coach's assessment figures.
         public SpObject CG_SET_10V10_RESULT(SpObject req)
         {
             SpObject infos = req["player_infos"];
-            bool ok = world.coaches.Any(c => c.account == Str(req, "coach_account")) && infos != null && infos.GetCount() > 0;
-            if (ok) RecordResult(Str(infos[0], "small_key"), 1, "", infos);
-            return Sp("ok", ok);
+            Coach c = world.Coach(Str(req, "coach_account"));
+            bool ok = c != null && infos != null && infos.GetCount() > 0;
+            if (!ok) return Sp("ok", false);
+            RecordResult(Str(infos[0], "small_key"), 1, "", infos);
+            c.m10v10_cnt++;
+            c.m10v10_top_cnt += infos.GetCount();
+            return Sp("ok", true);
         }
 
         // match_type 0 when the player has no result.

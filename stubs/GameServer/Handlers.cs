@@ -98,8 +98,8 @@ namespace GameServer
 
         static SpObject TopInfo(Top t)
         {
-            return Sp("type", t.type, "name", t.name, "hunli", t.hunli, "top_id", t.top_id, "is_train", t.is_train,
-                "win_cnt", t.win_cnt, "all_cnt", t.all_cnt, "left_time", t.left_time,
+            return Sp("type", t.type, "name", t.name, "hunli", t.hunli, "top_id", t.top_id, "is_train", t.Training,
+                "win_cnt", t.win_cnt, "all_cnt", t.all_cnt, "left_time", t.Training ? (int)(t.train_end - World.Now) : 0,
                 "accessory_datas", Items(t.accessories, a => Sp("type", a.type, "left_time", a.left_time, "left_cnt", a.left_cnt, "is_use", a.is_use)));
         }
 

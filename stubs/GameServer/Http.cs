@@ -75,7 +75,8 @@ namespace GameServer
 
         string Store(HttpListenerRequest r)
         {
-            string v = world.store_version;
+            string v;
+            if (!world.store_versions.TryGetValue(r.QueryString["appid"] ?? r.QueryString["id"] ?? r.QueryString["package"] ?? "", out v)) return "error";
             if (r.Url.AbsolutePath.Contains("lookup")) return JsonSerializer.Serialize(new { resultCount = 1, results = new[] { new { version = v } } });
             if (r.Url.AbsolutePath.Contains("mapp_info")) return JsonSerializer.Serialize(new { app = new[] { new { versionName = v } } });
             return JsonSerializer.Serialize(new { version = v });

@@ -1,5 +1,6 @@
 // Runs the game-server stand-in alone: `dotnet run --project stubs/GameServer [-- --port 5678]`.
-// It serves the game on 127.0.0.1:5678, the pay endpoint on 6808 and the store lookup on 6809.
+// It serves the game on 127.0.0.1:5678, the pay endpoint on 6808 and the store lookup on 6809;
+// with --port N, on N, N+1 and N+2.
 using System;
 using System.IO;
 using System.Threading;
@@ -12,7 +13,12 @@ namespace GameServer
         {
             int port = 5678;
             for (int i = 0; i < args.Length; i++)
-                if (args[i] == "--port") port = int.Parse(args[++i]);
+                if (args[i] == "--port")
+                {
+                    port = int.Parse(args[++i]);
+                    Http.PayPort = port + 1;
+                    Http.StorePort = port + 2;
+                }
             StartAll(port);
             Console.WriteLine("game server on 127.0.0.1:" + port + ", pay on " + Http.PayPort + ", store on " + Http.StorePort);
             Thread.Sleep(Timeout.Infinite);

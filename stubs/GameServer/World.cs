@@ -28,10 +28,13 @@ namespace GameServer
         public bool is_train;
         public int win_cnt;
         public int all_cnt;
-        public int left_time;
+        /// <summary>When the top's training ends, in Unix seconds; once past, the top trains again.</summary>
+        public long train_end;
         public List<Accessory> accessories = new List<Accessory>();
         /// <summary>The hunli the top had when activated (every top starts with 1000); the rank of hunli gained counts from it.</summary>
         public int start_hunli = 1000;
+
+        public bool Training { get { return is_train && !World.Expired(train_end); } }
     }
 
     public class TaskState
@@ -137,8 +140,9 @@ namespace GameServer
         /// <summary>The tasks and activities a new account starts with.</summary>
         public List<TaskState> new_tasks = new List<TaskState>();
         public List<Activity> new_activities = new List<Activity>();
-        /// <summary>The version the app stores report.</summary>
-        public string store_version;
+        /// <summary>The version the app stores report, by the app asked (the QQ store's appid, the
+        /// App Store's id, the Android store's package).</summary>
+        public Dictionary<string, string> store_versions = new Dictionary<string, string>();
         public bool recharge_open;
         public List<Dictionary<string, int>> goods = new List<Dictionary<string, int>>();
         public List<string> orders = new List<string>();

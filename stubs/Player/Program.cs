@@ -3,7 +3,7 @@
 //   --data DIR     where PlayerPrefs and the screenshot are kept (default: a folder in /tmp)
 //   --verbose      also print the game's Debug.Log lines (on standard error)
 //   --no-server    start no game-server stand-in (a server run alone, or none at all)
-//   --store-version V   the version the app stores report (default: the seed's)
+//   --store-version V   the version the store that the running build asks reports (default: the seed's)
 //   --language L   the build's language, ZH_CN (default) or EN_US
 //   --bind-gift    the bind-gift button shown on the home screen (GameData.isOpenBindGift, a
 //                  release switch that is off in this build)
@@ -46,7 +46,9 @@ public static class Program
         if (server)
         {
             host.server = GameServer.Program.StartAll(Config.serverPort);
-            if (storeVersion != null) host.server.world.store_version = storeVersion;
+            // the store the running build asks: the QQ store for the Chinese build, the English
+            // build's Android store
+            if (storeVersion != null) host.server.world.store_versions[host.language == Language.EN_US ? "com.VallaLor.MagicTopEng" : "YOUR_QQ_APP_ID"] = storeVersion;
         }
         host.Start(ServerType.LocalServer);
 
