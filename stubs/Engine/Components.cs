@@ -12,19 +12,12 @@ namespace UnityEngine
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
-    public class RenderTexture : Texture
-    {
-        public int depth;
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-        public bool Create() { return true; }
-        public void Release() { }
-    }
+    public class RenderTexture : Texture { }
     public sealed class Sprite : Object { }
     public sealed class AudioClip : Object { }
     public class Material : Object
     {
         public Texture mainTexture;
-        public Color color = Color.white;
     }
 
     public sealed class Camera : Behaviour
@@ -40,15 +33,11 @@ namespace UnityEngine
         }
         public float fieldOfView = 60;
         public float orthographicSize = 1;
-        public bool orthographic;
-        public float depth;
-        public int cullingMask = -1;
         public Rect rect = new Rect(0, 0, 1, 1);
         public RenderTexture targetTexture;
         public int pixelWidth { get { return (int)(Screen.width * rect.width); } }
         public int pixelHeight { get { return (int)(Screen.height * rect.height); } }
         public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
-        public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
     }
 
     public class AudioBehaviour : Behaviour { }
@@ -57,39 +46,26 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
         public bool loop;
-        public bool mute;
         public bool isPlaying { get; private set; }
         /// <summary>The last clip played once, for a reader of the state.</summary>
         public AudioClip lastOneShot;
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { lastOneShot = c; }
         public void PlayOneShot(AudioClip c, float volumeScale) { lastOneShot = c; }
     }
 
     public class Animator : Behaviour
     {
         public string state;
-        public float speed = 1;
         public void Play(string stateName) { state = stateName; }
-        public void Play(string stateName, int layer) { state = stateName; }
-        public void SetTrigger(string name) { state = name; }
-        public void SetBool(string name, bool v) { }
-        public void SetInteger(string name, int v) { }
-        public void SetFloat(string name, float v) { }
     }
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         Material m_Material;
         public Material material { get { return m_Material ?? (m_Material = new Material()); } set { m_Material = value; } }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
-        public Material[] materials { get { return new[] { material }; } }
     }
-    public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
 
     public class Collider : Component
     {
@@ -100,14 +76,4 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
     }
-
-    public sealed class ParticleSystem : Component
-    {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void Clear() { }
-    }
-
-    public sealed class Canvas : Behaviour { }
 }

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { RequireReceiver }
 
     public sealed class GameObject : Object
     {
@@ -15,8 +15,6 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_InScene;
         Transform m_Transform;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -29,7 +27,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return m_Transform; } }
-        public GameObject gameObject { get { return this; } }
         public string tag = "Untagged";
         public int layer;
         public bool activeSelf { get { return m_ActiveSelf; } }
@@ -37,7 +34,6 @@ namespace UnityEngine
         {
             get { return m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.m_GameObject.activeInHierarchy); }
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -70,27 +66,6 @@ namespace UnityEngine
             foreach (Component c in m_Components) if (c.GetType().Name == type) return c;
             return null;
         }
-        public T[] GetComponents<T>() { return m_Components.OfType<T>().ToArray(); }
-
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default(T);
-        }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            List<T> list = new List<T>();
-            Collect(this, includeInactive, list);
-            return list.ToArray();
-        }
-        static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
-        {
-            if (!includeInactive && !go.m_ActiveSelf) return;
-            list.AddRange(go.m_Components.OfType<T>());
-            foreach (Transform t in go.m_Transform.m_Children) Collect(t.m_GameObject, includeInactive, list);
-        }
         public T GetComponentInParent<T>()
         {
             for (Transform t = m_Transform; t != null; t = t.m_Parent)
@@ -107,12 +82,6 @@ namespace UnityEngine
         {
             foreach (Component c in m_Components.ToArray())
                 if (c is MonoBehaviour) PlayerLoop.Call(c, methodName, value);
-        }
-        public void BroadcastMessage(string methodName, object value = null)
-        {
-            SendMessage(methodName, value);
-            foreach (Transform t in m_Transform.m_Children.ToArray())
-                if (t.m_GameObject.activeInHierarchy) t.m_GameObject.BroadcastMessage(methodName, value);
         }
 
         /// <summary>An active object by name, or by a path from a root ("A/B/C").</summary>
@@ -159,8 +128,6 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
 
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-        public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
-        public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
         public Vector3 position
         {
             get { return m_Parent == null ? localPosition : m_Parent.position + Vector3.Scale(m_Parent.lossyScale, localPosition); }
@@ -170,7 +137,6 @@ namespace UnityEngine
         static Vector3 Inverse(Vector3 v) { return new Vector3(v.x == 0 ? 0 : 1 / v.x, v.y == 0 ? 0 : 1 / v.y, v.z == 0 ? 0 : 1 / v.z); }
 
         public Transform parent { get { return m_Parent; } set { SetParent(value); } }
-        public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
         public int childCount { get { return m_Children.Count; } }
 
         public void SetParent(Transform p) { SetParent(p, true); }
@@ -188,12 +154,8 @@ namespace UnityEngine
         }
 
         public Transform GetChild(int index) { return m_Children[index]; }
-        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
         public void SetSiblingIndex(int i) { if (m_Parent != null) { m_Parent.m_Children.Remove(this); m_Parent.m_Children.Insert(Math.Min(i, m_Parent.m_Children.Count), this); } }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
-        public void DetachChildren() { foreach (Transform t in m_Children.ToArray()) t.SetParent(null); }
 
         /// <summary>A direct child by name, or a descendant by a relative path ("A/B").</summary>
         public Transform Find(string path)
@@ -209,22 +171,9 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string name) { return Find(name); }
 
         public void Rotate(Vector3 euler) { localEulerAngles = localEulerAngles + euler; }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-        public void Translate(Vector3 v) { localPosition = localPosition + v; }
-        public void LookAt(Transform target) { }
 
         public IEnumerator GetEnumerator() { return m_Children.ToList().GetEnumerator(); }
-    }
-
-    public sealed class RectTransform : Transform
-    {
-        public Vector2 anchoredPosition;
-        public Vector2 sizeDelta;
-        public Vector2 offsetMax;
-        public Vector2 offsetMin;
-        public Rect rect { get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); } }
     }
 }

@@ -17,17 +17,9 @@ namespace UnityEngine
             return PlayerLoop.StartCoroutine(this, (IEnumerator)r, methodName);
         }
         public void StopCoroutine(string methodName) { PlayerLoop.StopCoroutines(this, c => c.methodName == methodName); }
-        public void StopCoroutine(IEnumerator routine) { PlayerLoop.StopCoroutines(this, c => c.root == routine); }
-        public void StopCoroutine(Coroutine routine) { PlayerLoop.StopCoroutines(this, c => c == routine); }
-        public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this, c => true); }
 
-        public void Invoke(string methodName, float time) { PlayerLoop.Invoke(this, methodName, time, -1); }
-        public void InvokeRepeating(string methodName, float time, float rate) { PlayerLoop.Invoke(this, methodName, time, rate); }
-        public void CancelInvoke() { PlayerLoop.CancelInvoke(this, null); }
+        public void Invoke(string methodName, float time) { PlayerLoop.Invoke(this, methodName, time); }
         public void CancelInvoke(string methodName) { PlayerLoop.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return PlayerLoop.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -36,7 +28,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal string methodName;
-        internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitFor;
         internal float resumeAt;
@@ -51,7 +42,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -64,6 +54,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1 : 0; } }
     }
 }

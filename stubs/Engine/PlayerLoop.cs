@@ -21,7 +21,7 @@ namespace UnityEngine
         static int frame;
         static float fixedTime;
 
-        class InvokeEntry { public MonoBehaviour owner; public string name; public float at, rate; }
+        class InvokeEntry { public MonoBehaviour owner; public string name; public float at; }
 
         internal static void AddRoot(GameObject go) { if (!roots.Contains(go)) roots.Add(go); }
         internal static void RemoveRoot(GameObject go) { roots.Remove(go); }
@@ -113,8 +113,6 @@ namespace UnityEngine
 
         // ---- the frame ----
 
-        public static int frameCount { get { return frame; } }
-
         /// <summary>Runs one frame of dt seconds.</summary>
         public static void Tick(float dt)
         {
@@ -152,24 +150,20 @@ namespace UnityEngine
 
         // ---- invoke ----
 
-        internal static void Invoke(MonoBehaviour mb, string name, float time, float rate)
+        internal static void Invoke(MonoBehaviour mb, string name, float time)
         {
-            invokes.Add(new InvokeEntry { owner = mb, name = name, at = Time.time + time, rate = rate });
+            invokes.Add(new InvokeEntry { owner = mb, name = name, at = Time.time + time });
         }
         internal static void CancelInvoke(MonoBehaviour mb, string name)
         {
             invokes.RemoveAll(i => i.owner == (object)mb && (name == null || i.name == name));
-        }
-        internal static bool IsInvoking(MonoBehaviour mb, string name)
-        {
-            return invokes.Any(i => i.owner == (object)mb && i.name == name);
         }
         static void RunInvokes()
         {
             foreach (InvokeEntry i in invokes.Where(x => x.at <= Time.time).ToArray())
             {
                 if (!invokes.Contains(i)) continue;
-                if (i.rate >= 0) i.at += Math.Max(i.rate, 0.001f); else invokes.Remove(i);
+                invokes.Remove(i);
                 if (!i.owner.m_Destroyed) Call(i.owner, i.name);
             }
         }
@@ -178,7 +172,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
-            Coroutine c = new Coroutine { owner = owner, root = routine, methodName = methodName };
+            Coroutine c = new Coroutine { owner = owner, methodName = methodName };
             if (routine != null && !owner.gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
@@ -242,10 +236,10 @@ namespace UnityEngine
 
         // ---- destroy ----
 
-        internal static void Destroy(Object obj, float t = 0)
+        internal static void Destroy(Object obj)
         {
             if (ReferenceEquals(obj, null)) return;
-            destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+            destroys.Add(new KeyValuePair<Object, float>(obj, Time.time));
         }
 
         static void EndOfFrame()

@@ -1,18 +1,17 @@
-// Stand-in for Unity's static services: Application, Time, Screen, Input, Debug, PlayerPrefs
-// (kept in a file) and SystemInfo.
+// Stand-in for Unity's static services: Application, Time, Screen, Input, Debug and PlayerPrefs
+// (kept in a file).
 using System;
 using Stubs;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum KeyCode { None, Escape, Return, Space, Home, Menu }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum RuntimePlatform { IPhonePlayer, Android }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+    public enum KeyCode { Escape }
+    public enum TouchPhase { Moved }
 
     public static class Application
     {
@@ -21,10 +20,6 @@ namespace UnityEngine
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static bool isPlaying = true;
         public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "tops-player");
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string version = "1.0";
-        public static int targetFrameRate = 30;
-        public static bool runInBackground;
         public static bool quitting;
 
         public static void OpenURL(string url) { Device.Record("open url " + url); }
@@ -51,15 +46,11 @@ namespace UnityEngine
         public static float deltaTime;
         public static float timeScale = 1;
         public static float fixedDeltaTime = 0.02f;
-        static readonly Stopwatch clock = Stopwatch.StartNew();
-        public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
-        public static int frameCount { get { return PlayerLoop.frameCount; } }
     }
 
     public sealed class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Screen
@@ -73,7 +64,6 @@ namespace UnityEngine
     {
         public TouchPhase phase;
         public Vector2 position;
-        public Vector2 deltaPosition;
     }
 
     public static class Input
@@ -83,15 +73,9 @@ namespace UnityEngine
         public static void Press(KeyCode key) { down.Add(key); }
         internal static void EndFrame() { down.Clear(); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
         public static int touchCount { get { return 0; } }
         public static Touch GetTouch(int i) { return new Touch(); }
         public static float GetAxis(string name) { return 0; }
-        public static bool GetMouseButton(int b) { return false; }
-        public static bool GetMouseButtonDown(int b) { return false; }
-        public static bool GetMouseButtonUp(int b) { return false; }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
     }
 
     public interface ILogger { bool logEnabled { get; set; } }
@@ -100,7 +84,6 @@ namespace UnityEngine
     {
         class Logger : ILogger { public bool logEnabled { get; set; } }
         public static ILogger logger = new Logger { logEnabled = true };
-        public static ILogger unityLogger { get { return logger; } }
         /// <summary>Set by the host to hide the game's own debug lines.</summary>
         public static bool quiet;
 
@@ -111,11 +94,7 @@ namespace UnityEngine
             Console.Error.WriteLine("[" + kind + "] " + message);
         }
         public static void Log(object message) { Write("log", message); }
-        public static void Log(object message, Object context) { Write("log", message); }
-        public static void LogFormat(string format, params object[] args) { Write("log", string.Format(format, args)); }
-        public static void LogWarning(object message) { Write("warning", message); }
         public static void LogError(object message) { Write("error", message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("error", string.Format(format, args)); }
         public static void LogException(Exception e) { Write("exception", e); }
     }
 
@@ -139,17 +118,10 @@ namespace UnityEngine
         static void Set(string key, string v) { Data[key] = v; Save(); }
 
         public static void SetInt(string key, int value) { Set(key, "i" + value); }
-        public static void SetFloat(string key, float value) { Set(key, "f" + value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, "s" + value); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int def) { string v = Get(key); return v != null && v[0] == 'i' ? int.Parse(v.Substring(1)) : def; }
-        public static float GetFloat(string key) { return GetFloat(key, 0); }
-        public static float GetFloat(string key, float def) { string v = Get(key); return v != null && v[0] == 'f' ? float.Parse(v.Substring(1), System.Globalization.CultureInfo.InvariantCulture) : def; }
-        public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string def) { string v = Get(key); return v != null && v[0] == 's' ? v.Substring(1) : def; }
-        public static bool HasKey(string key) { return Data.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
 
         public static void Save()
         {
@@ -159,20 +131,11 @@ namespace UnityEngine
         }
     }
 
-    public static class SystemInfo
-    {
-        public static string operatingSystem { get { return "Android OS (stand-in)"; } }
-        public static string deviceModel { get { return "stand-in phone"; } }
-        public static string deviceUniqueIdentifier { get { return "stand-in-device"; } }
-    }
-
     public static class Random
     {
         static System.Random rnd = new System.Random();
         /// <summary>The host's --seed: the same numbers on every run.</summary>
         public static void InitState(int seed) { rnd = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : rnd.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)rnd.NextDouble() * (max - min); }
-        public static float value { get { return (float)rnd.NextDouble(); } }
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string name, string value) { fields.Add(new KeyValuePair<string, string>(name, value)); }
-        public void AddField(string name, int value) { AddField(name, value.ToString()); }
     }
 
     public class WWW : CustomYieldInstruction, IDisposable
@@ -28,9 +27,6 @@ namespace UnityEngine
         public static int inFlight { get { return running; } }
         public string text { get; private set; }
         public string error { get; private set; }
-        public byte[] bytes { get { return text == null ? new byte[0] : System.Text.Encoding.UTF8.GetBytes(text); } }
-        public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1 : 0; } }
         public string url { get; private set; }
         public override bool keepWaiting { get { return !done; } }
 

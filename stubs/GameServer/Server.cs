@@ -48,8 +48,6 @@ namespace GameServer
             accept.Start();
         }
 
-        public void Stop() { listener.Stop(); }
-
         void Serve(TcpClient client)
         {
             try

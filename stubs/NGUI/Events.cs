@@ -38,8 +38,6 @@ public class EventDelegate
     }
 
     public static void Set(List<EventDelegate> list, Callback callback) { list.Clear(); list.Add(new EventDelegate(callback)); }
-    public static void Add(List<EventDelegate> list, Callback callback) { list.Add(new EventDelegate(callback)); }
-    public static void Add(List<EventDelegate> list, EventDelegate del) { list.Add(del); }
 
     /// <summary>A view gives a delegate as "path-to-object:Component.Method" ("." is the root).</summary>
     public static EventDelegate FromView(string value, GameObject root)
@@ -55,16 +53,10 @@ public class EventDelegate
 public class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
-    public delegate void BoolDelegate(GameObject go, bool state);
 
-    public object parameter;
     public VoidDelegate onClick;
-    public VoidDelegate onDoubleClick;
-    public BoolDelegate onPress;
-    public BoolDelegate onSelect;
 
     void OnClick() { if (onClick != null) onClick(gameObject); }
-    void OnPress(bool pressed) { if (onPress != null) onPress(gameObject, pressed); }
 
     public static UIEventListener Get(GameObject go)
     {
@@ -80,7 +72,6 @@ public class UIButton : UIButtonColor
 {
     public static UIButton current;
     public List<EventDelegate> onClick = new List<EventDelegate>();
-    public string normalSprite;
 
     /// <summary>A disabled button turns its collider off, so it takes no clicks.</summary>
     public bool isEnabled
@@ -113,13 +104,10 @@ public abstract class UITweener : MonoBehaviour
 
     public static UITweener current;
     public float duration = 1;
-    public float delay;
     public Style style = Style.Once;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     [SerializeField] float mFactor;
     [SerializeField] float mDirection = 1;
-
-    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); Sample(mFactor, false); } }
 
     void Update()
     {
@@ -154,7 +142,6 @@ public abstract class UITweener : MonoBehaviour
     }
 
     public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
-    public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
 
     public void Sample(float factor, bool isFinished) { OnUpdate(factor, isFinished); }
     protected abstract void OnUpdate(float factor, bool isFinished);

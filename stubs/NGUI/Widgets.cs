@@ -15,27 +15,23 @@ public class UIWidget : UIRect
     public Color color = Color.white;
     public int width = 100;
     public int height = 100;
-    public int depth;
 }
 
 public static class NGUIText
 {
-    public enum Alignment { Automatic, Left, Center, Right, Justified }
+    public enum Alignment { Automatic, Left, Center, Right }
 }
 
 public class UILabel : UIWidget
 {
-    public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
-    public enum Effect { None, Shadow, Outline, Outline8 }
+    public enum Overflow { ShrinkContent, ResizeFreely }
 
     [SerializeField] string mText = "";
     public string text { get { return mText; } set { mText = value ?? ""; } }
     public int fontSize = 20;
     public Color effectColor = Color.black;
-    public Effect effectStyle;
     public NGUIText.Alignment alignment = NGUIText.Alignment.Automatic;
     public Overflow overflowMethod;
-    public int maxLineCount;
 
     /// <summary>The printed size: one character is fontSize wide, a line fontSize high.</summary>
     public Vector2 localSize
@@ -69,7 +65,6 @@ public class UITexture : UIBasicSprite
 public class UIPanel : UIRect
 {
     public Vector2 clipOffset;
-    public int depth;
 }
 
 public class UIWidgetContainer : MonoBehaviour { }
@@ -105,19 +100,12 @@ public class UIInput : MonoBehaviour
             current = null;
         }
     }
-
-    public void Submit()
-    {
-        current = this;
-        EventDelegate.Execute(onSubmit);
-        current = null;
-    }
 }
 
 public class UIGrid : UIWidgetContainer
 {
     public enum Arrangement { Horizontal, Vertical }
-    public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
+    public enum Sorting { None, Alphabetic }
 
     public Arrangement arrangement = Arrangement.Horizontal;
     public Sorting sorting = Sorting.None;
@@ -168,13 +156,6 @@ public class UIScrollView : MonoBehaviour
 public class UICenterOnChild : MonoBehaviour
 {
     public GameObject centeredObject;
-    public void CenterOn(Transform t) { centeredObject = t == null ? null : t.gameObject; }
-}
-
-public class UICamera : MonoBehaviour
-{
-    public static GameObject hoveredObject;
-    public static GameObject selectedObject;
 }
 
 public static class NGUITools
@@ -193,17 +174,8 @@ public static class NGUITools
         return go;
     }
 
-    public static GameObject AddChild(GameObject parent)
-    {
-        GameObject go = new GameObject("GameObject");
-        if (parent != null) go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
     public static T FindInParents<T>(GameObject go) where T : Component
     {
         return go == null ? null : go.GetComponentInParent<T>();
     }
-
-    public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
 }

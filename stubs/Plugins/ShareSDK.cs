@@ -8,7 +8,7 @@ using UnityEngine;
 namespace cn.sharesdk.unity3d
 {
     public enum PlatformType { QQ = 24, QZone = 6 }
-    public enum ResponseState { Begin, Success, Fail, Cancel }
+    public enum ResponseState { Success, Fail }
 
     public class ContentType
     {

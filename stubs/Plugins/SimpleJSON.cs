@@ -54,8 +54,6 @@ namespace SimpleJSON
 
         public int AsInt { get { int i; return int.TryParse(Value, out i) ? i : 0; } }
 
-        public override string ToString() { return missing ? "" : element.GetRawText(); }
-
         public static bool operator ==(JSONNode a, object b)
         {
             bool aNull = ReferenceEquals(a, null) || a.missing;
@@ -63,7 +61,5 @@ namespace SimpleJSON
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(JSONNode a, object b) { return !(a == b); }
-        public override bool Equals(object o) { return this == o; }
-        public override int GetHashCode() { return base.GetHashCode(); }
     }
 }

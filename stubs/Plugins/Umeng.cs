@@ -12,7 +12,6 @@ namespace Umeng
 
         public static void StartWithAppKeyAndChannelId(string appKey, string channelId) { }
         public static void SetLogEnabled(bool value) { }
-        public static void onResume() { }
         public static void onResume(string appKey, string channelId) { }
         public static void onPause() { }
         public static void onKillProcess() { }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType { linear, easeInOutSine, easeOutQuad }
+    public enum EaseType { linear }
 
     Vector3[] path;
     float time = 1, elapsed;

@@ -18,12 +18,6 @@ public class SpObject
 
     public SpObject() : this(ArgType.Table) { }
 
-    public SpObject(object arg)
-    {
-        SpObject o = Wrap(arg);
-        mType = o.mType; mValue = o.mValue; mTable = o.mTable;
-    }
-
     public SpObject(ArgType type, params object[] args)
     {
         mType = type;
@@ -56,8 +50,6 @@ public class SpObject
     }
 
     public ArgType Type { get { return mType; } }
-    public object Value { get { return mValue; } }
-    public bool IsTable() { return mTable != null; }
     public Dictionary<object, SpObject> AsTable() { return mTable; }
 
     public void Insert(object key, object value)
