@@ -3,5 +3,4 @@ public enum UIWindowShowMode
     DoNothing,
     HideOther,
     NeedBack,
-    NoNeedBack,
 }

@@ -1,6 +1,5 @@
 public enum UIWindowType
 {
     Normal,
-    Fixed,
     PopUp,
 }
