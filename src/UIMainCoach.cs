@@ -94,6 +94,7 @@ public class UIMainCoach : UIBaseWindow
         else if (timeCode == TimeCode.TimeOut)
         {
             UIManager.GetInstance().HideNetDelay();
+            UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_network_not_good"));
         }
     }
 

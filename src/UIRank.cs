@@ -150,6 +150,7 @@ public class UIRank : UIBaseWindow
 		else if (timeCode == TimeCode.TimeOut)
 		{
 			UIManager.GetInstance().HideNetDelay();
+			UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_network_not_good"));
 		}
 	}
 

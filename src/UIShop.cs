@@ -165,6 +165,7 @@ public class UIShop : UIBaseWindow
         else if (timeCode == TimeCode.TimeOut)
         {
             UIManager.GetInstance().HideNetDelay();
+            UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_network_not_good"));
         }
     }
 }
