@@ -27,11 +27,23 @@ public class ActivityTests
         Assert.Contains("Background (Main_BG)", shows[2]);
     }
 
+    /// <summary>Spins the open wheel and waits, a second at a time up to 20 s, until it stops and
+    /// shows its reward tip.</summary>
+    static void Spin(Phone phone)
+    {
+        phone.Do("click btnStart");
+        for (int i = 0; i < 20; i++)
+            if (phone.Do("wait 1", "show").Contains("UITips")) return;
+        throw new TimeoutException("the wheel did not stop");
+    }
+
     [Fact]
     public void SignInWheelGivesTodaysDoubledGoldOnce()
     {
-        string[] shows = Play.Shows(Play.As("10001", "click btnActivity", "click btnSign", "click Day_4/Icon", "show",
-            "click btnStart", "wait 16", "click LuckyPlate/mask", "click Day_4/Icon", "show",
+        using Phone phone = new Phone(Play.FreePort(), true, "10001");
+        string before = phone.Do("click btnActivity", "click btnSign", "click Day_4/Icon", "show");
+        Spin(phone);
+        string[] shows = Play.Shows(before + phone.Do("click LuckyPlate/mask", "click Day_4/Icon", "show",
             "click btnClose", "wait 1", "show", "click btnActivity", "click btnSign", "show"));
         Assert.Contains("lblName \"陀螺\"\n        lblCnt \"x1\"", shows[0]);
         Assert.Contains("lblName \"金币\"\n        lblCnt \"400\"", shows[0]);
@@ -45,8 +57,10 @@ public class ActivityTests
     [Fact]
     public void HeroDrawWorksWithoutASignInActivity()
     {
-        string[] shows = Play.Shows(Play.As("10002", "click btnActivity", "show",
-            "click btnStartGet", "click btnStart", "wait 16", "click LuckyPlate/mask", "show"));
+        using Phone phone = new Phone(Play.FreePort(), true, "10002");
+        string before = phone.Do("click btnActivity", "show", "click btnStartGet");
+        Spin(phone);
+        string[] shows = Play.Shows(before + phone.Do("click LuckyPlate/mask", "show"));
         Assert.Contains("lblMyRank \"未上榜\"", shows[0]);
         Assert.Contains("Label \"开始抽奖\"", shows[0]);
         Assert.Contains("Label \"已抽奖\"", shows[1]);

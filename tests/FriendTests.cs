@@ -2,14 +2,15 @@ using Xunit;
 
 public class FriendTests
 {
-    /// <summary>One game server for several runs, as two phones meet on one server: the host options.</summary>
-    static string[] SharedServer()
+    /// <summary>One game server for several runs, as two phones meet on one server: a run that holds
+    /// it until the test ends, and the options of the runs that use it.</summary>
+    static Phone SharedServer(out string[] options)
     {
         int port = Play.FreePort();
-        GameServer.Http.PayPort = port + 1;
-        GameServer.Http.StorePort = port + 2;
-        GameServer.Program.StartAll(port);
-        return new[] { "--no-server", "--port", port.ToString() };
+        Phone server = new Phone(port, true);
+        server.Do();
+        options = new[] { "--no-server", "--port", port.ToString() };
+        return server;
     }
 
     /// <summary>What each show printed, without the commands after it.</summary>
@@ -31,7 +32,7 @@ public class FriendTests
     [Fact]
     public void RequestSentAsOnePlayerShowsUpForTheOther()
     {
-        string[] server = SharedServer();
+        using Phone host = SharedServer(out string[] server);
         string[] sent = Screens(Play.Start("10001", server, "click BtnCommunity", "click btnAddFriend", "show",
             "click AddFriendItem1/btnAdd", "click AddFriendItem2/btnAdd", "show"));
         Assert.Contains("name \"小华\"", sent[0]);
@@ -115,7 +116,7 @@ public class FriendTests
     [Fact]
     public void MessageSentAsOnePlayerAppearsInTheOthersChat()
     {
-        string[] server = SharedServer();
+        using Phone host = SharedServer(out string[] server);
         string sent = Screens(Play.Start("10001", server, "click BtnCommunity", "click 10002/Player/btnChat2",
             "type Content/input 在吗", "click btnSend", "show"))[0];
         Assert.Contains("lblMsg \"小明：在吗\"", sent);

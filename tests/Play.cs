@@ -22,7 +22,7 @@ static class Play
         Directory.CreateDirectory(data);
         if (account != null) File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"account\":\"s" + account + "\"}");
         // A run whose servers could not take their ports (taken meanwhile by another run) ends
-        // at once with an error; it is started again on other ports.
+        // at once with exit code 2; it is started again on other ports. Any other failed run fails.
         for (int attempt = 1; ; attempt++)
         {
             ProcessStartInfo start = new ProcessStartInfo("dotnet", new[] { typeof(Host).Assembly.Location, "--data", data, "--port", FreePort().ToString() }.Concat(options))
@@ -37,7 +37,8 @@ static class Play
             foreach (string c in commands) p.StandardInput.WriteLine(c);
             p.StandardInput.Close();
             if (!p.WaitForExit(120000)) { p.Kill(true); throw new TimeoutException(output.Result); }
-            if (p.ExitCode != 0 && attempt < 3) continue;
+            if (p.ExitCode == 2 && attempt < 3) continue;
+            if (p.ExitCode != 0) throw new Exception("the run ended with exit code " + p.ExitCode + ":\n" + output.Result + errors.Result);
             Directory.Delete(data, true);
             return output.Result + errors.Result;
         }
@@ -79,9 +80,10 @@ sealed class Phone : IDisposable
     readonly string data = Path.Combine(Path.GetTempPath(), "tops-test-" + Guid.NewGuid().ToString("N"));
     int batches;
 
-    public Phone(int port, bool server)
+    public Phone(int port, bool server, string account = null)
     {
         Directory.CreateDirectory(data);
+        if (account != null) File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"account\":\"s" + account + "\"}");
         List<string> args = new List<string> { typeof(Host).Assembly.Location, "--data", data, "--port", port.ToString() };
         if (!server) args.Add("--no-server");
         p = Process.Start(new ProcessStartInfo("dotnet", args) { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true });

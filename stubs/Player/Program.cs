@@ -8,7 +8,8 @@
 //   --bind-gift    the bind-gift button shown on the home screen (GameData.isOpenBindGift, a
 //                  release switch that is off in this build)
 //   --port N       the game server on port N, the pay endpoint on N+1 and the store on N+2
-//                  (default: 5678, 6808, 6809), so that runs side by side don't meet
+//                  (default: 5678, 6808, 6809), so that runs side by side don't meet; a run
+//                  whose servers can't take their ports ends at once with exit code 2
 //   --seed N       the engine's random numbers start from seed N (the same on every run)
 //   --hardware S   what the phone reports having: bit 0 NFC, bit 1 Bluetooth (default 3: both)
 using System;
@@ -45,7 +46,12 @@ public static class Program
         }
         if (server)
         {
-            host.server = GameServer.Program.StartAll(Config.serverPort);
+            try { host.server = GameServer.Program.StartAll(Config.serverPort); }
+            catch (Exception e) when (e is System.Net.Sockets.SocketException || e is System.Net.HttpListenerException)
+            {
+                Console.Error.WriteLine("the servers could not take their ports: " + e.Message);
+                return 2;
+            }
             if (storeVersion != null) host.server.world.store_version = storeVersion;
         }
         host.Start(ServerType.LocalServer);
