@@ -122,6 +122,7 @@ public class UIMainCoach : UIBaseWindow
         else if (timeCode == TimeCode.TimeOut)
         {
             UIManager.GetInstance().HideNetDelay();
+            UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_network_not_good"));
         }
     }
 
