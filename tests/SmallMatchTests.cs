@@ -42,11 +42,12 @@ public class SmallMatchTests
         Assert.Equal(8, Count(shows[6], "SmallMatchRankItem(Clone)"));
         Assert.Contains("lblHunli \"300\"", shows[6]);
         Assert.Contains("Tips \"每天只有前3场小型赛可以获得金币奖励\"", shows[7]);
-        // 小红's top and account got the reward of its row: 3000 gold and 1000 hunli before.
-        Assert.Contains("lblCnt \"3010\"", shows[8]);
-        Assert.Contains("hunliValue \"魂力：1050\"", shows[8]);
         Assert.Contains("Title \"小型赛\"", shows[9]);
-        Assert.Matches("lblName \"小红\"\n.*\n.*Reward\n +lblHunli \"50\"\n +lblExp \"40\"\n +lblGold \"10\"", shows[9]);
+        // 小红's top and account got the reward of her row (the pairing is drawn): 3000 gold and 1000 hunli before.
+        var row = System.Text.RegularExpressions.Regex.Match(shows[9], "lblName \"小红\"\n.*\n.*Reward\n +lblHunli \"(\\d+)\"\n +lblExp \"\\d+\"\n +lblGold \"(\\d+)\"");
+        Assert.True(row.Success);
+        Assert.Contains("lblCnt \"" + (3000 + int.Parse(row.Groups[2].Value)) + "\"", shows[8]);
+        Assert.Contains("hunliValue \"魂力：" + (1000 + int.Parse(row.Groups[1].Value)) + "\"", shows[8]);
         Assert.Equal(8, Count(shows[9], "SmallMatchRankItem(Clone)"));
     }
 
