@@ -23,7 +23,6 @@ namespace GameServer
             Top top = OwnTop(req);
             if (top == null || top.Training) return Sp("err_code", 1);
             top.hunli += TrainHunli;
-            top.is_train = true;
             top.train_end = World.EndTime(8 * 3600);
             return Sp("err_code", 0, "hunli", TrainHunli);
         }

@@ -25,7 +25,6 @@ namespace GameServer
         public string nfc;
         /// <summary>The account that activated the top; empty while it is not activated.</summary>
         public string owner = "";
-        public bool is_train;
         public int win_cnt;
         public int all_cnt;
         /// <summary>When the top's training ends, in Unix seconds; once past, the top trains again.</summary>
@@ -34,7 +33,7 @@ namespace GameServer
         /// <summary>The hunli the top had when activated (every top starts with 1000); the rank of hunli gained counts from it.</summary>
         public int start_hunli = 1000;
 
-        public bool Training { get { return is_train && !World.Expired(train_end); } }
+        public bool Training { get { return train_end > World.Now; } }
     }
 
     public class TaskState
