@@ -18,7 +18,7 @@ public class ABVersionManager : BaseModel
     public ABVersionManager()
     {
         string templist = PlayerPrefs.GetString(skuVersion);
-        if (templist != null)
+        if (!string.IsNullOrEmpty(templist))
         {
             mVersionList = SOLRIVANJsonUtils.DeserializeWithString<SkuVersionList>(templist);
         }
@@ -128,7 +128,7 @@ public class ABVersionManager : BaseModel
                     }
                     else
                     {
-                        if (!string.Equals(mVersionList.confDownloadUrl, skuVersionList.confDownloadUrl))
+                        if (skuVersionList != null && !string.Equals(mVersionList.confDownloadUrl, skuVersionList.confDownloadUrl))
                         {
                             mVersionList.confDownloadUrl = skuVersionList.confDownloadUrl;
                             File.Delete(DevicePath.GetAssetBunldeFilePath() + DevicePath.GetRuntimePlatform() +".manifest");
@@ -142,7 +142,7 @@ public class ABVersionManager : BaseModel
                 }
                 string storeVersionList = SOLRIVANJsonUtils.UnDeserialize(mVersionList);
                 PlayerPrefs.SetString(skuVersion , storeVersionList);
-                callback(mVersionList , forStoreList,skuVersionList.list, null);
+                callback(mVersionList , forStoreList,skuVersionList != null ? skuVersionList.list : null, null);
             }
             else if (type == SOLRIVANCommonHttp.ResultType.Failure)
             {
