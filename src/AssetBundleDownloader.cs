@@ -81,6 +81,7 @@ public class AssetBundleDownloader : MonoBehaviour
     public void Get(string url ,string name , Action<byte[] , bool , string> callback , Action<float> progress)
     {
         Cancel();
+        StopAllCoroutines();
         progressCallback = progress;
         if (File.Exists(discCache.GetPath(DevicePath.GetRuntimePlatform()+".manifest")))
         {
@@ -172,10 +173,12 @@ public class AssetBundleDownloader : MonoBehaviour
         if (mABwww != null)
         {
             mABwww.Dispose();
+            mABwww = null;
         }
         if (mManifestwww != null)
         {
             mManifestwww.Dispose();
+            mManifestwww = null;
         }
     }
 }
