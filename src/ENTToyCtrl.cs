@@ -68,6 +68,10 @@ public class ENTToyCtrl : MonoBehaviour
 				mPlaceholderImage.gameObject.SetActive (false);
 				mProductAdapter.setData (listBean);
 				mProductScroller.Refresh ();
+			} else {
+				mPlaceholderImage.gameObject.SetActive (true);
+				mProductAdapter.setData (new List<ENTToyBean> ());
+				mProductScroller.Refresh ();
 			}
 		});
 	}
