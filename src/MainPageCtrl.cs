@@ -208,6 +208,11 @@ public class MainPageCtrl : MonoBehaviour
 									mAbDownloader.Get (newVersion.downloadUrl, 
 										newVersion.skuName, 
 										(byte[] data, bool isSucced, string filePath) => {
+											if (!isSucced) {
+												mABLoadingProgress.gameObject.SetActive (false);
+												mParticle.Stop ();
+												return;
+											}
 											MusicPlayer.Play(Resources.Load<AudioClip>("Sounds/button004"),false);
 											mABLoadingProgress.gameObject.SetActive (false);
 											mParticle.Play();
@@ -346,7 +351,7 @@ public class MainPageCtrl : MonoBehaviour
 
 					mIPListCtrl.LoadData (mToyIPBean);
 
-					int index = 2;
+					int index = Math.Min (2, mToyIPBean.list.Count - 1);
 					int skuIndex = 0;
 					for (int i = 0; i < mToyIPBean.list.Count; i++) {
 						Product proList = mToyIPBean.list [i];
@@ -690,7 +695,7 @@ public class MainPageCtrl : MonoBehaviour
 	{
 		int userId = PlayerPrefs.GetInt ("userId", -1);
 		if (userId == -1) {
-			int plat = SystemInfo.operatingSystem.StartsWith ("ios") ? 2 : 1;
+			int plat = SystemInfo.operatingSystem.StartsWith ("ios", StringComparison.OrdinalIgnoreCase) ? 2 : 1;
 			String platVersion = SystemInfo.operatingSystem;
 			String uniqueIdentifier = SystemInfo.deviceUniqueIdentifier;
 			String deviceModel = SystemInfo.deviceModel;
