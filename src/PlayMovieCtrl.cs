@@ -101,7 +101,7 @@ public class PlayMovieCtrl : MonoBehaviour
 		mWatchAllTime += Time.deltaTime;
     }
     #endregion
-    void OnDestory()
+    void OnDestroy()
     {
       ReportAllData();
       mWebView.Stop();
@@ -381,7 +381,11 @@ public class PlayMovieCtrl : MonoBehaviour
 					}
 				}
 
-                // playIndex comes from saved state and is not range-checked against this list.
+                // A saved playIndex outside this list falls back to the first episode.
+                if (playIndex < 0 || playIndex >= mSetsList.Count) {
+                    playIndex = 0;
+                    SetPlayIndex (playIndex);
+                }
                 UpdateWebView(mSetsList[playIndex].playUrl);
                 SetTitleName(mSetsList[playIndex].name);
                 setsAdapter.setData(mSetsList);
@@ -551,13 +555,11 @@ public class PlayMovieCtrl : MonoBehaviour
 		MusicPlayer.Play (Resources.Load<AudioClip>("Sounds/button001"), false);
 		ReportData (GetPlayIndex());
 		ReportAlbumData ();
-        
-        int lastAlbumId = GetId ();
-        RecordVideoDataWithPlayIndex (GetPlayIndex(), lastAlbumId);
 
         // The new album's saved index is read by LoadSetsData, so the bean must be replaced before
         // that call.
         mMovieBean = PlayMovieTool.TransformMovieBean (movieBean);
+        RecordVideoDataWithPlayIndex (GetPlayIndex(), GetId ());
 
 		LoadSetsData (movieBean.id);
 		// IndexOf returns -1 if the bean is not in the list.
@@ -573,12 +575,11 @@ public class PlayMovieCtrl : MonoBehaviour
     {
 		MusicPlayer.Play (Resources.Load<AudioClip>("Sounds/button001"), false);
 		ReportData (GetPlayIndex());
-		int lastAlbumId = GetId ();
-		RecordVideoDataWithPlayIndex (GetPlayIndex(), lastAlbumId);
 
 		ReportAlbumData ();
 
         mToyMovieBean = PlayMovieTool.TransformToyMovieBean (toyMovieBean);
+		RecordVideoDataWithPlayIndex (GetPlayIndex(), GetId ());
 
 		LoadSetsData (mToyMovieBean.albumId);
 		int selectIndex = mRelatedToyMovieList.IndexOf(toyMovieBean);
@@ -600,8 +601,8 @@ public class PlayMovieCtrl : MonoBehaviour
         int albumId = GetId();
         RecordVideoDataWithPlayIndex(index, albumId);
 
-		// Reports the accumulated time under the newly chosen index before storing it.
-		ReportData (index);
+		// Reports the time watched under the previous index before storing the new one.
+		ReportData (GetPlayIndex ());
 		SetPlayIndex (index);
 	}
 
