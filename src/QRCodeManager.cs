@@ -242,8 +242,7 @@ public class QRCodeManager : MonoBehaviour {
 
     public void Scan(string content)
     {
-        // If the callback gets null data, isDoingQR stays true and further photo uploads are
-        // blocked.
+        // A failed request shows its error; closing the dialog restarts decoding.
         QRScanModel.Scan(content, (QRScanBean data, ErrorBean err) =>
             {
                 if (data != null)
@@ -258,7 +257,12 @@ public class QRCodeManager : MonoBehaviour {
                     isDoingQR = false;
                     SolveScanResult(data);
                 }
-               
+                else if (err != null)
+                {
+                    isDoingQR = false;
+                    e_qrController.StopWork();
+                    DialogAlert.Show(Resources.Load("Prefabs/SingleBtnDialog"), err.errMsg, OnCloseDialog);
+                }
 
             });
     }
@@ -336,6 +340,7 @@ public class QRCodeManager : MonoBehaviour {
 
     private void InitWebView() {
         mWebView = WebView.InitWebView(100, 0, 0, 0);
+        mWebView.OnLoadComplete += OnLoadComplete;
     }
 
     private void OnLoadComplete(UniWebView webView, bool success, string errorMessage) {
@@ -482,7 +487,7 @@ public class QRCodeManager : MonoBehaviour {
                     }
                     else
                     {
-
+                        DialogAlert.Show(Resources.Load("Prefabs/SingleBtnDialog"), bean.errMsg, () => { });
                     }
                 });
         } else {
@@ -588,6 +593,7 @@ public class QRCodeManager : MonoBehaviour {
                     err.action = (Button bt) => {
                         Debug.Log("继续尝试");
                         Destroy(go);
+                        Destroy(photo);
                         e_qrController.RestartWork();
                         e_qrController.Reset();
 
@@ -616,9 +622,11 @@ public class QRCodeManager : MonoBehaviour {
                     if (e_qrController != null) {
                         e_qrController.StopWork();
                     }
+                    Destroy(photo);
 
                     SceneStateCtrl.instance.PopToMain();
                 } else {
+                    Destroy(photo);
                     resetARMode();
                     //未扫描到，自己再请求最新数据
                     e_qrController.RestartWork();
@@ -635,6 +643,7 @@ public class QRCodeManager : MonoBehaviour {
                 err.action = (Button bt) => {
                     Debug.Log("继续尝试");
                     Destroy(go);
+                    Destroy(photo);
                     e_qrController.RestartWork();
                     e_qrController.Reset();
 
