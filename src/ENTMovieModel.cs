@@ -117,11 +117,10 @@ public class ENTMovieModel : BaseModel
 					recentObj.isRecent = true;
 
 					tempList.Insert(0, recentObj);
-					// Playlist and history errors are never passed on; the error argument is
-					// always null.
-					callback(tempList, null);
+					// History errors are never passed on; a playlist error is passed with the list.
+					callback(tempList, albumPlayErrorBean);
 				}else{
-					callback(tempList, null);
+					callback(tempList, albumPlayErrorBean);
 				}
 				
 			});
@@ -159,8 +158,7 @@ public class ENTMovieModel : BaseModel
 						ipObj.name = (string)items["albumname"];
 						int sets = 0;
 						int.TryParse((string)items["sets"], out sets);
-						// The parsed sets value is not stored, so an IP header always has sets 0.
-						ipObj.sets = 0;
+						ipObj.sets = sets;
 						var pics = new PicsBean();
 						pics.url = item.ipLogo;
 						ipObj.pics = pics;
