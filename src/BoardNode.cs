@@ -96,8 +96,8 @@ public class BoardNode : MonoBehaviour
     /// </summary>
     public void EatProp()
     {
-        // The prop's child is hidden after it is collected, but appearProp is not reset, so a
-        // second call on the same node awards it again.
+        // The prop's child is hidden after it is collected and appearProp is reset, so a second
+        // call on the same node awards nothing.
         if(nodeType == 1)
         {
             if (appearProp == AppearProp.Gold)
@@ -110,6 +110,7 @@ public class BoardNode : MonoBehaviour
                 GameData.miniGameData.AddTime();
                 gameObject.transform.GetChild(4).gameObject.SetActive(false);
             }
+            appearProp = AppearProp.None;
         }
     }
 }

@@ -83,11 +83,10 @@ public class CyccApply : MonoBehaviour
 		SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
 
 		int age = 0;
-		// An empty age is sent as 0; int.Parse throws on any other non-numeric text, so the field
-		// must hold digits only.
+		// An empty age is sent as 0, and so is one that is no int (a lone "-" or too many digits).
 		if(ageInput.value != string.Empty)
 		{
-			age = int.Parse(ageInput.value);
+			int.TryParse(ageInput.value, out age);
 		}
 		SpObject request = new SpObject(SpObject.ArgType.Table, new object[]{"account", GameData.playerData.account,
 																			"age", age,

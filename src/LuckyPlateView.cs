@@ -141,7 +141,8 @@ public class LuckyPlateView : MonoBehaviour
 		if (activity_type == 1) {
 			ActivityConfig.SignStruct signStruct = ConfigData.instance.activityConfig.GetSignConfig(reward["reward_id"].AsInt());
 			int addValue = 0;
-			if(activity_id == 4 || activity_id == 7)
+			// Doubled as the slot shows it: all but the top (reward_id 1) on activity_id 4 and 7.
+			if((activity_id == 4 || activity_id == 7) && signStruct.reward_id != 1)
 			{
 				addValue = signStruct.reward_value * 2;
 			}

@@ -114,13 +114,15 @@ public class UIAddFriend : UIBaseWindow
 	}
 	
 	/// <summary>
-	/// The find-by-ID and same-city requests also report to Friend_Find_By_ID_Callback and
-	/// Friend_Search_Callback.
+	/// The find-by-ID and same-city requests report to Friend_Find_By_ID_Callback and
+	/// Friend_Search_Callback, removed here too.
 	/// </summary>
 	public override void HideWindow (System.Action action = null)
 	{
 		base.HideWindow (action);
 		Message.RemoveProtocolCallback(MsgType.CG_FRIEND_SEARCH, Friend_Search_Callback);
+		Message.RemoveProtocolCallback(MsgType.CG_FRIEND_SEARCH_SAME_CITY, Friend_Search_Callback);
+		Message.RemoveProtocolCallback(MsgType.CG_FRIEND_FIND_BY_ID, Friend_Find_By_ID_Callback);
 		Message.RemoveProtocolCallback(MsgType.CG_FRIEND_ADD, Friend_Add_Callback);
 		Message.RemoveProtocolCallback(MsgType.CG_FRIEND_FIND, Friend_Find_Callback);
 	}
@@ -138,6 +140,7 @@ public class UIAddFriend : UIBaseWindow
 			seach_datas = response["search_datas"];
 			if(seach_datas != null) {
 				showType = 1;
+				lblTips.gameObject.SetActive(false);
 				UpdateAddFriendView();
 			}
 		} else if (timeCode == TimeCode.TimeDelay) {

@@ -445,6 +445,7 @@ public class MoveGrid : MonoBehaviour {
             twPos.to = gameObject.transform.localPosition + new Vector3(0, grid.cellHeight * moveOffset, 0);
         }
         twPos.duration = dur * Mathf.Abs(moveOffset);
+        twPos.ResetToBeginning();
         twPos.PlayForward();
     }
 }

@@ -119,8 +119,8 @@ public class UIFriendRequest : UIBaseWindow
 	public override void OnMessage (IMessage message)
 	{
 		string messageName = message.Name;
-		// The body is the index of the item clicked in friendTipsList; it must still be valid when
-		// the reply comes back, because that is when it is removed.
+		// The body is the index of the item clicked in friendTipsList; the reply removes the entry
+		// by the account it was sent for, as the list may change before it comes back.
 		replyIndex = (int)message.Body;
 		switch (messageName) {
 		case "friend_add_reply_ok":
@@ -150,7 +150,7 @@ public class UIFriendRequest : UIBaseWindow
 			// The request is removed before any error code is checked, so a rejected or full-list
 			// reply still drops the entry; when the list becomes empty the request button is
 			// hidden and the popup closes.
-			GameData.friendTipsList.RemoveAt(replyIndex);
+			GameData.friendTipsList.RemoveAll(tips => tips.account == request["friend_account"].AsString());
 			if (GameData.friendTipsList.Count > 0) {
 				StartCoroutine ("_FillRequestItem");
 			} else {

@@ -257,8 +257,10 @@ public class UIMiniGame : UIBaseWindow
 	{
 		SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
 		pauseObj.SetActive(false);
-		// Restarts the countdown from the current leftTime, so time spent paused is not counted.
-		StartCoroutine("CountDown");
+		// Restarts the countdown from the current leftTime, so time spent paused is not counted;
+		// before the first move the countdown has not started, and the first move starts it.
+		if(isGameStart)
+			StartCoroutine("CountDown");
 	}
 
 	private void OnClickAgain(GameObject go)
@@ -279,7 +281,7 @@ public class UIMiniGame : UIBaseWindow
 		SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
 		StopCoroutine("CountDown");
 		// Tells the rank window it was opened from the mini-game. The countdown is stopped here,
-		// and "mini_game_continue" restarts it.
+		// and "mini_game_continue" restarts it once the first move has started it.
 		GameData.miniGameData.isMiniToRank = true;
 		UIManager.GetInstance().ShowWindow(WindowID.WindowID_Rank);
 	}
@@ -314,7 +316,8 @@ public class UIMiniGame : UIBaseWindow
 			UpdateMiniGameView();
 			break;
 		case "mini_game_continue":
-			StartCoroutine("CountDown");
+			if(isGameStart)
+				StartCoroutine("CountDown");
 			break;
 		}
 	}

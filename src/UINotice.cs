@@ -445,6 +445,9 @@ public class UINotice : UIBaseWindow
             UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_notice_letter_limit"));
             return;
         }
+        // With no guilds there is none to post to.
+        if( curSelectUnion >= GameData.playerData.union_list.Count)
+            return;
 
         SpObject req = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account,"union_id", GameData.playerData.union_list[curSelectUnion],
                                     "notice_info", noticeInput.value, "left_time", curSelectNoticeTime);
@@ -537,6 +540,8 @@ public class UINotice : UIBaseWindow
     {
         SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
 
+        if( curSelectUnion >= GameData.playerData.union_list.Count)
+            return;
         SpObject req = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account, "union_id", GameData.playerData.union_list[curSelectUnion],
                                     "task_id", curSelectTaskId, "left_time", curSelectTaskTime);
         Message.Send(MsgType.CG_COACH_RELEASE_TASK, req, Coach_Release_Task_Callback);

@@ -37,6 +37,15 @@ public class CompetitionTests
     }
 
     [Fact]
+    public void ApplyGoesThroughWithAnAgeTooLongToRead()
+    {
+        string screen = Play.Shows(Play.As("10004", "click btnCycc", "click tabApply", "click ApplyContent/btnApply",
+            "type ageObj/input 99999999999", "click ApplyInfo/btnApply", "show"))[0];
+        Assert.Contains("Tips \"报名成功\"", screen);
+        Assert.DoesNotContain("ApplyInfo", screen);
+    }
+
+    [Fact]
     public void ToTheRankingAndBack()
     {
         string[] shows = Play.Shows(Play.As("10001", "click btnCycc", "click tabApply", "click ApplyContent/btnToRank", "show",

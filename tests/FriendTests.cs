@@ -62,6 +62,21 @@ public class FriendTests
     }
 
     [Fact]
+    public void TwoRequestsAnsweredBeforeTheServerRepliesLeaveTheUnansweredOne()
+    {
+        int port = Play.FreePort();
+        using Phone server = new Phone(port, true, "10001");
+        server.Do("click BtnCommunity", "click btnAddFriend", "type BG/input 10000", "click btnSearchID", "click btnAdd");
+        using Phone phone = new Phone(port, false, "10000");
+        phone.Do("click btnFriendRequest");
+        server.Do("server delay 3");
+        string screen = Screens(phone.Do("click btnAccept[1]", "click btnAccept[2]", "wait 2", "show"))[0];
+        Assert.Contains("Tips \"添加好友成功\"", screen);
+        Assert.Contains("name \"小明\"", screen);
+        Assert.DoesNotContain("name \"小红\"", screen);
+    }
+
+    [Fact]
     public void AddFriendChecksWhatItIsGiven()
     {
         string[] shows = Screens(Play.As("10001", "click BtnCommunity", "click btnAddFriend",

@@ -61,4 +61,13 @@ public class MiniGameTests
         Assert.Contains("lblScore \"0\"", shows[7]);
         Assert.Contains("probar 100%", shows[7]);
     }
+
+    [Fact]
+    public void APauseBeforeTheFirstJumpLeavesOneClock()
+    {
+        string[] shows = Play.Shows(Play.Start("10001", seed, "click btnMiniGame", "click btnPause", "click btnContinue",
+            "click btnRight", "show", "wait 4", "show"));
+        // 4 s of the 40 s and more that a game lasts
+        Assert.True(Bar(shows[0]) - Bar(shows[1]) < 11);
+    }
 }
