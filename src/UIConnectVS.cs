@@ -663,9 +663,8 @@ public class UIConnectVS : UIBaseWindow
     }
     
     /// <summary>
-    /// A success stores the result and opens the result window. A failure keeps the Jiesuan state
-    /// and starts reading again, so the winner can be scanned once more. A non-zero err_code
-    /// changes nothing.
+    /// A success stores the result and opens the result window. A failure or a non-zero err_code
+    /// keeps the Jiesuan state and starts reading again, so the winner can be scanned once more.
     /// </summary>
     public void Set_1v1_Result_Callback(TimeCode timeCode, SpObject response = null, SpObject request = null)
     {
@@ -682,6 +681,20 @@ public class UIConnectVS : UIBaseWindow
                     UpdateViewByState();
 
                     UIManager.GetInstance().ShowWindow(WindowID.WindowID_Result);
+                }
+                else
+                {
+                    if (GameData.isUsePlate)
+                    {
+                        GameData.isReceiveBle = true;
+                    }
+                    else
+                    {
+                        if (GameData.playerData.lastConnectType == ConnectType.NFC)
+                        {
+                            PlatformTools.StartNFCScan();
+                        }
+                    }
                 }
             }
         }

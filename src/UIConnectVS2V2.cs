@@ -765,6 +765,14 @@ List<string> MessageList = null;
 					UpdateViewByState();
 					UIManager.GetInstance().ShowWindow(WindowID.WindowID_Result2V2);
 				}
+				else if(GameData.isUsePlate)
+				{
+					GameData.isReceiveBle = true;
+				}
+				else if (GameData.playerData.lastConnectType == ConnectType.NFC)
+				{
+					PlatformTools.StartNFCScan();
+				}
 			}
 		}
 		else if (timeCode == TimeCode.TimeOut)

@@ -729,6 +729,10 @@ public class UIConnectVS3v3 : UIBaseWindow
                         UpdateViewByState();
 
                         UIManager.GetInstance().ShowWindow(WindowID.WindowID_Result3V3);
+                    } else if (GameData.isUsePlate) {
+                        GameData.isReceiveBle = true;
+                    } else if (GameData.playerData.lastConnectType == ConnectType.NFC) {
+                        PlatformTools.StartNFCScan();
                     }
                 }
                 break;

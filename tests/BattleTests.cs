@@ -18,14 +18,18 @@ public class BattleTests
     public void CoachChoosesAMatchTypeAndATypedStakeTakesDigitsOnly()
     {
         string[] shows = Play.Shows(Play.Run(CoachLogin, "click btnMatch", "click btnSmall", "type SmallHunliSelect/Input 12a", "show", "click btnOK", "show",
+            "type SmallHunliSelect/Input -", "click btnOK", "show", "type SmallHunliSelect/Input -200", "click btnOK", "show",
             "click btnClose", "click btnNormal", "show", "click btnClose", "show", "click btnClose", "show"));
         Assert.Contains("Input [12]", shows[0]);
         Assert.Contains("Tips \"魂力必须是100的整数倍\"", shows[1]);
         Assert.Contains("Input []", shows[1]);
-        Assert.Contains("text \"教练赛\"", shows[2]);
-        Assert.Contains("UIMatchTypeSelect", shows[3]);
-        Assert.Contains("btnNormal", shows[3]);
-        Assert.Contains("UIMainCoach", shows[4]);
+        Assert.Contains("Input []", shows[2]);
+        Assert.Contains("Tips \"魂力必须是100的整数倍\"", shows[3]);
+        Assert.DoesNotContain("UISmallConnect", shows[3]);
+        Assert.Contains("text \"教练赛\"", shows[4]);
+        Assert.Contains("UIMatchTypeSelect", shows[5]);
+        Assert.Contains("btnNormal", shows[5]);
+        Assert.Contains("UIMainCoach", shows[6]);
     }
 
     [Fact]
@@ -95,6 +99,25 @@ public class BattleTests
     }
 
     [Fact]
+    public void OneVsOneScansTheWinnerAgainByNfcAfterARefusedResult()
+    {
+        // The first result times out, and the server settles the match meanwhile: the second is refused.
+        string[] shows = Play.Shows(Play.As("10001", "click BtnPlay", "click btn1v1", "nfc 04A10001", "wait 0.5", "nfc 04A10003",
+            "click SelectValue/Value_1/btn", "wait 5", "click btnJiesuan", "server delay 7", "nfc 04A10001", "wait 6.5", "server delay 0", "wait 2.5",
+            "nfc 04A10001", "nfc 04A10005", "show"));
+        Assert.Contains("Tips \"该陀螺不是本场参赛陀螺\"", shows[0]);
+    }
+
+    [Fact]
+    public void TwoVsTwoScansTheWinnerAgainByNfcAfterARefusedResult()
+    {
+        string[] shows = Play.Shows(Play.As("10001", "click BtnPlay", "click btn2v2", "nfc 04A10001", "wait 0.5", "nfc 04A10005", "wait 0.5",
+            "nfc 04A10012", "wait 0.5", "nfc 04A10003", "click SelectValue/Value_1/btn", "wait 5", "click btnJiesuan",
+            "server delay 7", "nfc 04A10001", "wait 6.5", "server delay 0", "wait 2.5", "nfc 04A10001", "nfc 04A10002", "show"));
+        Assert.Contains("Tips \"该陀螺不是本场参赛陀螺\"", shows[0]);
+    }
+
+    [Fact]
     public void TwoVsTwoForACoachWithCaptainsAndCoachRewards()
     {
         string[] shows = Play.Shows(Play.Run(CoachLogin, "click btnMatch", "click btnNormal", "click btn2v2",
@@ -134,6 +157,16 @@ public class BattleTests
         Assert.Contains("playerName \"小红\"", sides[0]);
         Assert.Contains("lblHunli \"1200\"", sides[0]);
         Assert.Contains("lblChangeHunli \"-200\"", sides[1]);
+    }
+
+    [Fact]
+    public void ThreeVsThreeTakesTheWinnerFromThePlateAgainAfterARefusedResult()
+    {
+        string[] shows = Play.Shows(Play.As("10002", "wait 1", "click BtnArena", "plate on", "wait 3.5", "click btn3v3",
+            "plate 04A10001", "plate 04A10003", "plate 04A10005", "plate 04A10006", "plate 04A10007", "plate 04A10008",
+            "click SelectValue/Value_2/btn", "wait 5", "click btnJiesuan",
+            "server delay 7", "plate 04A10001", "wait 6.5", "server delay 0", "wait 2.5", "plate 04A10001", "plate 04A10012", "show"));
+        Assert.Contains("Tips \"该陀螺不是本场参赛陀螺\"", shows[0]);
     }
 
     [Fact]
