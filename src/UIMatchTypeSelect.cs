@@ -213,8 +213,8 @@ public class UIMatchTypeSelect : UIBaseWindow
     void OnClickOK(GameObject go)
     {
         SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
-        // Only an empty string is refused here; int.Parse throws on text that is not a whole
-        // number or does not fit in an int.
+        // An empty string is refused here; text that is not a whole number or does not fit in an
+        // int reads as 0 and is refused below.
         if (input.value == string.Empty)
         {
             UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_input_can_not_null"));
@@ -222,10 +222,11 @@ public class UIMatchTypeSelect : UIBaseWindow
         }
         else 
         {
-            int value = int.Parse(input.value);
-            // Entries must be multiples of 100, for example 300 is accepted and 250 is refused;
-            // the check alone lets through 0 and negative multiples.
-            if (value % 100 == 0)
+            int value;
+            int.TryParse(input.value, out value);
+            // Entries must be positive multiples of 100, for example 300 is accepted and 250, 0
+            // or -100 are refused.
+            if (value > 0 && value % 100 == 0)
             {
                 GameData.model10v10Data.ResetData();
                 GameData.model10v10Data.selectHunli = value;

@@ -246,6 +246,7 @@ public class UISmallConnect : UIBaseWindow
 			UIManager.GetInstance().CloseMessageBox();
 
 			if(isUsedNFC) {
+				CancelInvoke("DelayStartNFCScan");
 				PlatformTools.StopNFCScan();
 			}
 
@@ -259,6 +260,7 @@ public class UISmallConnect : UIBaseWindow
 		UIManager.GetInstance ().ShowMessageBox (OTManager.Get("tips_start_match_with_current_cnt", GameData.model10v10Data.takePartInList.Count.ToString() ),(GameObject obj)=>{
 
 			if(isUsedNFC) {
+				CancelInvoke("DelayStartNFCScan");
 				PlatformTools.StopNFCScan();
 			}
 
@@ -290,14 +292,16 @@ public class UISmallConnect : UIBaseWindow
 
 	private void OnClickChange(GameObject go){
 		SoundManager.instance.PlayingSound (SoundType.BUTTON_CLICK);
-		// Only empty input is rejected here; int.Parse throws on any other non-numeric text.
+		// Empty input is rejected here; any other text that is not a whole number reads as 0 and is
+		// rejected below.
 		if (input.value == string.Empty) {
 			UIManager.GetInstance ().ShowTipsView (OTManager.Get("tips_input_can_not_null"));
 		} else {
-			int newHunli = int.Parse (input.value);
-			// The power level must be a multiple of 100 and no joined player may fall below it, so
-			// raising it cannot exclude someone already in.
-			if (newHunli % 100 == 0) {
+			int newHunli;
+			int.TryParse (input.value, out newHunli);
+			// The power level must be a positive multiple of 100 and no joined player may fall below
+			// it, so raising it cannot exclude someone already in.
+			if (newHunli > 0 && newHunli % 100 == 0) {
 				if (GameData.model10v10Data.IsHunliOfAllPlayerEnough (newHunli)) {
 					GameData.model10v10Data.selectHunli = newHunli;
 					lblHunli.text = GameData.model10v10Data.selectHunli.ToString ();

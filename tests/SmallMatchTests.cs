@@ -58,7 +58,8 @@ public class SmallMatchTests
             "nfc 04A10001", "wait 0.5", "nfc 04A10001", "show", Register(2), "show", Register(16), "show", "wait 2.5", "qr NOSUCHTOP", "click btnQrCode", "show",
             "click btnStartMatch",
             "click btnModify", "click btnChange", "show", "type ChangeHunli/BG/input 150", "click btnChange", "show", "wait 2.5",
-            "type ChangeHunli/BG/input 1300", "click btnChange", "show", "type ChangeHunli/BG/input 1000", "click btnChange", "show",
+            "type ChangeHunli/BG/input 1300", "click btnChange", "show", "type ChangeHunli/BG/input 1000", "click btnChange", "show", "wait 2.5",
+            "click btnModify", "type ChangeHunli/BG/input 0", "click btnChange", "show", "click ChangeHunli/mask",
             "click btnCancel", "show",
             "click btnClose", "show", "click btnOK", "show", "click btnSmall", "click btnValue1", "plate off", "show");
         string[] shows = Play.Shows(output);
@@ -73,11 +74,13 @@ public class SmallMatchTests
         Assert.Contains("Tips \"有参赛陀螺的魂力低于该值\"", shows[6]);
         Assert.Contains("Tips \"修改成功\"", shows[7]);
         Assert.Contains("lblHunli \"1000\"", shows[7]);
-        Assert.Contains("lblCnt \"0/20\"", shows[8]);
-        Assert.Contains("content \"确定退出比赛吗？\"", shows[9]);
-        Assert.Contains("UIMatchTypeSelect", shows[10]);
-        Assert.Contains("content \"对战盘已断开，是否重新连接？\"", shows[11]);
-        Assert.Contains("UIMainCoach", shows[11]);
+        Assert.Contains("Tips \"魂力必须是100的整数倍\"", shows[8]);
+        Assert.Contains("lblHunli \"1000\"", shows[8]);
+        Assert.Contains("lblCnt \"0/20\"", shows[9]);
+        Assert.Contains("content \"确定退出比赛吗？\"", shows[10]);
+        Assert.Contains("UIMatchTypeSelect", shows[11]);
+        Assert.Contains("content \"对战盘已断开，是否重新连接？\"", shows[12]);
+        Assert.Contains("UIMainCoach", shows[12]);
     }
 
     [Fact]
