@@ -154,7 +154,8 @@ public class TopData
 				} else if (time_type == 3) {
 					accessories[i].left_time = -1;
 				}
-			} else {
+			} else if (accessories[i].type / 100 == accessory_type / 100) {
+				// Only the other accessories of the same category come off.
 				accessories[i].is_use = false;
 			}
 		}

@@ -69,4 +69,14 @@ public class ShopTests
         // The next profile: the top has 1000 hunli and wears the halo.
         Assert.Contains(shows.Skip(5), s => s.Contains("hunliValue \"魂力：1000\"") && s.Contains("btnHaloInfo"));
     }
+
+    [Fact]
+    public void BuyingAPetKeepsTheHaloOn()
+    {
+        // 10000's top wears a pet and the halo 烈焰光环.
+        string screen = Play.As("10000", "click BtnShop", "click btnPet", "click btnBuy", "click btnOK", "click btnClose",
+            "click btnHaloInfo", "show");
+        Assert.Contains("lblName \"光环：烈焰光环\"", screen);
+        Assert.Contains("Label \"隐藏\"", screen);
+    }
 }

@@ -16,7 +16,7 @@ namespace GameServer
         // ok false: not the account's top, no such price, owned for ever, or too little hunli.
         // Otherwise the price is taken from the top's hunli and the accessory is worn: a held one
         // (not for ever) gets the time added, else a new one comes with 5 uses; the top's other
-        // accessories are taken off, as the client's TopData.AddAccessoryTime does.
+        // accessories of its kind are taken off, as the client's TopData.AddAccessoryTime does.
         public SpObject CG_BUY_ACCESSORY(SpObject req)
         {
             int type = Int(req, "accessory_type"), timeType = Int(req, "time_type");
@@ -27,7 +27,7 @@ namespace GameServer
             top.hunli -= price;
             int time = timeType == 1 ? 604800 : timeType == 2 ? 2592000 : -1;
             Accessory held = top.accessories.FirstOrDefault(a => a.type == type);
-            foreach (Accessory a in top.accessories) a.is_use = false;
+            foreach (Accessory a in top.accessories) if (a.type / 100 == type / 100) a.is_use = false;
             if (held == null) top.accessories.Add(held = new Accessory { type = type, left_cnt = 5 });
             held.left_time = time == -1 ? -1 : held.left_time + time;
             held.is_use = true;
