@@ -62,16 +62,16 @@ public class UIExchangeHunli : UIBaseWindow
 	private void OnClickOK(GameObject go)
 	{
 		SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
-		// An empty input or a value of zero or less shows the "more than zero" tip; a non-empty
-		// value that is not a number makes int.Parse throw.
-		if (this.input.value != string.Empty && int.Parse(this.input.value) > 0)
+		// An empty input, a lone "-", a value of zero or less or one too long to read shows the
+		// "more than zero" tip; read as a long, an amount beyond int is more gold than the player has.
+		long gold;
+		if (long.TryParse(this.input.value, out gold) && gold > 0)
 		{
-			int gold = int.Parse(this.input.value);
 			// The gold check is local and only blocks obvious overspending before the request is
 			// sent.
 			if (gold <= GameData.playerData.gold)
 			{
-				SpObject request = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account, "exchange_gold", int.Parse(this.input.value), "top_id", top_id);
+				SpObject request = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account, "exchange_gold", (int)gold, "top_id", top_id);
 				Message.Send(MsgType.CG_GOLD_EXCHANGE_HUNLI, request, Gold_Exchange_Hunli_Callback);
 			}
 			else
@@ -87,12 +87,16 @@ public class UIExchangeHunli : UIBaseWindow
 	
 	private void InputChange()
 	{
-		// A lone "-" is skipped so the preview does not try to parse the first keystroke of a
-		// negative number.
-		if (this.input.value != string.Empty && this.input.value != "-")
+		// An empty input or a lone "-" clears the preview.
+		long gold;
+		if (long.TryParse(this.input.value, out gold))
 		{
 			// The preview uses the same rate as the credit, so 20 gold shows 100.
-			this.lblHunli.text = (int.Parse(this.input.value) * 5).ToString();
+			this.lblHunli.text = (gold * 5).ToString();
+		}
+		else
+		{
+			this.lblHunli.text = string.Empty;
 		}
 	}
 	#endregion

@@ -545,8 +545,8 @@ public class UIMain:UIBaseWindow
     }
 
     /// <summary>
-    /// Counts down once per second from the shown top's leftTime. It only changes the label and
-    /// never writes back to TopData. When the count reaches zero, the train button shows again.
+    /// Counts down once per second from the shown top's leftTime, writing the count back to
+    /// TopData. When the count reaches zero, the training is over and the train button shows again.
     /// TopsMsgShow always stops the running copy before starting a new one.
     /// </summary>
     IEnumerator StartLeftTimeShow()
@@ -557,8 +557,10 @@ public class UIMain:UIBaseWindow
         {
             lblLeftTime.text = Util.ConvertSecondsToString(leftTime);
             leftTime -= 1;
+            showTopData.leftTime = leftTime;
             yield return new WaitForSeconds(1);
         }
+        showTopData.is_train = false;
         lblLeftTime.gameObject.SetActive(false);
         btnHunliAdd.SetActive(true);
         yield return 0;
@@ -768,16 +770,17 @@ public class UIMain:UIBaseWindow
             int err_code = response["err_code"].AsInt();
             if (err_code == 0)
             {
-                // The result is applied only while an activated top is shown. If the player turned
-                // to a sample top, the local update is skipped.
-                if (curShowTopIndex < GameData.playerData.activatedTops.Count)
+                // The result goes to the top the request named, whichever top is shown now. If it
+                // is no longer activated, the local update is skipped.
+                TopData trainTop = GameData.playerData.activatedTops.Find(t => t.top_id == SOReader.ReadInt(request, "top_id", 0));
+                if (trainTop != null)
                 {
-                    GameData.playerData.activatedTops[curShowTopIndex].hunli += response["hunli"].AsInt();
-                    GameData.playerData.activatedTops[curShowTopIndex].is_train = true;
+                    trainTop.hunli += response["hunli"].AsInt();
+                    trainTop.is_train = true;
                     // The training countdown is set locally to 8 hours: 60 * 60 * 8 = 28800
                     // seconds.
-                    GameData.playerData.activatedTops[curShowTopIndex].leftTime = 60 * 60 * 8;
-                    UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_train_success", GameData.playerData.activatedTops[curShowTopIndex].topName, response["hunli"].AsInt().ToString()));
+                    trainTop.leftTime = 60 * 60 * 8;
+                    UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_train_success", trainTop.topName, response["hunli"].AsInt().ToString()));
                     UpdateViewWithPlayerData();
 
                     GameData.playerData.SavePlayerData();

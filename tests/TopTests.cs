@@ -38,12 +38,15 @@ public class TopTests
     public void ATopWhoseTrainingRanOutTrainsAgainAndTheProfileCountsDown()
     {
         // 10002's top was trained before and its training is over.
-        string[] shows = Play.Shows(Play.As("10002", "click btnHunliAdd", "show", "wait 2", "click BtnShop", "click btnClose", "show"));
+        string[] shows = Play.Shows(Play.As("10002", "click btnHunliAdd", "show", "wait 2", "click TurnRight", "click TurnLeft", "show",
+            "click BtnShop", "click btnClose", "show"));
         Assert.Contains("Tips \"训练成功！冰霜巨龙获得100魂力\"", shows[0]);
         Assert.Contains("hunliValue \"魂力：1100\"", shows[0]);
         Assert.Matches("lblLeftTime \"0(8:00:00|7:59:5)", shows[0]);
         Assert.DoesNotContain("btnHunliAdd", shows[0]);
+        // Turning back to the top goes on counting down.
         Assert.Matches("lblLeftTime \"07:59:[0-5]\\d\"", shows[1]);
+        Assert.Matches("lblLeftTime \"07:59:[0-5]\\d\"", shows[2]);
     }
 
     [Fact]
@@ -130,15 +133,19 @@ public class TopTests
     public void ExchangingGoldForHunliChecksTheAmount()
     {
         string[] shows = Play.Shows(Play.As("10001", "click btnChangeHunli", "click btnOK", "show",
-            "type input 0", "click btnOK", "show", "type input 6000", "click btnOK", "show", "type input 100", "click btnOK", "show"));
+            "type input 0", "click btnOK", "show", "type input 6000", "click btnOK", "show",
+            "type input -", "click btnOK", "show", "type input 99999999999", "click btnOK", "show",
+            "type input 100", "click btnOK", "show"));
         Assert.Contains("Tips \"金币数量必须大于0\"", shows[0]);
         Assert.Contains("Tips \"金币数量必须大于0\"", shows[1]);
         Assert.Contains("Tips \"金币不足\"", shows[2]);
         Assert.Contains("lblHunli \"30000\"", shows[2]);
-        Assert.Contains("Tips \"兑换成功\"", shows[3]);
-        Assert.Contains("lblCnt \"4900\"", shows[3]);
-        Assert.Contains("hunliValue \"魂力：1700\"", shows[3]);
-        Assert.DoesNotContain("UIExchangeHunli", shows[3]);
+        Assert.Contains("Tips \"金币数量必须大于0\"", shows[3]);
+        Assert.Contains("Tips \"金币不足\"", shows[4]);
+        Assert.Contains("Tips \"兑换成功\"", shows[5]);
+        Assert.Contains("lblCnt \"4900\"", shows[5]);
+        Assert.Contains("hunliValue \"魂力：1700\"", shows[5]);
+        Assert.DoesNotContain("UIExchangeHunli", shows[5]);
     }
 
     [Fact]
