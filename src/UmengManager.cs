@@ -4,24 +4,23 @@ using UnityEngine;
 public class UmengManager : MonoBehaviour
 {
 	/// <summary>
-	/// Starts true because Start already resumed. Each callback flips it, so pause and resume must
-	/// alternate.
+	/// Whether the engine last said the app is paused; Start already resumed.
 	/// </summary>
-	bool isPause = true;
+	bool isPause = false;
 	void Start ()
 	{
 		DontDestroyOnLoad (transform.gameObject);
 		Umeng.Analytics.onResume (Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId);
 	}
 
-	void OnApplicationPause ()
+	void OnApplicationPause (bool pauseStatus)
 	{
+		isPause = pauseStatus;
 		if (isPause) {
 			Umeng.Analytics.onPause ();
 		} else {
 			Umeng.Analytics.onResume (Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId);
 		}
-		isPause = !isPause;
 	}
 
 	void OnApplicationQuit ()
