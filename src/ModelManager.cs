@@ -389,9 +389,8 @@ public class ModelManager : MonoBehaviour
 		}
 		GameObject appear = null;
 		for (int i = 0; i < _appearEffectPool.Count; i ++) {
-			// The pool is searched by appearEffectType, not by template, and a new instance's
-			// appearEffectType comes from its template.
-			if (_appearEffectPool [i].GetComponent<AppearEffect> ().appearEffectType == type) {
+			// A pooled instance's appearEffectType comes from its template: template n has type n + 1.
+			if (_appearEffectPool [i].GetComponent<AppearEffect> ().appearEffectType == modelType + 1) {
 				appear = _appearEffectPool [i];
 				_appearEffectPool.RemoveAt (i);
 				break;

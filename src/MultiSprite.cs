@@ -50,7 +50,8 @@ public class MultiSprite : MonoBehaviour
         {
             data = Array.Find(spriteDatas, it => it.language == ConfigData.LANGUAGE);
         }
-        UpdateSprite(data);
+        if (data != null)
+            UpdateSprite(data);
     }
 
     /// <summary>

@@ -143,8 +143,8 @@ public class PlayerData
 
 
 
-        // Default tops are rebuilt from config every load and appended, not cleared first, so each
-        // further call adds another full set.
+        // Default tops are rebuilt from config every load.
+        defaultTops.Clear();
         for (int n = 0; n < ConfigData.instance.topConfig.GetConfigs().Count; n++)
         {
             TopData topData = new TopData();
@@ -189,6 +189,7 @@ public class PlayerData
         coach_uid = 0;
         max_score = 0;
         coach_level = 0;
+        promoter_1 = 0;
         promoter_2 = 0;
 
         qq_nick = string.Empty;

@@ -126,6 +126,13 @@ public class ShareSDKManager : MonoBehaviour
 		// line.
 		Application.CaptureScreenshot("Shot4Share.png");
 		content.SetImagePath(Application.persistentDataPath + "/Shot4Share.png");
+		StartCoroutine(ShowShareContentEditor(content));
+	}
+
+	// The screenshot is written at the end of the frame, so the editor opens on the next one.
+	IEnumerator ShowShareContentEditor(ShareContent content)
+	{
+		yield return null;
 		shareSDK.ShowShareContentEditor(PlatformType.QZone, content);
 	}
 	
