@@ -182,7 +182,6 @@ public class AccessoryContent : MonoBehaviour
     private void OnClickAdd(GameObject go)
     {
         SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
-        SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
         UIExchangeHunli.top_id = topData.top_id;
         UIManager.GetInstance().ShowWindow(WindowID.WindowID_ExchangeHunli);
     }
@@ -267,7 +266,8 @@ public class AccessoryContent : MonoBehaviour
             }
         }
         lblHunli.text = topData.hunli.ToString();
-        AccessoryNameClick(0);
+        // The selected accessory stays, where the grid is scrolled; a rebuilt list starts at 0.
+        AccessoryNameClick(selectAccessoryIndex);
     }
 
     /// <summary>

@@ -69,12 +69,14 @@ public class Advertising : MonoBehaviour
 
 	private IEnumerator _TimeDown()
 	{
-		// Ticks once per second and updates the label until leftTime drops below zero.
-		while (this.leftTime >= 0) {
+		// Ticks once per second and updates the label until leftTime reaches zero, then shows the
+		// view after the deadline.
+		while (this.leftTime > 0) {
 			yield return new WaitForSeconds(1);
 			this.leftTime--;
 			this.lblLeftTime.text = Util.ConvertSecondsToDaysString(this.leftTime);
 		}
+		InitView();
 		yield return 0;
 	}
 }

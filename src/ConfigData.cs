@@ -30,6 +30,7 @@ public class ConfigData {
     /// file is unloaded before the next is loaded.
     /// </summary>
     public void XMLLoad() {
+        isConfReadOK = false;
         // Any language other than Chinese falls back to the English name and description columns.
         string strName = "en_name";
         string strDesc = "en_desc";

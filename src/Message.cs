@@ -161,7 +161,7 @@ public partial class Message {
 
                 if (DateTime.Now.Subtract(session.SendTime).TotalSeconds > timeOut) {
                     if (IsCallbackExists(session.proto, session.callback)) {
-                        RemoveProtocolCallback(session.proto, session.callback);
+                        if (!sendList.Exists(s => s != session && s.proto == session.proto && s.callback == session.callback)) RemoveProtocolCallback(session.proto, session.callback);
                         session.callback(TimeCode.TimeOut, null, session.request);
                     }
                     sendList.RemoveAt(i);
@@ -175,7 +175,10 @@ public partial class Message {
             while (receiveQueue.Count > 0) {
                 Session session = receiveQueue.Dequeue();
                 if (session != null && IsCallbackExists(session.proto, session.callback)) {
-                    RemoveProtocolCallback(session.proto, session.callback);
+                    // Another session still waiting with the same callback keeps it.
+                    lock (sendList) {
+                        if (!sendList.Exists(s => s.proto == session.proto && s.callback == session.callback)) RemoveProtocolCallback(session.proto, session.callback);
+                    }
                     session.callback(TimeCode.Success, session.response, session.request);
                 }
             }

@@ -91,9 +91,10 @@ public class MultiLocalize : MonoBehaviour
         _InitComponents();
         if (_lbl != null)
         {
+            // UpdateContent passes no text: the one shown stays.
             if (_input != null && _input.label == _lbl)
-                _input.defaultText = value;
-            else _lbl.text = value;
+                _input.defaultText = value ?? _input.defaultText;
+            else _lbl.text = value ?? _lbl.text;
 
             if (_lbl.width > maxWidth)
             {

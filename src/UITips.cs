@@ -53,7 +53,8 @@ public class UITips : UIBaseWindow
     public override void ShowWindow()
     {
         base.ShowWindow();
-        // auto close
+        // auto close, 2.5 s after this tip: an earlier tip's pending close is cancelled
+        CancelInvoke("CloseView");
         Invoke("CloseView", 2.5f);        
     }
 
