@@ -39,14 +39,14 @@ public class ENTToyMovieScrollAdapter : ENTBaseAdater<ENTToyMovieDtoBean>
 
 	public override ScrollItem.ItemType getItemType (int index)
 	{
-		bool _isODH = _data [index].isIP;
+		bool _isIP = _data [index].isIP;
 		bool _isRecent = _data [index].isRecent;
 
 		if (_isRecent) {
 			return ScrollItem.ItemType.Header1;
 		}
 
-		if (_isODH) {
+		if (_isIP) {
 			return ScrollItem.ItemType.Header;
 		} else {
 			return ScrollItem.ItemType.Item;
@@ -55,13 +55,13 @@ public class ENTToyMovieScrollAdapter : ENTBaseAdater<ENTToyMovieDtoBean>
 
 	public override Vector2 getItemSize (int index)
 	{
-		bool _isODH = _data [index].isIP;
+		bool _isIP = _data [index].isIP;
 		bool _isRecent = _data [index].isRecent;
 
 		if (_isRecent) {
 			// A fixed narrow 30x218 slot for the recent-history marker.
 			return new Vector2 (30, 218);
-		} else if (_isODH) {
+		} else if (_isIP) {
 			// Playlist header tiles have a fixed size of 360x485.
 			float height = 485;
 			float width = 360;
