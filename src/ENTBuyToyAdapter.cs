@@ -21,10 +21,10 @@ public class ENTBuyToyAdapter:ENTBaseAdater<ENTToyBean>
 		var last = _data[index].last;
 		if(last){
 			var prefab = (GameObject)Resources.Load("Prefabs/ENTToyLastItem");
-			return GameTools.AddChild(parent, prefab).GetComponent<ScrollItem>(); ;
+			return GameTools.AddChild(parent, prefab).GetComponent<ScrollItem>();
 		}else{
 		var prefab = (GameObject)Resources.Load("Prefabs/ENTToyBuyItem");
-		return GameTools.AddChild(parent, prefab).GetComponent<ScrollItem>(); ;
+		return GameTools.AddChild(parent, prefab).GetComponent<ScrollItem>();
 		}
 	}
 

@@ -28,10 +28,10 @@ public class ENTMovieScrollAdapter : ENTBaseAdater<ENTVideoAlbumDtoBean>
         if (recent)
         {
             var prefab = (GameObject)Resources.Load("Prefabs/ENTRecentItem");
-            return GameTools.AddChild(parent, prefab).GetComponent<ScrollItem>(); ;
+            return GameTools.AddChild(parent, prefab).GetComponent<ScrollItem>();
         } else if (isIP) {
             var prefab = (GameObject)Resources.Load("Prefabs/ENTCommonHead");
-            return GameTools.AddChild(parent, prefab).GetComponent<ScrollItem>(); ;
+            return GameTools.AddChild(parent, prefab).GetComponent<ScrollItem>();
         }else{
             var prefab = (GameObject)Resources.Load("Prefabs/ENTCommonItem");
             return GameTools.AddChild(parent, prefab).GetComponent<ScrollItem>();

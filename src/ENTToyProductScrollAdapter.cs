@@ -18,7 +18,7 @@ public class ENTToyProductScrollAdapter:ENTBaseAdater<ENTToyBean>
 
 	override public ScrollItem getItem(Transform parent, int index){
 		var prefab = (GameObject)Resources.Load("Prefabs/ENTToyProductItem");
-		return GameTools.AddChild(parent, prefab).GetComponent<ScrollItem>(); ;
+		return GameTools.AddChild(parent, prefab).GetComponent<ScrollItem>();
 	}
 
 	public override Vector2 getItemSize(int index)

@@ -18,7 +18,7 @@ public class ENTToyScrollAdapter:ENTBaseAdater<ENTToyProductBean>
 
 	override public ScrollItem getItem(Transform parent, int index){
 		var prefab = (GameObject)Resources.Load("Prefabs/ENTToyListItem");
-		return GameTools.AddChild(parent, prefab).GetComponent<ScrollItem>(); ;
+		return GameTools.AddChild(parent, prefab).GetComponent<ScrollItem>();
 	}
 
 	public override Vector2 getItemSize(int index)
