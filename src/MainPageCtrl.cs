@@ -216,13 +216,13 @@ public class MainPageCtrl : MonoBehaviour
 											MusicPlayer.Play(Resources.Load<AudioClip>("Sounds/button004"),false);
 											mABLoadingProgress.gameObject.SetActive (false);
 											mParticle.Play();
-											string abName1 = newVersion.skuName;
+											string abName = newVersion.skuName;
 											if (mFirstEntry && isVariant && !mIPInfo.hasSports) {
-												abName1 = newVersion.skuName + "_b";
+												abName = newVersion.skuName + "_b";
 												mIsVariant = true;
 											}
                                             mABLoadingAudioSource.Play();
-                                                mABLoadManager.LoadAssetBundle (newVersion.skuName, abName1, (UnityEngine.Object ob) => {
+                                                mABLoadManager.LoadAssetBundle (newVersion.skuName, abName, (UnityEngine.Object ob) => {
 												InitModel (ob);
 												mParticle.Stop ();
                                                 mABLoadingAudioSource.Stop();
