@@ -542,13 +542,13 @@ public class MainPageCtrl : MonoBehaviour
 
 	void AddLister(GameObject go)
 	{
-		UnityEngine.Events.UnityAction<BaseEventData> _drag = ClickModel;
-		EventTrigger.Entry _entry4 = new EventTrigger.Entry();
-		_entry4.eventID = EventTriggerType.PointerClick;
-		_entry4.callback.AddListener(_drag);
+		UnityEngine.Events.UnityAction<BaseEventData> _click = ClickModel;
+		EventTrigger.Entry _entry = new EventTrigger.Entry();
+		_entry.eventID = EventTriggerType.PointerClick;
+		_entry.callback.AddListener(_click);
 
 		EventTrigger eventTrigger = go.AddComponent<EventTrigger>();
-		eventTrigger.triggers.Add(_entry4);
+		eventTrigger.triggers.Add(_entry);
 	}
 
 	public void LoadSignIn()
