@@ -402,7 +402,7 @@ public class MainPageCtrl : MonoBehaviour
 		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject jo = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		String userInfo = jo.Call<String>("getOldSharePreference");
-		JsonData userData = JsonDb.Parse(userInfo);
+		JsonData userData = JsonMapper.ToObject(userInfo);
 		String userId = userData["userId"].ToString();
 		String sessionId = userData["sessionId"].ToString();
 		if(!String.IsNullOrEmpty(userId) && !String.IsNullOrEmpty(sessionId)){
