@@ -216,13 +216,13 @@ public class MainPageCtrl : MonoBehaviour
 											MusicPlayer.Play(Resources.Load<AudioClip>("Sounds/button004"),false);
 											mABLoadingProgress.gameObject.SetActive (false);
 											mParticle.Play();
-											string abName1 = newVersion.skuName;
+											string abName = newVersion.skuName;
 											if (mFirstEntry && isVariant && !mIPInfo.hasSports) {
-												abName1 = newVersion.skuName + "_b";
+												abName = newVersion.skuName + "_b";
 												mIsVariant = true;
 											}
                                             mABLoadingAudioSource.Play();
-                                                mABLoadManager.LoadAssetBundle (newVersion.skuName, abName1, (UnityEngine.Object ob) => {
+                                                mABLoadManager.LoadAssetBundle (newVersion.skuName, abName, (UnityEngine.Object ob) => {
 												InitModel (ob);
 												mParticle.Stop ();
                                                 mABLoadingAudioSource.Stop();
@@ -402,7 +402,7 @@ public class MainPageCtrl : MonoBehaviour
 		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject jo = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		String userInfo = jo.Call<String>("getOldSharePreference");
-		JsonData userData = JsonDb.Parse(userInfo);
+		JsonData userData = JsonMapper.ToObject(userInfo);
 		String userId = userData["userId"].ToString();
 		String sessionId = userData["sessionId"].ToString();
 		if(!String.IsNullOrEmpty(userId) && !String.IsNullOrEmpty(sessionId)){
@@ -542,13 +542,13 @@ public class MainPageCtrl : MonoBehaviour
 
 	void AddLister(GameObject go)
 	{
-		UnityEngine.Events.UnityAction<BaseEventData> _drag = ClickModel;
-		EventTrigger.Entry _entry4 = new EventTrigger.Entry();
-		_entry4.eventID = EventTriggerType.PointerClick;
-		_entry4.callback.AddListener(_drag);
+		UnityEngine.Events.UnityAction<BaseEventData> _click = ClickModel;
+		EventTrigger.Entry _entry = new EventTrigger.Entry();
+		_entry.eventID = EventTriggerType.PointerClick;
+		_entry.callback.AddListener(_click);
 
 		EventTrigger eventTrigger = go.AddComponent<EventTrigger>();
-		eventTrigger.triggers.Add(_entry4);
+		eventTrigger.triggers.Add(_entry);
 	}
 
 	public void LoadSignIn()
