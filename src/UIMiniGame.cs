@@ -326,7 +326,7 @@ public class UIMiniGame : UIBaseWindow
 	{
 		// max_score is raised only when the call succeeds, the server returns ok, and the sent
 		// score beats the stored value. A lower or equal score leaves it unchanged.
-		if(timeCode == 0)
+		if(timeCode == TimeCode.OK)
 		{
 			if(SOReader.ReadBool(response, "ok", false))
 			{
