@@ -427,8 +427,8 @@ public class UIFriendInfo : UIBaseWindow
 				btnTops [i].transform.GetChild (1).gameObject.SetActive (true);
 				
 				TopData topData = new TopData();
-				topData.type = (int)tops[i]["type"].AsInt();
-				topData.hunli = (int)tops[i]["hunli"].AsInt();
+				topData.type = tops[i]["type"].AsInt();
+				topData.hunli = tops[i]["hunli"].AsInt();
 				topData.topName = tops[i]["name"].AsString();
 				for(int j = 0; j < tops[i]["accessory_datas"].GetCount(); j++)
 				{

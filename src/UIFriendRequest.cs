@@ -128,7 +128,7 @@ public class UIFriendRequest : UIBaseWindow
 			SpObject request1 = new SpObject (SpObject.ArgType.Table, 
 			                                  "account", GameData.playerData.account,
 			                                  "friend_account", GameData.friendTipsList[replyIndex].account,
-			                                  "op", (int)1);
+			                                  "op", 1);
 			Message.Send (MsgType.CG_FRIEND_ADD_REPLY, request1, Friend_Add_Reply_Callback);
 			break;
 		case "friend_add_reply_not_ok":
@@ -136,7 +136,7 @@ public class UIFriendRequest : UIBaseWindow
 			SpObject request2 = new SpObject (SpObject.ArgType.Table, 
 			                                  "account", GameData.playerData.account,
 			                                  "friend_account", GameData.friendTipsList[replyIndex].account,
-			                                  "op", (int)2);
+			                                  "op", 2);
 			Message.Send (MsgType.CG_FRIEND_ADD_REPLY, request2, Friend_Add_Reply_Callback);
 			break;
 		}
