@@ -531,7 +531,7 @@ public class UINotice : UIBaseWindow
         noticeInput.value = string.Empty;
         noticeInput.defaultText = OTManager.Get("tips_input_notic_content");
         noticeEffectTimes.SetActive(false);
-        lblCurNoticeEffectTime.text = lblCurNoticeEffectTime.text = OTManager.Get("text_time_1");
+        lblCurNoticeEffectTime.text = OTManager.Get("text_time_1");
 
         curSelectNoticeTime = 86400;
     }

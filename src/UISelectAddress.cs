@@ -99,7 +99,6 @@ public class UISelectAddress : UIBaseWindow
         if(selectResult == 0)
         {
             lblSelect1.text = "[u][ffd633]" + OTManager.Get("text_please_select");
-            lblSelect1.text = "[u][ffd633]" + OTManager.Get("text_please_select");
             Vector2 local1 = lblSelect1.localSize;
             lblSelect1.gameObject.GetComponent<BoxCollider>().center = new Vector3(local1.x/2,0,0);
             lblSelect1.gameObject.GetComponent<BoxCollider>().size = new Vector3(local1.x,30,0);
