@@ -307,8 +307,7 @@ public class UIChat : UIBaseWindow {
             case "resend_chat_msg": {
                 // A resend tap is ignored while another send is pending.
                 if(isCanSend) {
-                    int idx = (int)message.Body;
-                    curSendIndex = idx;
+                    curSendIndex = (int)message.Body;
                     UpdateRecordItemStatus(1);
                     SendMsgToServer();
                 }
