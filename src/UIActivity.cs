@@ -1202,20 +1202,20 @@ public class UIActivity : UIBaseWindow {
 		case "get_activity_sign_reward":
 			// The wheel view sends this message when a sign-in spin starts. The claim request uses
 			// the ids from the current sign-in data.
-			SpObject assData = new SpObject(SpObject.ArgType.Table,
-			                               "account", GameData.playerData.account,
-			                               "activity_type", GameData.activityData.signData["activity_type"].AsInt(),
-			                               "activity_id", GameData.activityData.signData["activity_id"].AsInt()
-			                               );
-			Message.Send(MsgType.CG_GET_ACTIVITY_REWARD, assData, Get_Activity_Reward_Callback);
+			SpObject signRequest = new SpObject(SpObject.ArgType.Table,
+			                                   "account", GameData.playerData.account,
+			                                   "activity_type", GameData.activityData.signData["activity_type"].AsInt(),
+			                                   "activity_id", GameData.activityData.signData["activity_id"].AsInt()
+			                                   );
+			Message.Send(MsgType.CG_GET_ACTIVITY_REWARD, signRequest, Get_Activity_Reward_Callback);
 			break;
 		case "get_activity_hero_reward":
-			SpObject aheroData = new SpObject(SpObject.ArgType.Table,
-			                                "account", GameData.playerData.account,
-			                                "activity_type", GameData.activityData.heroData["activity_type"].AsInt(),
-			                                "activity_id", GameData.activityData.heroData["activity_id"].AsInt()
-			                                );
-			Message.Send(MsgType.CG_GET_ACTIVITY_REWARD, aheroData, Get_Activity_Reward_Callback);
+			SpObject heroRequest = new SpObject(SpObject.ArgType.Table,
+			                                   "account", GameData.playerData.account,
+			                                   "activity_type", GameData.activityData.heroData["activity_type"].AsInt(),
+			                                   "activity_id", GameData.activityData.heroData["activity_id"].AsInt()
+			                                   );
+			Message.Send(MsgType.CG_GET_ACTIVITY_REWARD, heroRequest, Get_Activity_Reward_Callback);
 			break;
 		case "update_activity_view":
 			UpdateActivityView();
