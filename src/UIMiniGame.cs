@@ -304,12 +304,12 @@ public class UIMiniGame : UIBaseWindow
 			StopCoroutine("CountDown");
 			isGameStart = false;
 			bright.SetActive(false);
-			SpObject jsonData = new SpObject(SpObject.ArgType.Table,
-			                                 "account", GameData.playerData.account,
-			                                 "score", GameData.miniGameData.curScore,
-			                                 "gold", GameData.miniGameData.curGold);
+			SpObject request = new SpObject(SpObject.ArgType.Table,
+			                                "account", GameData.playerData.account,
+			                                "score", GameData.miniGameData.curScore,
+			                                "gold", GameData.miniGameData.curGold);
 			// The score and gold sent are also read back from the request in the callback.
-			Message.Send(MsgType.CG_SET_MINI_GAME_RESULT, jsonData, Set_Mini_Game_Result_Callback, true);
+			Message.Send(MsgType.CG_SET_MINI_GAME_RESULT, request, Set_Mini_Game_Result_Callback, true);
 		}
 			break;
 		case "update_mini_game_view":
