@@ -64,7 +64,7 @@ public class UICoachLogin : UIBaseWindow
 		SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
 		if (this.account.value == string.Empty || this.password.value == string.Empty)
 		{
-			UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_account_or_password_empty", new string[0]));
+			UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_account_or_password_empty"));
 			this.password.value = string.Empty;
 		}
 		else
@@ -91,13 +91,13 @@ public class UICoachLogin : UIBaseWindow
 				{
 					if (num == 2)
 					{
-						UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_password_error", new string[0]));
+						UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_password_error"));
 						this.password.value = string.Empty;
 					}
 				}
 				else
 				{
-					UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_account_not_exist", new string[0]));
+					UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_account_not_exist"));
 					this.account.value = string.Empty;
 					this.password.value = string.Empty;
 				}
@@ -135,7 +135,7 @@ public class UICoachLogin : UIBaseWindow
 				if (timeCode == TimeCode.TimeOut)
 				{
 					UIManager.GetInstance().HideNetDelay();
-					UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_network_not_good", new string[0]));
+					UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_network_not_good"));
 				}
 			}
 		}

@@ -149,12 +149,12 @@ public class UILogin : UIBaseWindow
 							{
 								if (num == 4)
 								{
-									UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_account_seized_2", new string[0]));
+									UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_account_seized_2"));
 								}
 							}
 							else
 							{
-								UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_qq_not_binding", new string[0]), delegate(GameObject a)
+								UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_qq_not_binding"), delegate(GameObject a)
 								{
 									int num2 = request["type"].AsInt();
 									if (num2 == 1)
@@ -179,7 +179,7 @@ public class UILogin : UIBaseWindow
 						}
 						else
 						{
-							UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_top_not_activate", new string[0]), delegate(GameObject a)
+							UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_top_not_activate"), delegate(GameObject a)
 							{
 								int num2 = request["type"].AsInt();
 								if (num2 == 2)
@@ -226,7 +226,7 @@ public class UILogin : UIBaseWindow
 				}
 				else
 				{
-					UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_top_nonexistence", new string[0]));
+					UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_top_nonexistence"));
 				}
 			}
 		}
@@ -241,7 +241,7 @@ public class UILogin : UIBaseWindow
 				if (timeCode == TimeCode.TimeOut)
 				{
 					UIManager.GetInstance().HideNetDelay();
-					UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_is_login_again", new string[0]), delegate(GameObject a)
+					UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_is_login_again"), delegate(GameObject a)
 					{
 						Message.Send(MsgType.CG_LOGIN, request, new Message.PtAction(this.Login_Callback), true);
 						UIManager.GetInstance().CloseMessageBox();
@@ -265,7 +265,7 @@ public class UILogin : UIBaseWindow
 				{
 					if (num == 1)
 					{
-						UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_qq_has_binding", new string[0]));
+						UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_qq_has_binding"));
 					}
 				}
 				else
@@ -286,7 +286,7 @@ public class UILogin : UIBaseWindow
 				if (timeCode == TimeCode.TimeOut)
 				{
 					UIManager.GetInstance().HideNetDelay();
-					UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_is_login_again", new string[0]), delegate(GameObject a)
+					UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_is_login_again"), delegate(GameObject a)
 					{
 						Message.Send(MsgType.CG_CREATE_ACCOUNT_BY_PLATFORM, request, new Message.PtAction(this.Create_Account_By_Platform_Callback), true);
 						UIManager.GetInstance().CloseMessageBox();
@@ -319,12 +319,12 @@ public class UILogin : UIBaseWindow
 					}
 					else
 					{
-						UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_account_error", new string[0]));
+						UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_account_error"));
 					}
 				}
 				else
 				{
-					UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_top_nonexistence", new string[0]));
+					UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_top_nonexistence"));
 				}
 			}
 		}
@@ -339,7 +339,7 @@ public class UILogin : UIBaseWindow
 				if (timeCode == TimeCode.TimeOut)
 				{
 					UIManager.GetInstance().HideNetDelay();
-					UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_is_activate_again", new string[0]), delegate(GameObject a)
+					UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_is_activate_again"), delegate(GameObject a)
 					{
 						Message.Send(MsgType.CG_ACTIVE_TOP, request, new Message.PtAction(this.Active_Top_Callback), true);
 						UIManager.GetInstance().CloseMessageBox();
