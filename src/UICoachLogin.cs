@@ -19,8 +19,8 @@ public class UICoachLogin : UIBaseWindow
 		this.password = GameUtility.FindDeepChild<UIInput>(base.gameObject, "password/input");
 		this.logo_zh = GameUtility.FindDeepChild(base.gameObject, "BG/logo_zh").gameObject;
 		this.logo_en = GameUtility.FindDeepChild(base.gameObject, "BG/logo_en").gameObject;
-		UIEventListener.Get(this.btnClose).onClick = new UIEventListener.VoidDelegate(this.OnClickClose);
-		UIEventListener.Get(this.btnLogin).onClick = new UIEventListener.VoidDelegate(this.OnClickLogin);
+		UIEventListener.Get(this.btnClose).onClick = this.OnClickClose;
+		UIEventListener.Get(this.btnLogin).onClick = this.OnClickLogin;
 	}
 	public override void InitWindowData()
 	{
@@ -51,7 +51,7 @@ public class UICoachLogin : UIBaseWindow
 	public override void HideWindowDirectly()
 	{
 		base.HideWindowDirectly();
-		Message.RemoveProtocolCallback(MsgType.CG_COACH_LOGIN, new Message.PtAction(this.Coach_Login_Callback));
+		Message.RemoveProtocolCallback(MsgType.CG_COACH_LOGIN, this.Coach_Login_Callback);
 	}
 	public void OnClickClose(GameObject go)
 	{
@@ -76,7 +76,7 @@ public class UICoachLogin : UIBaseWindow
 				"pwd",
 				this.password.value
 			});
-			Message.Send(MsgType.CG_COACH_LOGIN, request, new Message.PtAction(this.Coach_Login_Callback), true);
+			Message.Send(MsgType.CG_COACH_LOGIN, request, this.Coach_Login_Callback, true);
 		}
 	}
 	public void Coach_Login_Callback(TimeCode timeCode, SpObject response = null, SpObject request = null)

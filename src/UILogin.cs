@@ -28,10 +28,10 @@ public class UILogin : UIBaseWindow
 		this.btnReturn = GameUtility.FindDeepChild(base.gameObject, "btnReturn").gameObject;
 		this.logo_zh = GameUtility.FindDeepChild(base.gameObject, "logo_zh").gameObject;
 		this.logo_en = GameUtility.FindDeepChild(base.gameObject, "logo_en").gameObject;
-		UIEventListener.Get(this.btnQQ).onClick = new UIEventListener.VoidDelegate(this.OnClickQQ);
-		UIEventListener.Get(this.btnQrCode).onClick = new UIEventListener.VoidDelegate(this.OnClickQrCode);
-		UIEventListener.Get(this.btnNFC).onClick = new UIEventListener.VoidDelegate(this.OnClickNFC);
-		UIEventListener.Get(this.btnReturn).onClick = new UIEventListener.VoidDelegate(this.OnClickReturn);
+		UIEventListener.Get(this.btnQQ).onClick = this.OnClickQQ;
+		UIEventListener.Get(this.btnQrCode).onClick = this.OnClickQrCode;
+		UIEventListener.Get(this.btnNFC).onClick = this.OnClickNFC;
+		UIEventListener.Get(this.btnReturn).onClick = this.OnClickReturn;
 		if (GameData.isSupportNfc)
 		{
 			this.btnQQ.transform.localPosition = new Vector3(-330f, -250f, 0f);
@@ -74,8 +74,8 @@ public class UILogin : UIBaseWindow
 	{
 		base.HideWindowDirectly();
 		base.RemoveMessage(this, this.MessageList);
-		Message.RemoveProtocolCallback(MsgType.CG_LOGIN, new Message.PtAction(this.Login_Callback));
-		Message.RemoveProtocolCallback(MsgType.CG_ACTIVE_TOP, new Message.PtAction(this.Active_Top_Callback));
+		Message.RemoveProtocolCallback(MsgType.CG_LOGIN, this.Login_Callback);
+		Message.RemoveProtocolCallback(MsgType.CG_ACTIVE_TOP, this.Active_Top_Callback);
 	}
 	private void OnClickQQ(GameObject go)
 	{
@@ -114,7 +114,7 @@ public class UILogin : UIBaseWindow
 						"id",
 						(string)message.Body
 					});
-					Message.Send(MsgType.CG_LOGIN, request, new Message.PtAction(this.Login_Callback), true);
+					Message.Send(MsgType.CG_LOGIN, request, this.Login_Callback, true);
 				}
 			}
 			else
@@ -127,7 +127,7 @@ public class UILogin : UIBaseWindow
 					"id",
 					text
 				});
-				Message.Send(MsgType.CG_LOGIN, request, new Message.PtAction(this.Login_Callback), true);
+				Message.Send(MsgType.CG_LOGIN, request, this.Login_Callback, true);
 			}
 		}
 	}
@@ -168,7 +168,7 @@ public class UILogin : UIBaseWindow
 											"nick_name",
 											ShareSDKManager.Instance.nickname
 										});
-										Message.Send(MsgType.CG_CREATE_ACCOUNT_BY_PLATFORM, createRequest, new Message.PtAction(this.Create_Account_By_Platform_Callback), true);
+										Message.Send(MsgType.CG_CREATE_ACCOUNT_BY_PLATFORM, createRequest, this.Create_Account_By_Platform_Callback, true);
 									}
 									UIManager.GetInstance().CloseMessageBox();
 								}, delegate(GameObject a)
@@ -193,7 +193,7 @@ public class UILogin : UIBaseWindow
 										"account",
 										GameData.playerData.account
 									});
-									Message.Send(MsgType.CG_ACTIVE_TOP, activeRequest, new Message.PtAction(this.Active_Top_Callback), true);
+									Message.Send(MsgType.CG_ACTIVE_TOP, activeRequest, this.Active_Top_Callback, true);
 								}
 								else
 								{
@@ -208,7 +208,7 @@ public class UILogin : UIBaseWindow
 											"account",
 											GameData.playerData.account
 										});
-										Message.Send(MsgType.CG_ACTIVE_TOP, activeRequest, new Message.PtAction(this.Active_Top_Callback), true);
+										Message.Send(MsgType.CG_ACTIVE_TOP, activeRequest, this.Active_Top_Callback, true);
 									}
 								}
 								UIManager.GetInstance().CloseMessageBox();
@@ -243,7 +243,7 @@ public class UILogin : UIBaseWindow
 					UIManager.GetInstance().HideNetDelay();
 					UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_is_login_again"), delegate(GameObject a)
 					{
-						Message.Send(MsgType.CG_LOGIN, request, new Message.PtAction(this.Login_Callback), true);
+						Message.Send(MsgType.CG_LOGIN, request, this.Login_Callback, true);
 						UIManager.GetInstance().CloseMessageBox();
 					}, delegate(GameObject a)
 					{
@@ -288,7 +288,7 @@ public class UILogin : UIBaseWindow
 					UIManager.GetInstance().HideNetDelay();
 					UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_is_login_again"), delegate(GameObject a)
 					{
-						Message.Send(MsgType.CG_CREATE_ACCOUNT_BY_PLATFORM, request, new Message.PtAction(this.Create_Account_By_Platform_Callback), true);
+						Message.Send(MsgType.CG_CREATE_ACCOUNT_BY_PLATFORM, request, this.Create_Account_By_Platform_Callback, true);
 						UIManager.GetInstance().CloseMessageBox();
 					}, delegate(GameObject a)
 					{
@@ -341,7 +341,7 @@ public class UILogin : UIBaseWindow
 					UIManager.GetInstance().HideNetDelay();
 					UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_is_activate_again"), delegate(GameObject a)
 					{
-						Message.Send(MsgType.CG_ACTIVE_TOP, request, new Message.PtAction(this.Active_Top_Callback), true);
+						Message.Send(MsgType.CG_ACTIVE_TOP, request, this.Active_Top_Callback, true);
 						UIManager.GetInstance().CloseMessageBox();
 					}, delegate(GameObject a)
 					{
