@@ -84,12 +84,12 @@ public class UICoachLogin : UIBaseWindow
 		if (timeCode == TimeCode.TimeSucceed)
 		{
 			UIManager.GetInstance().HideNetDelay();
-			int num = response["err_code"].AsInt();
-			if (num != 0)
+			int errCode = response["err_code"].AsInt();
+			if (errCode != 0)
 			{
-				if (num != 1)
+				if (errCode != 1)
 				{
-					if (num == 2)
+					if (errCode == 2)
 					{
 						UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_password_error"));
 						this.password.value = string.Empty;
@@ -110,13 +110,13 @@ public class UICoachLogin : UIBaseWindow
 				GameData.playerData.coach_uid = response["uid"].AsInt();
 				GameData.playerData.coach_level = response["level"].AsInt();
 				GameData.playerData.name = response["name"].AsString();
-				SpObject spObject = response["union_ids"];
-				if (spObject != null)
+				SpObject unionIds = response["union_ids"];
+				if (unionIds != null)
 				{
 					GameData.playerData.union_list.Clear();
-					for (int i = 0; i < spObject.GetCount(); i++)
+					for (int i = 0; i < unionIds.GetCount(); i++)
 					{
-						GameData.playerData.union_list.Add(spObject[i].AsInt());
+						GameData.playerData.union_list.Add(unionIds[i].AsInt());
 					}
 				}
 				GameData.playerData.is_coach = 1;

@@ -119,13 +119,13 @@ public class UILogin : UIBaseWindow
 			}
 			else
 			{
-				string text = (string)message.Body;
+				string qrCode = (string)message.Body;
 				SpObject request = new SpObject(SpObject.ArgType.Table, new object[]
 				{
 					"type",
 					3,
 					"id",
-					text
+					qrCode
 				});
 				Message.Send(MsgType.CG_LOGIN, request, this.Login_Callback, true);
 			}
@@ -138,16 +138,16 @@ public class UILogin : UIBaseWindow
 			UIManager.GetInstance().HideNetDelay();
 			if (response != null)
 			{
-				int num = response["err_code"].AsInt();
-				if (num != 0)
+				int errCode = response["err_code"].AsInt();
+				if (errCode != 0)
 				{
-					if (num != 1)
+					if (errCode != 1)
 					{
-						if (num != 2)
+						if (errCode != 2)
 						{
-							if (num != 3)
+							if (errCode != 3)
 							{
-								if (num == 4)
+								if (errCode == 4)
 								{
 									UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_account_seized_2"));
 								}
@@ -156,8 +156,8 @@ public class UILogin : UIBaseWindow
 							{
 								UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_qq_not_binding"), delegate(GameObject a)
 								{
-									int num2 = request["type"].AsInt();
-									if (num2 == 1)
+									int loginType = request["type"].AsInt();
+									if (loginType == 1)
 									{
 										SpObject createRequest = new SpObject(SpObject.ArgType.Table, new object[]
 										{
@@ -181,8 +181,8 @@ public class UILogin : UIBaseWindow
 						{
 							UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_top_not_activate"), delegate(GameObject a)
 							{
-								int num2 = request["type"].AsInt();
-								if (num2 == 2)
+								int loginType = request["type"].AsInt();
+								if (loginType == 2)
 								{
 									SpObject activeRequest = new SpObject(SpObject.ArgType.Table, new object[]
 									{
@@ -197,7 +197,7 @@ public class UILogin : UIBaseWindow
 								}
 								else
 								{
-									if (num2 == 3)
+									if (loginType == 3)
 									{
 										SpObject activeRequest = new SpObject(SpObject.ArgType.Table, new object[]
 										{
@@ -260,10 +260,10 @@ public class UILogin : UIBaseWindow
 			UIManager.GetInstance().HideNetDelay();
 			if (response != null)
 			{
-				int num = response["err_code"].AsInt();
-				if (num != 0)
+				int errCode = response["err_code"].AsInt();
+				if (errCode != 0)
 				{
-					if (num == 1)
+					if (errCode == 1)
 					{
 						UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_qq_has_binding"));
 					}
@@ -305,12 +305,12 @@ public class UILogin : UIBaseWindow
 			UIManager.GetInstance().HideNetDelay();
 			if (response != null)
 			{
-				int num = response["err_code"].AsInt();
-				if (num != 0)
+				int errCode = response["err_code"].AsInt();
+				if (errCode != 0)
 				{
-					if (num != 1)
+					if (errCode != 1)
 					{
-						if (num == 2)
+						if (errCode == 2)
 						{
 							GameData.playerData.account = response["account"].AsString();
 							UIManager.GetInstance().ShowWindow(WindowID.WindowID_Main, null);
