@@ -103,7 +103,7 @@ public class UILogin : UIBaseWindow
 		string name;
 		if ((name = message.Name) != null)
 		{
-			if (!(name == "qrcode_get"))
+			if (name != "qrcode_get")
 			{
 				if (name == "get_qq_account")
 				{
