@@ -12,10 +12,7 @@ public class UILogin : UIBaseWindow
 	private List<string> MessageList;
 	public UILogin()
 	{
-		List<string> list = new List<string>();
-		list.Add("qrcode_get");
-		list.Add("get_qq_account");
-		this.MessageList = list;
+		this.MessageList = new List<string> { "qrcode_get", "get_qq_account" };
 	}
 	public override void InitWindowOnAwake()
 	{

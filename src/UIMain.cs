@@ -87,17 +87,18 @@ public class UIMain:UIBaseWindow
         isCanScroll = true;
         isOpenScroll = true;
 
-        List<string> list = new List<string>();
-        list.Add("plate_disconnect");
-        list.Add("user_data_update");
-        list.Add("hide_btn_friend_request");
-        list.Add("change_top_name");
-        list.Add("qrcode_get");
-        list.Add("get_user_info");
-        list.Add("exchange_hunli_success");
-        list.Add("update_recharge_btn");
-        list.Add("share_qzone_reward");
-        MessageList = list;
+        MessageList = new List<string>
+        {
+            "plate_disconnect",
+            "user_data_update",
+            "hide_btn_friend_request",
+            "change_top_name",
+            "qrcode_get",
+            "get_user_info",
+            "exchange_hunli_success",
+            "update_recharge_btn",
+            "share_qzone_reward"
+        };
     }
 
     static bool isSignIn = false;

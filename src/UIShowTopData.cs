@@ -48,18 +48,18 @@ public class UIScan : UIBaseWindow
     {
         ble_nfc_id = string.Empty;
 
-        List<string> l_MessageList = new List<string>();
-        l_MessageList.Add("nfc_not_support");
-        l_MessageList.Add("nfc_not_open");
-        l_MessageList.Add("nfc_id_get");
-        l_MessageList.Add("qrcode_get");
-        l_MessageList.Add("nfc_enter_setting_false");
+        MessageList = new List<string>
+        {
+            "nfc_not_support",
+            "nfc_not_open",
+            "nfc_id_get",
+            "qrcode_get",
+            "nfc_enter_setting_false",
 
-        l_MessageList.Add("plate_connect");
-        l_MessageList.Add("plate_disconnect");
-        l_MessageList.Add("ble_nfc_id_get");
-
-        MessageList = l_MessageList;
+            "plate_connect",
+            "plate_disconnect",
+            "ble_nfc_id_get"
+        };
     }
 
     public override void InitWindowOnAwake()
