@@ -350,15 +350,15 @@ public class UIMain:UIBaseWindow
        // stays unchanged.
        if (GameData.playerData.account != string.Empty)
        {
-            SpObject dispalyMsg = new SpObject(SpObject.ArgType.Table,"account", GameData.playerData.account);
-            Message.Send(MsgType.CG_CHAR_INFO, dispalyMsg, Char_Info_Callback,true);
+            SpObject accountRequest = new SpObject(SpObject.ArgType.Table,"account", GameData.playerData.account);
+            Message.Send(MsgType.CG_CHAR_INFO, accountRequest, Char_Info_Callback,true);
  
-            Message.Send(MsgType.CG_FRIEND_ADD_TIPS, dispalyMsg, Friend_Add_Tips_Callback,true);
+            Message.Send(MsgType.CG_FRIEND_ADD_TIPS, accountRequest, Friend_Add_Tips_Callback,true);
        
-            Message.Send(MsgType.CG_GET_TASK_LIST, dispalyMsg, Get_Task_List_Callback, true);
+            Message.Send(MsgType.CG_GET_TASK_LIST, accountRequest, Get_Task_List_Callback, true);
 
-            SpObject dispalyMsg2 = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account, "acc_type", 2);
-            Message.Send(MsgType.CG_GET_CHAT_TIPS, dispalyMsg2, Get_Chat_Tips_Callback, true);
+            SpObject chatTipsRequest = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account, "acc_type", 2);
+            Message.Send(MsgType.CG_GET_CHAT_TIPS, chatTipsRequest, Get_Chat_Tips_Callback, true);
 
             // The flag is cleared by Get_Chat_Tips_Callback on success, or by any of these
             // callbacks on failure.
@@ -996,8 +996,8 @@ public class UIMain:UIBaseWindow
             GameData.playerData.addr = SOReader.ReadString(response, "addr", string.Empty);
 
             UpdateViewWithPlayerData();
-            SpObject dispalyMsg = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account);
-            Message.Send(MsgType.CG_FRIEND_ADD_TIPS, dispalyMsg, Friend_Add_Tips_Callback, true);
+            SpObject accountRequest = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account);
+            Message.Send(MsgType.CG_FRIEND_ADD_TIPS, accountRequest, Friend_Add_Tips_Callback, true);
             GameData.playerData.SavePlayerData();
         }
         else if (timeCode != TimeCode.TimeDelay)
@@ -1404,15 +1404,15 @@ public class UIMain:UIBaseWindow
                 }
                 else if (GameData.playerData.account == string.Empty || GameData.playerData.activatedTops.Count == 0)
                 {
-                    SpObject dispalyMsg = new SpObject(SpObject.ArgType.Table, "type", tagType, "id", qrcode, "account", GameData.playerData.account);
-                    Message.Send(MsgType.CG_ACTIVE_TOP, dispalyMsg, Active_Top_Callback, true);
+                    SpObject activeRequest = new SpObject(SpObject.ArgType.Table, "type", tagType, "id", qrcode, "account", GameData.playerData.account);
+                    Message.Send(MsgType.CG_ACTIVE_TOP, activeRequest, Active_Top_Callback, true);
                 }
                 else 
                 {
                     UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_if_activite_top_or_nor", GameData.playerData.name), delegate(GameObject go) {
                         SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
-                            SpObject dispalyMsgObj = new SpObject(SpObject.ArgType.Table, "type", tagType, "id", qrcode, "account", GameData.playerData.account);
-                            Message.Send(MsgType.CG_ACTIVE_TOP, dispalyMsgObj, Active_Top_Callback, true);
+                            SpObject activeRequest = new SpObject(SpObject.ArgType.Table, "type", tagType, "id", qrcode, "account", GameData.playerData.account);
+                            Message.Send(MsgType.CG_ACTIVE_TOP, activeRequest, Active_Top_Callback, true);
                             UIManager.GetInstance().CloseMessageBox();
                         }, delegate(GameObject go) {
                             SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
@@ -1424,8 +1424,8 @@ public class UIMain:UIBaseWindow
             case "get_user_info":
                 if (GameData.playerData.account != string.Empty)
                 {
-                    SpObject dispalyMsg = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account);
-                    Message.Send(MsgType.CG_CHAR_INFO, dispalyMsg, Char_Info_Callback, true);
+                    SpObject accountRequest = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account);
+                    Message.Send(MsgType.CG_CHAR_INFO, accountRequest, Char_Info_Callback, true);
                     GameData.isGettingUserData = true;
 
                     if (!isSignIn)
@@ -1629,8 +1629,8 @@ public class UIMain:UIBaseWindow
 
                 // The profile is reloaded after either result, so the tops list matches the
                 // server.
-                SpObject dispalyMsg = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account);
-                Message.Send(MsgType.CG_CHAR_INFO, dispalyMsg, Char_Info_Callback, true);
+                SpObject accountRequest = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account);
+                Message.Send(MsgType.CG_CHAR_INFO, accountRequest, Char_Info_Callback, true);
             }
         }
         else if (timeCode == TimeCode.TimeDelay)
