@@ -1391,7 +1391,7 @@ public class UIMain:UIBaseWindow
                 break;
             case "nfc_id_get":
             case "qrcode_get":
-                string qrcode = (string)message.Body;
+                string tagId = (string)message.Body;
                 // UIScan hands an NFC id here as nfc_id_get: it activates as type 1, a QR code as type 2.
                 int tagType = message.Name == "nfc_id_get" ? 1 : 2;
                 // The unwrap path first asks for the scanned top's info, so it can be checked
@@ -1399,19 +1399,19 @@ public class UIMain:UIBaseWindow
                 if (isUnwrap)
                 {
                     isUnwrap = false;
-                    SpObject getInfo = new SpObject(SpObject.ArgType.Table, "type", 2, "id", qrcode);
+                    SpObject getInfo = new SpObject(SpObject.ArgType.Table, "type", 2, "id", tagId);
                     Message.Send(MsgType.CG_GET_TOP_INFO, getInfo, Get_Top_Info_Callback, true);
                 }
                 else if (GameData.playerData.account == string.Empty || GameData.playerData.activatedTops.Count == 0)
                 {
-                    SpObject activeRequest = new SpObject(SpObject.ArgType.Table, "type", tagType, "id", qrcode, "account", GameData.playerData.account);
+                    SpObject activeRequest = new SpObject(SpObject.ArgType.Table, "type", tagType, "id", tagId, "account", GameData.playerData.account);
                     Message.Send(MsgType.CG_ACTIVE_TOP, activeRequest, Active_Top_Callback, true);
                 }
                 else 
                 {
                     UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_if_activite_top_or_nor", GameData.playerData.name), delegate(GameObject go) {
                         SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
-                            SpObject activeRequest = new SpObject(SpObject.ArgType.Table, "type", tagType, "id", qrcode, "account", GameData.playerData.account);
+                            SpObject activeRequest = new SpObject(SpObject.ArgType.Table, "type", tagType, "id", tagId, "account", GameData.playerData.account);
                             Message.Send(MsgType.CG_ACTIVE_TOP, activeRequest, Active_Top_Callback, true);
                             UIManager.GetInstance().CloseMessageBox();
                         }, delegate(GameObject go) {
