@@ -449,8 +449,8 @@ public class GameData
         DateTime currentDate = System.DateTime.Now;
         DateTime openDate = Convert.ToDateTime(adShowTime);
         TimeSpan ts = openDate.Subtract(currentDate);
-        double ms = ts.TotalDays;
-        if (ms >= 0)
+        double days = ts.TotalDays;
+        if (days >= 0)
             return true;
         return false;
     }
