@@ -298,7 +298,7 @@ public class GameData
     public static int curSelectUnion = 0;
 
     public static int enterUIMainCnt = 0;
-    public static int enterUIManinCnt2 = 0;
+    public static int showUIMainCnt = 0;
     private static string adShowTime = "2017-10-1";
 
     public static bool isGettingUserData = false;

@@ -253,7 +253,7 @@ public class UIMain:UIBaseWindow
     {
         base.ShowWindow();
 
-        GameData.enterUIManinCnt2 += 1;
+        GameData.showUIMainCnt += 1;
 
         ModelManager.Instance.SetIsCanRotation(true);
         UIManager.GetInstance().ShowSceneEffect();
@@ -340,7 +340,7 @@ public class UIMain:UIBaseWindow
 
         // The advert is shown only on the first showing of this window (counter at most 1) and
         // only for the Chinese build.
-        if (GameData.enterUIManinCnt2 <= 1 && GameData.IsShowAdvertising() && ConfigData.LANGUAGE == Language.ZH_CN)
+        if (GameData.showUIMainCnt <= 1 && GameData.IsShowAdvertising() && ConfigData.LANGUAGE == Language.ZH_CN)
         {
             UIManager.GetInstance().ShowAdvertising();
         }
@@ -966,7 +966,7 @@ public class UIMain:UIBaseWindow
             Message.Send(MsgType.CG_GET_ACTIVITY_DATA, request, Get_Activity_Data_Callback, true);
             GameData.playerData.SavePlayerData();
             // enterUIMainCnt counts successful profile loads. It is separate from
-            // enterUIManinCnt2, which counts window shows.
+            // showUIMainCnt, which counts window shows.
             GameData.enterUIMainCnt += 1;
 
             Umeng.GA.SetUserLevel(ConfigData.instance.gradeConfig.GetGradeLevelByExp(GameData.playerData.exp));
