@@ -77,7 +77,7 @@ public class TopManager : MonoBehaviour
 	{
 		// This makes a centred square with a side of 0.7 times the screen height. Example for
 		// 1920x1080: x = 582, y = 162, width = height = 756.
-		inputBounds.x = (float)(int)(Camera.main.pixelWidth * 0.5f - Camera.main.pixelHeight * 0.35f);
+		inputBounds.x = (int)(Camera.main.pixelWidth * 0.5f - Camera.main.pixelHeight * 0.35f);
 		inputBounds.y = Camera.main.pixelHeight * 0.15f;
 		inputBounds.width = Camera.main.pixelHeight * 0.7f;
 		inputBounds.height = Camera.main.pixelHeight * 0.7f;
