@@ -105,14 +105,14 @@ public class PlatformTools {
     }
 
     public static void StartSendBLECommand(string cmd) {
-        string tmpStr = AES.BleEncrypt(cmd);
+        string encryptedCmd = AES.BleEncrypt(cmd);
         if (Application.platform == RuntimePlatform.IPhonePlayer) {
-            _StartSendBLECommand(tmpStr);
+            _StartSendBLECommand(encryptedCmd);
         }
         else if (Application.platform == RuntimePlatform.Android) {
             AndroidJavaClass playerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject activeClass = playerClass.GetStatic<AndroidJavaObject>("currentActivity");
-            activeClass.Call("SendBleCommand", tmpStr);
+            activeClass.Call("SendBleCommand", encryptedCmd);
         }
     }
 
