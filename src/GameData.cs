@@ -298,7 +298,7 @@ public class GameData
     public static int curSelectUnion = 0;
 
     public static int enterUIMainCnt = 0;
-    public static int enterUIManinCnt2 = 0;
+    public static int showUIMainCnt = 0;
     private static string adShowTime = "2017-10-1";
 
     public static bool isGettingUserData = false;
@@ -449,8 +449,8 @@ public class GameData
         DateTime currentDate = System.DateTime.Now;
         DateTime openDate = Convert.ToDateTime(adShowTime);
         TimeSpan ts = openDate.Subtract(currentDate);
-        double ms = ts.TotalDays;
-        if (ms >= 0)
+        double days = ts.TotalDays;
+        if (days >= 0)
             return true;
         return false;
     }

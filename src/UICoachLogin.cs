@@ -19,8 +19,8 @@ public class UICoachLogin : UIBaseWindow
 		this.password = GameUtility.FindDeepChild<UIInput>(base.gameObject, "password/input");
 		this.logo_zh = GameUtility.FindDeepChild(base.gameObject, "BG/logo_zh").gameObject;
 		this.logo_en = GameUtility.FindDeepChild(base.gameObject, "BG/logo_en").gameObject;
-		UIEventListener.Get(this.btnClose).onClick = new UIEventListener.VoidDelegate(this.OnClickClose);
-		UIEventListener.Get(this.btnLogin).onClick = new UIEventListener.VoidDelegate(this.OnClickLogin);
+		UIEventListener.Get(this.btnClose).onClick = this.OnClickClose;
+		UIEventListener.Get(this.btnLogin).onClick = this.OnClickLogin;
 	}
 	public override void InitWindowData()
 	{
@@ -51,7 +51,7 @@ public class UICoachLogin : UIBaseWindow
 	public override void HideWindowDirectly()
 	{
 		base.HideWindowDirectly();
-		Message.RemoveProtocolCallback(MsgType.CG_COACH_LOGIN, new Message.PtAction(this.Coach_Login_Callback));
+		Message.RemoveProtocolCallback(MsgType.CG_COACH_LOGIN, this.Coach_Login_Callback);
 	}
 	public void OnClickClose(GameObject go)
 	{
@@ -64,7 +64,7 @@ public class UICoachLogin : UIBaseWindow
 		SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
 		if (this.account.value == string.Empty || this.password.value == string.Empty)
 		{
-			UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_account_or_password_empty", new string[0]));
+			UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_account_or_password_empty"));
 			this.password.value = string.Empty;
 		}
 		else
@@ -76,7 +76,7 @@ public class UICoachLogin : UIBaseWindow
 				"pwd",
 				this.password.value
 			});
-			Message.Send(MsgType.CG_COACH_LOGIN, request, new Message.PtAction(this.Coach_Login_Callback), true);
+			Message.Send(MsgType.CG_COACH_LOGIN, request, this.Coach_Login_Callback, true);
 		}
 	}
 	public void Coach_Login_Callback(TimeCode timeCode, SpObject response = null, SpObject request = null)
@@ -84,20 +84,20 @@ public class UICoachLogin : UIBaseWindow
 		if (timeCode == TimeCode.TimeSucceed)
 		{
 			UIManager.GetInstance().HideNetDelay();
-			int num = response["err_code"].AsInt();
-			if (num != 0)
+			int errCode = response["err_code"].AsInt();
+			if (errCode != 0)
 			{
-				if (num != 1)
+				if (errCode != 1)
 				{
-					if (num == 2)
+					if (errCode == 2)
 					{
-						UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_password_error", new string[0]));
+						UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_password_error"));
 						this.password.value = string.Empty;
 					}
 				}
 				else
 				{
-					UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_account_not_exist", new string[0]));
+					UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_account_not_exist"));
 					this.account.value = string.Empty;
 					this.password.value = string.Empty;
 				}
@@ -110,13 +110,13 @@ public class UICoachLogin : UIBaseWindow
 				GameData.playerData.coach_uid = response["uid"].AsInt();
 				GameData.playerData.coach_level = response["level"].AsInt();
 				GameData.playerData.name = response["name"].AsString();
-				SpObject spObject = response["union_ids"];
-				if (spObject != null)
+				SpObject unionIds = response["union_ids"];
+				if (unionIds != null)
 				{
 					GameData.playerData.union_list.Clear();
-					for (int i = 0; i < spObject.GetCount(); i++)
+					for (int i = 0; i < unionIds.GetCount(); i++)
 					{
-						GameData.playerData.union_list.Add(spObject[i].AsInt());
+						GameData.playerData.union_list.Add(unionIds[i].AsInt());
 					}
 				}
 				GameData.playerData.is_coach = 1;
@@ -135,7 +135,7 @@ public class UICoachLogin : UIBaseWindow
 				if (timeCode == TimeCode.TimeOut)
 				{
 					UIManager.GetInstance().HideNetDelay();
-					UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_network_not_good", new string[0]));
+					UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_network_not_good"));
 				}
 			}
 		}

@@ -12,10 +12,7 @@ public class UILogin : UIBaseWindow
 	private List<string> MessageList;
 	public UILogin()
 	{
-		List<string> list = new List<string>();
-		list.Add("qrcode_get");
-		list.Add("get_qq_account");
-		this.MessageList = list;
+		this.MessageList = new List<string> { "qrcode_get", "get_qq_account" };
 	}
 	public override void InitWindowOnAwake()
 	{
@@ -28,10 +25,10 @@ public class UILogin : UIBaseWindow
 		this.btnReturn = GameUtility.FindDeepChild(base.gameObject, "btnReturn").gameObject;
 		this.logo_zh = GameUtility.FindDeepChild(base.gameObject, "logo_zh").gameObject;
 		this.logo_en = GameUtility.FindDeepChild(base.gameObject, "logo_en").gameObject;
-		UIEventListener.Get(this.btnQQ).onClick = new UIEventListener.VoidDelegate(this.OnClickQQ);
-		UIEventListener.Get(this.btnQrCode).onClick = new UIEventListener.VoidDelegate(this.OnClickQrCode);
-		UIEventListener.Get(this.btnNFC).onClick = new UIEventListener.VoidDelegate(this.OnClickNFC);
-		UIEventListener.Get(this.btnReturn).onClick = new UIEventListener.VoidDelegate(this.OnClickReturn);
+		UIEventListener.Get(this.btnQQ).onClick = this.OnClickQQ;
+		UIEventListener.Get(this.btnQrCode).onClick = this.OnClickQrCode;
+		UIEventListener.Get(this.btnNFC).onClick = this.OnClickNFC;
+		UIEventListener.Get(this.btnReturn).onClick = this.OnClickReturn;
 		if (GameData.isSupportNfc)
 		{
 			this.btnQQ.transform.localPosition = new Vector3(-330f, -250f, 0f);
@@ -74,8 +71,8 @@ public class UILogin : UIBaseWindow
 	{
 		base.HideWindowDirectly();
 		base.RemoveMessage(this, this.MessageList);
-		Message.RemoveProtocolCallback(MsgType.CG_LOGIN, new Message.PtAction(this.Login_Callback));
-		Message.RemoveProtocolCallback(MsgType.CG_ACTIVE_TOP, new Message.PtAction(this.Active_Top_Callback));
+		Message.RemoveProtocolCallback(MsgType.CG_LOGIN, this.Login_Callback);
+		Message.RemoveProtocolCallback(MsgType.CG_ACTIVE_TOP, this.Active_Top_Callback);
 	}
 	private void OnClickQQ(GameObject go)
 	{
@@ -103,7 +100,7 @@ public class UILogin : UIBaseWindow
 		string name;
 		if ((name = message.Name) != null)
 		{
-			if (!(name == "qrcode_get"))
+			if (name != "qrcode_get")
 			{
 				if (name == "get_qq_account")
 				{
@@ -114,20 +111,20 @@ public class UILogin : UIBaseWindow
 						"id",
 						(string)message.Body
 					});
-					Message.Send(MsgType.CG_LOGIN, request, new Message.PtAction(this.Login_Callback), true);
+					Message.Send(MsgType.CG_LOGIN, request, this.Login_Callback, true);
 				}
 			}
 			else
 			{
-				string text = (string)message.Body;
+				string qrCode = (string)message.Body;
 				SpObject request = new SpObject(SpObject.ArgType.Table, new object[]
 				{
 					"type",
 					3,
 					"id",
-					text
+					qrCode
 				});
-				Message.Send(MsgType.CG_LOGIN, request, new Message.PtAction(this.Login_Callback), true);
+				Message.Send(MsgType.CG_LOGIN, request, this.Login_Callback, true);
 			}
 		}
 	}
@@ -138,26 +135,26 @@ public class UILogin : UIBaseWindow
 			UIManager.GetInstance().HideNetDelay();
 			if (response != null)
 			{
-				int num = response["err_code"].AsInt();
-				if (num != 0)
+				int errCode = response["err_code"].AsInt();
+				if (errCode != 0)
 				{
-					if (num != 1)
+					if (errCode != 1)
 					{
-						if (num != 2)
+						if (errCode != 2)
 						{
-							if (num != 3)
+							if (errCode != 3)
 							{
-								if (num == 4)
+								if (errCode == 4)
 								{
-									UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_account_seized_2", new string[0]));
+									UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_account_seized_2"));
 								}
 							}
 							else
 							{
-								UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_qq_not_binding", new string[0]), delegate(GameObject a)
+								UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_qq_not_binding"), delegate(GameObject a)
 								{
-									int num2 = request["type"].AsInt();
-									if (num2 == 1)
+									int loginType = request["type"].AsInt();
+									if (loginType == 1)
 									{
 										SpObject createRequest = new SpObject(SpObject.ArgType.Table, new object[]
 										{
@@ -168,7 +165,7 @@ public class UILogin : UIBaseWindow
 											"nick_name",
 											ShareSDKManager.Instance.nickname
 										});
-										Message.Send(MsgType.CG_CREATE_ACCOUNT_BY_PLATFORM, createRequest, new Message.PtAction(this.Create_Account_By_Platform_Callback), true);
+										Message.Send(MsgType.CG_CREATE_ACCOUNT_BY_PLATFORM, createRequest, this.Create_Account_By_Platform_Callback, true);
 									}
 									UIManager.GetInstance().CloseMessageBox();
 								}, delegate(GameObject a)
@@ -179,10 +176,10 @@ public class UILogin : UIBaseWindow
 						}
 						else
 						{
-							UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_top_not_activate", new string[0]), delegate(GameObject a)
+							UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_top_not_activate"), delegate(GameObject a)
 							{
-								int num2 = request["type"].AsInt();
-								if (num2 == 2)
+								int loginType = request["type"].AsInt();
+								if (loginType == 2)
 								{
 									SpObject activeRequest = new SpObject(SpObject.ArgType.Table, new object[]
 									{
@@ -193,11 +190,11 @@ public class UILogin : UIBaseWindow
 										"account",
 										GameData.playerData.account
 									});
-									Message.Send(MsgType.CG_ACTIVE_TOP, activeRequest, new Message.PtAction(this.Active_Top_Callback), true);
+									Message.Send(MsgType.CG_ACTIVE_TOP, activeRequest, this.Active_Top_Callback, true);
 								}
 								else
 								{
-									if (num2 == 3)
+									if (loginType == 3)
 									{
 										SpObject activeRequest = new SpObject(SpObject.ArgType.Table, new object[]
 										{
@@ -208,7 +205,7 @@ public class UILogin : UIBaseWindow
 											"account",
 											GameData.playerData.account
 										});
-										Message.Send(MsgType.CG_ACTIVE_TOP, activeRequest, new Message.PtAction(this.Active_Top_Callback), true);
+										Message.Send(MsgType.CG_ACTIVE_TOP, activeRequest, this.Active_Top_Callback, true);
 									}
 								}
 								UIManager.GetInstance().CloseMessageBox();
@@ -226,7 +223,7 @@ public class UILogin : UIBaseWindow
 				}
 				else
 				{
-					UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_top_nonexistence", new string[0]));
+					UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_top_nonexistence"));
 				}
 			}
 		}
@@ -241,9 +238,9 @@ public class UILogin : UIBaseWindow
 				if (timeCode == TimeCode.TimeOut)
 				{
 					UIManager.GetInstance().HideNetDelay();
-					UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_is_login_again", new string[0]), delegate(GameObject a)
+					UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_is_login_again"), delegate(GameObject a)
 					{
-						Message.Send(MsgType.CG_LOGIN, request, new Message.PtAction(this.Login_Callback), true);
+						Message.Send(MsgType.CG_LOGIN, request, this.Login_Callback, true);
 						UIManager.GetInstance().CloseMessageBox();
 					}, delegate(GameObject a)
 					{
@@ -260,12 +257,12 @@ public class UILogin : UIBaseWindow
 			UIManager.GetInstance().HideNetDelay();
 			if (response != null)
 			{
-				int num = response["err_code"].AsInt();
-				if (num != 0)
+				int errCode = response["err_code"].AsInt();
+				if (errCode != 0)
 				{
-					if (num == 1)
+					if (errCode == 1)
 					{
-						UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_qq_has_binding", new string[0]));
+						UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_qq_has_binding"));
 					}
 				}
 				else
@@ -286,9 +283,9 @@ public class UILogin : UIBaseWindow
 				if (timeCode == TimeCode.TimeOut)
 				{
 					UIManager.GetInstance().HideNetDelay();
-					UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_is_login_again", new string[0]), delegate(GameObject a)
+					UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_is_login_again"), delegate(GameObject a)
 					{
-						Message.Send(MsgType.CG_CREATE_ACCOUNT_BY_PLATFORM, request, new Message.PtAction(this.Create_Account_By_Platform_Callback), true);
+						Message.Send(MsgType.CG_CREATE_ACCOUNT_BY_PLATFORM, request, this.Create_Account_By_Platform_Callback, true);
 						UIManager.GetInstance().CloseMessageBox();
 					}, delegate(GameObject a)
 					{
@@ -305,12 +302,12 @@ public class UILogin : UIBaseWindow
 			UIManager.GetInstance().HideNetDelay();
 			if (response != null)
 			{
-				int num = response["err_code"].AsInt();
-				if (num != 0)
+				int errCode = response["err_code"].AsInt();
+				if (errCode != 0)
 				{
-					if (num != 1)
+					if (errCode != 1)
 					{
-						if (num == 2)
+						if (errCode == 2)
 						{
 							GameData.playerData.account = response["account"].AsString();
 							UIManager.GetInstance().ShowWindow(WindowID.WindowID_Main, null);
@@ -319,12 +316,12 @@ public class UILogin : UIBaseWindow
 					}
 					else
 					{
-						UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_account_error", new string[0]));
+						UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_account_error"));
 					}
 				}
 				else
 				{
-					UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_top_nonexistence", new string[0]));
+					UIManager.GetInstance().ShowTipsView(OTManager.Get("tips_top_nonexistence"));
 				}
 			}
 		}
@@ -339,9 +336,9 @@ public class UILogin : UIBaseWindow
 				if (timeCode == TimeCode.TimeOut)
 				{
 					UIManager.GetInstance().HideNetDelay();
-					UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_is_activate_again", new string[0]), delegate(GameObject a)
+					UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_is_activate_again"), delegate(GameObject a)
 					{
-						Message.Send(MsgType.CG_ACTIVE_TOP, request, new Message.PtAction(this.Active_Top_Callback), true);
+						Message.Send(MsgType.CG_ACTIVE_TOP, request, this.Active_Top_Callback, true);
 						UIManager.GetInstance().CloseMessageBox();
 					}, delegate(GameObject a)
 					{

@@ -87,17 +87,18 @@ public class UIMain:UIBaseWindow
         isCanScroll = true;
         isOpenScroll = true;
 
-        List<string> list = new List<string>();
-        list.Add("plate_disconnect");
-        list.Add("user_data_update");
-        list.Add("hide_btn_friend_request");
-        list.Add("change_top_name");
-        list.Add("qrcode_get");
-        list.Add("get_user_info");
-        list.Add("exchange_hunli_success");
-        list.Add("update_recharge_btn");
-        list.Add("share_qzone_reward");
-        MessageList = list;
+        MessageList = new List<string>
+        {
+            "plate_disconnect",
+            "user_data_update",
+            "hide_btn_friend_request",
+            "change_top_name",
+            "qrcode_get",
+            "get_user_info",
+            "exchange_hunli_success",
+            "update_recharge_btn",
+            "share_qzone_reward"
+        };
     }
 
     static bool isSignIn = false;
@@ -252,7 +253,7 @@ public class UIMain:UIBaseWindow
     {
         base.ShowWindow();
 
-        GameData.enterUIManinCnt2 += 1;
+        GameData.showUIMainCnt += 1;
 
         ModelManager.Instance.SetIsCanRotation(true);
         UIManager.GetInstance().ShowSceneEffect();
@@ -339,7 +340,7 @@ public class UIMain:UIBaseWindow
 
         // The advert is shown only on the first showing of this window (counter at most 1) and
         // only for the Chinese build.
-        if (GameData.enterUIManinCnt2 <= 1 && GameData.IsShowAdvertising() && ConfigData.LANGUAGE == Language.ZH_CN)
+        if (GameData.showUIMainCnt <= 1 && GameData.IsShowAdvertising() && ConfigData.LANGUAGE == Language.ZH_CN)
         {
             UIManager.GetInstance().ShowAdvertising();
         }
@@ -349,15 +350,15 @@ public class UIMain:UIBaseWindow
        // stays unchanged.
        if (GameData.playerData.account != string.Empty)
        {
-            SpObject dispalyMsg = new SpObject(SpObject.ArgType.Table,"account", GameData.playerData.account);
-            Message.Send(MsgType.CG_CHAR_INFO, dispalyMsg, Char_Info_Callback,true);
+            SpObject accountRequest = new SpObject(SpObject.ArgType.Table,"account", GameData.playerData.account);
+            Message.Send(MsgType.CG_CHAR_INFO, accountRequest, Char_Info_Callback,true);
  
-            Message.Send(MsgType.CG_FRIEND_ADD_TIPS, dispalyMsg, Friend_Add_Tips_Callback,true);
+            Message.Send(MsgType.CG_FRIEND_ADD_TIPS, accountRequest, Friend_Add_Tips_Callback,true);
        
-            Message.Send(MsgType.CG_GET_TASK_LIST, dispalyMsg, Get_Task_List_Callback, true);
+            Message.Send(MsgType.CG_GET_TASK_LIST, accountRequest, Get_Task_List_Callback, true);
 
-            SpObject dispalyMsg2 = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account, "acc_type", 2);
-            Message.Send(MsgType.CG_GET_CHAT_TIPS, dispalyMsg2, Get_Chat_Tips_Callback, true);
+            SpObject chatTipsRequest = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account, "acc_type", 2);
+            Message.Send(MsgType.CG_GET_CHAT_TIPS, chatTipsRequest, Get_Chat_Tips_Callback, true);
 
             // The flag is cleared by Get_Chat_Tips_Callback on success, or by any of these
             // callbacks on failure.
@@ -965,7 +966,7 @@ public class UIMain:UIBaseWindow
             Message.Send(MsgType.CG_GET_ACTIVITY_DATA, request, Get_Activity_Data_Callback, true);
             GameData.playerData.SavePlayerData();
             // enterUIMainCnt counts successful profile loads. It is separate from
-            // enterUIManinCnt2, which counts window shows.
+            // showUIMainCnt, which counts window shows.
             GameData.enterUIMainCnt += 1;
 
             Umeng.GA.SetUserLevel(ConfigData.instance.gradeConfig.GetGradeLevelByExp(GameData.playerData.exp));
@@ -995,8 +996,8 @@ public class UIMain:UIBaseWindow
             GameData.playerData.addr = SOReader.ReadString(response, "addr", string.Empty);
 
             UpdateViewWithPlayerData();
-            SpObject dispalyMsg = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account);
-            Message.Send(MsgType.CG_FRIEND_ADD_TIPS, dispalyMsg, Friend_Add_Tips_Callback, true);
+            SpObject accountRequest = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account);
+            Message.Send(MsgType.CG_FRIEND_ADD_TIPS, accountRequest, Friend_Add_Tips_Callback, true);
             GameData.playerData.SavePlayerData();
         }
         else if (timeCode != TimeCode.TimeDelay)
@@ -1390,7 +1391,7 @@ public class UIMain:UIBaseWindow
                 break;
             case "nfc_id_get":
             case "qrcode_get":
-                string qrcode = (string)message.Body;
+                string tagId = (string)message.Body;
                 // UIScan hands an NFC id here as nfc_id_get: it activates as type 1, a QR code as type 2.
                 int tagType = message.Name == "nfc_id_get" ? 1 : 2;
                 // The unwrap path first asks for the scanned top's info, so it can be checked
@@ -1398,20 +1399,20 @@ public class UIMain:UIBaseWindow
                 if (isUnwrap)
                 {
                     isUnwrap = false;
-                    SpObject getInfo = new SpObject(SpObject.ArgType.Table, "type", 2, "id", qrcode);
+                    SpObject getInfo = new SpObject(SpObject.ArgType.Table, "type", 2, "id", tagId);
                     Message.Send(MsgType.CG_GET_TOP_INFO, getInfo, Get_Top_Info_Callback, true);
                 }
                 else if (GameData.playerData.account == string.Empty || GameData.playerData.activatedTops.Count == 0)
                 {
-                    SpObject dispalyMsg = new SpObject(SpObject.ArgType.Table, "type", tagType, "id", qrcode, "account", GameData.playerData.account);
-                    Message.Send(MsgType.CG_ACTIVE_TOP, dispalyMsg, Active_Top_Callback, true);
+                    SpObject activeRequest = new SpObject(SpObject.ArgType.Table, "type", tagType, "id", tagId, "account", GameData.playerData.account);
+                    Message.Send(MsgType.CG_ACTIVE_TOP, activeRequest, Active_Top_Callback, true);
                 }
                 else 
                 {
                     UIManager.GetInstance().ShowMessageBox(OTManager.Get("tips_if_activite_top_or_nor", GameData.playerData.name), delegate(GameObject go) {
                         SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
-                            SpObject dispalyMsgObj = new SpObject(SpObject.ArgType.Table, "type", tagType, "id", qrcode, "account", GameData.playerData.account);
-                            Message.Send(MsgType.CG_ACTIVE_TOP, dispalyMsgObj, Active_Top_Callback, true);
+                            SpObject activeRequest = new SpObject(SpObject.ArgType.Table, "type", tagType, "id", tagId, "account", GameData.playerData.account);
+                            Message.Send(MsgType.CG_ACTIVE_TOP, activeRequest, Active_Top_Callback, true);
                             UIManager.GetInstance().CloseMessageBox();
                         }, delegate(GameObject go) {
                             SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
@@ -1423,8 +1424,8 @@ public class UIMain:UIBaseWindow
             case "get_user_info":
                 if (GameData.playerData.account != string.Empty)
                 {
-                    SpObject dispalyMsg = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account);
-                    Message.Send(MsgType.CG_CHAR_INFO, dispalyMsg, Char_Info_Callback, true);
+                    SpObject accountRequest = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account);
+                    Message.Send(MsgType.CG_CHAR_INFO, accountRequest, Char_Info_Callback, true);
                     GameData.isGettingUserData = true;
 
                     if (!isSignIn)
@@ -1628,8 +1629,8 @@ public class UIMain:UIBaseWindow
 
                 // The profile is reloaded after either result, so the tops list matches the
                 // server.
-                SpObject dispalyMsg = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account);
-                Message.Send(MsgType.CG_CHAR_INFO, dispalyMsg, Char_Info_Callback, true);
+                SpObject accountRequest = new SpObject(SpObject.ArgType.Table, "account", GameData.playerData.account);
+                Message.Send(MsgType.CG_CHAR_INFO, accountRequest, Char_Info_Callback, true);
             }
         }
         else if (timeCode == TimeCode.TimeDelay)
