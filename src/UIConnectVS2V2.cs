@@ -469,8 +469,8 @@ List<string> MessageList = null;
 			{
 				// Type 1 sends a tag id and type 2 a QR code string. Plate reads also go out as
 				// type 1.
-				SpObject obj111 = new SpObject(SpObject.ArgType.Table, "type", 1, "id", nfcid);
-				Message.Send(MsgType.CG_GET_TOP_INFO, obj111, Get_Top_Info_Callback, true);
+				SpObject nfcRequest = new SpObject(SpObject.ArgType.Table, "type", 1, "id", nfcid);
+				Message.Send(MsgType.CG_GET_TOP_INFO, nfcRequest, Get_Top_Info_Callback, true);
 			}
 			else if (GameData.playState == PlayState.Jiesuan)
 			{
@@ -480,8 +480,8 @@ List<string> MessageList = null;
 				int result = GameData.model2v2Data.SetWinTopId(nfcid);
 				if (result == 0)
 				{
-					SpObject obj112 = new SpObject(SpObject.ArgType.Table, "top_id", GameData.model2v2Data.win_top_id, "pk_key", GameData.model2v2Data.pk_key);
-					Message.Send(MsgType.CG_SET_2V2_RESULT, obj112, Set_2v2_Result_Callback, true);
+					SpObject nfcResultRequest = new SpObject(SpObject.ArgType.Table, "top_id", GameData.model2v2Data.win_top_id, "pk_key", GameData.model2v2Data.pk_key);
+					Message.Send(MsgType.CG_SET_2V2_RESULT, nfcResultRequest, Set_2v2_Result_Callback, true);
 				}
 				else if (result == 1)
 				{
@@ -503,16 +503,16 @@ List<string> MessageList = null;
 			string qrcodeStr = (string)message.Body;
 			if (GameData.playState == PlayState.Connect)
 			{
-				SpObject obj11 = new SpObject(SpObject.ArgType.Table, "type", 2, "id", qrcodeStr);
-				Message.Send(MsgType.CG_GET_TOP_INFO, obj11, Get_Top_Info_Callback, true);
+				SpObject qrCodeRequest = new SpObject(SpObject.ArgType.Table, "type", 2, "id", qrcodeStr);
+				Message.Send(MsgType.CG_GET_TOP_INFO, qrCodeRequest, Get_Top_Info_Callback, true);
 			}
 			else if (GameData.playState == PlayState.Jiesuan)
 			{
 				int result = GameData.model2v2Data.SetWinTopId(qrcodeStr);
 				if (result == 0)
 				{
-					SpObject obj12 = new SpObject(SpObject.ArgType.Table, "top_id", GameData.model2v2Data.win_top_id, "pk_key", GameData.model2v2Data.pk_key);
-					Message.Send(MsgType.CG_SET_2V2_RESULT, obj12, Set_2v2_Result_Callback, true);
+					SpObject qrCodeResultRequest = new SpObject(SpObject.ArgType.Table, "top_id", GameData.model2v2Data.win_top_id, "pk_key", GameData.model2v2Data.pk_key);
+					Message.Send(MsgType.CG_SET_2V2_RESULT, qrCodeResultRequest, Set_2v2_Result_Callback, true);
 				}
 				else if (result == 1)
 				{
