@@ -986,8 +986,8 @@ public class UIConnectVS : UIBaseWindow
                     // BLE reads are closed before the lookup goes out, so more reads cannot send
                     // overlapping requests. The callback opens them again.
                     GameData.isReceiveBle = false;
-                    SpObject qrCodeRequest = new SpObject(SpObject.ArgType.Table, "type", 1, "id", nfc);
-                    Message.Send(MsgType.CG_GET_TOP_INFO, qrCodeRequest, Get_Top_Info_Callback);
+                    SpObject bleRequest = new SpObject(SpObject.ArgType.Table, "type", 1, "id", nfc);
+                    Message.Send(MsgType.CG_GET_TOP_INFO, bleRequest, Get_Top_Info_Callback);
                 }
                 else if (GameData.playState == PlayState.Jiesuan)
                 {
@@ -997,8 +997,8 @@ public class UIConnectVS : UIBaseWindow
                         // This closes only when a result is actually sent; an unknown top leaves
                         // BLE reads open for the next try.
                         GameData.isReceiveBle = false;
-                        SpObject qrCodeRequest = new SpObject(SpObject.ArgType.Table, "top_id", GameData.model1v1Data.win_top_id, "pk_key", GameData.model1v1Data.pk_key);
-                        Message.Send(MsgType.CG_SET_1V1_RESULT, qrCodeRequest, Set_1v1_Result_Callback);
+                        SpObject bleRequest = new SpObject(SpObject.ArgType.Table, "top_id", GameData.model1v1Data.win_top_id, "pk_key", GameData.model1v1Data.pk_key);
+                        Message.Send(MsgType.CG_SET_1V1_RESULT, bleRequest, Set_1v1_Result_Callback);
                     }
                     else
                     {
