@@ -456,18 +456,18 @@ public class UIConnectVS3v3 : UIBaseWindow
                 // The connect type follows the last input actually used, so later rescans use the
                 // same method.
                 GameData.playerData.lastConnectType = ConnectType.NFC;
-                string nfc_id_get = (string)message.Body;
+                string nfcId = (string)message.Body;
 
                 if (GameData.playState == PlayState.Connect) {
                     // Type 1 is sent for NFC and plate ids and type 2 for QR codes, so the server
                     // knows how to look up the id.
-                    SpObject obj = new SpObject(SpObject.ArgType.Table, "type", 1, "id", nfc_id_get);
+                    SpObject obj = new SpObject(SpObject.ArgType.Table, "type", 1, "id", nfcId);
                     Message.Send<SpObject, SpObject>(MsgType.CG_GET_TOP_INFO, obj, new Message.PtAction<TimeCode, SpObject, SpObject>(Get_Top_Info_Callback), true);
                 }else if (GameData.playState == PlayState.Jiesuan) {
                     // SetWinTopId returns 0 when the scanned top is accepted as the winner, 1 when
                     // it is not a team leader, and 2 for the in-field case. On 0, win_top_id and
                     // the pk_key from the stake step are sent.
-                    int set_win_result = GameData.model3v3Data.SetWinTopId(nfc_id_get);
+                    int set_win_result = GameData.model3v3Data.SetWinTopId(nfcId);
                     if (set_win_result == 0) {
                         SpObject obj = new SpObject(SpObject.ArgType.Table, "top_id", GameData.model3v3Data.win_top_id,
                                                                             "pk_key", GameData.model3v3Data.pk_key);
@@ -487,13 +487,13 @@ public class UIConnectVS3v3 : UIBaseWindow
 
             case "qrcode_get"://QRCode:获取到QRCodeId
                 GameData.playerData.lastConnectType = ConnectType.QrCode;
-                string qrcode_get = (string)message.Body;
+                string qrCode = (string)message.Body;
 
                 if (GameData.playState == PlayState.Connect) {
-                    SpObject obj = new SpObject(SpObject.ArgType.Table, "type", 2, "id", qrcode_get);
+                    SpObject obj = new SpObject(SpObject.ArgType.Table, "type", 2, "id", qrCode);
                     Message.Send<SpObject, SpObject>(MsgType.CG_GET_TOP_INFO, obj, new Message.PtAction<TimeCode, SpObject, SpObject>(Get_Top_Info_Callback), true);
                 }else if (GameData.playState == PlayState.Jiesuan) {
-                    int set_win_result = GameData.model3v3Data.SetWinTopId(qrcode_get);
+                    int set_win_result = GameData.model3v3Data.SetWinTopId(qrCode);
                     if (set_win_result == 0) {
                         SpObject obj = new SpObject(SpObject.ArgType.Table, "top_id", GameData.model3v3Data.win_top_id,
                                                                             "pk_key", GameData.model3v3Data.pk_key);
@@ -507,17 +507,17 @@ public class UIConnectVS3v3 : UIBaseWindow
                 break;
 
             case "ble_nfc_id_get":
-                string plate_info = (string)message.Body;
+                string bleNfcId = (string)message.Body;
 
                 if (GameData.playState == PlayState.Connect) {
                     // BLE input is shut off before the request so further plate readings are
                     // ignored. The callbacks set isReceiveBle back to true unless all six tops are
                     // registered.
                     GameData.isReceiveBle = false;
-                    SpObject obj = new SpObject(SpObject.ArgType.Table, "type", 1, "id", plate_info);
+                    SpObject obj = new SpObject(SpObject.ArgType.Table, "type", 1, "id", bleNfcId);
                     Message.Send<SpObject, SpObject>(MsgType.CG_GET_TOP_INFO, obj, new Message.PtAction<TimeCode, SpObject, SpObject>(Get_Top_Info_Callback), true);
                 }else if (GameData.playState == PlayState.Jiesuan) {
-                    int set_win_result = GameData.model3v3Data.SetWinTopId(plate_info);
+                    int set_win_result = GameData.model3v3Data.SetWinTopId(bleNfcId);
                     if (set_win_result == 0) {
                         // BLE input is closed only when the winner is accepted. On a rejected
                         // leader the plate keeps listening for another scan.
