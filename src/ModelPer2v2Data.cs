@@ -266,32 +266,32 @@ public class ModelPer2v2Data
     /// </summary>
     public void SendTopUsedToUmeng()
     {
-        Dictionary<string, string> dic1 = new Dictionary<string, string>();
-        dic1["top_name"] = ConfigData.instance.topConfig.GetTopNameByType(leftTopMsg1["top_type"].AsInt());
-        Umeng.Analytics.Event("top_used", dic1);
-        dic1["top_name"] = ConfigData.instance.topConfig.GetTopNameByType(leftTopMsg2["top_type"].AsInt());
-        Umeng.Analytics.Event("top_used", dic1);
-        dic1["top_name"] = ConfigData.instance.topConfig.GetTopNameByType(rightTopMsg1["top_type"].AsInt());
-        Umeng.Analytics.Event("top_used", dic1);
-        dic1["top_name"] = ConfigData.instance.topConfig.GetTopNameByType(rightTopMsg2["top_type"].AsInt());
-        Umeng.Analytics.Event("top_used", dic1);
+        Dictionary<string, string> topUsedData = new Dictionary<string, string>();
+        topUsedData["top_name"] = ConfigData.instance.topConfig.GetTopNameByType(leftTopMsg1["top_type"].AsInt());
+        Umeng.Analytics.Event("top_used", topUsedData);
+        topUsedData["top_name"] = ConfigData.instance.topConfig.GetTopNameByType(leftTopMsg2["top_type"].AsInt());
+        Umeng.Analytics.Event("top_used", topUsedData);
+        topUsedData["top_name"] = ConfigData.instance.topConfig.GetTopNameByType(rightTopMsg1["top_type"].AsInt());
+        Umeng.Analytics.Event("top_used", topUsedData);
+        topUsedData["top_name"] = ConfigData.instance.topConfig.GetTopNameByType(rightTopMsg2["top_type"].AsInt());
+        Umeng.Analytics.Event("top_used", topUsedData);
         
         // Coach logins also report each side's coach_hunli and coach_gold as the event values.
         if (GameData.isCoachLogin)
         {
-            Dictionary<string, string> dic2 = new Dictionary<string, string>();
-            dic2["output_source"] = OTManager.Get("text_output_1");
-            Umeng.Analytics.Event("hunli_output", dic2, SOReader.ReadInt(leftResult, "coach_hunli"));
-            Dictionary<string, string> dic4 = new Dictionary<string, string>();
-            dic4["output_source"] = OTManager.Get("text_output_1");
-            Umeng.Analytics.Event("coin_output", dic4, SOReader.ReadInt(leftResult, "coach_gold"));
+            Dictionary<string, string> hunliData = new Dictionary<string, string>();
+            hunliData["output_source"] = OTManager.Get("text_output_1");
+            Umeng.Analytics.Event("hunli_output", hunliData, SOReader.ReadInt(leftResult, "coach_hunli"));
+            Dictionary<string, string> coinData = new Dictionary<string, string>();
+            coinData["output_source"] = OTManager.Get("text_output_1");
+            Umeng.Analytics.Event("coin_output", coinData, SOReader.ReadInt(leftResult, "coach_gold"));
 
             Dictionary<string, string> dic5 = new Dictionary<string, string>();
             dic5["output_source"] = OTManager.Get("text_output_1");
-            Umeng.Analytics.Event("hunli_output", dic2, SOReader.ReadInt(rightResult, "coach_hunli"));
+            Umeng.Analytics.Event("hunli_output", hunliData, SOReader.ReadInt(rightResult, "coach_hunli"));
             Dictionary<string, string> dic7 = new Dictionary<string, string>();
             dic7["output_source"] = OTManager.Get("text_output_1");
-            Umeng.Analytics.Event("coin_output", dic4, SOReader.ReadInt(rightResult, "coach_gold"));
+            Umeng.Analytics.Event("coin_output", coinData, SOReader.ReadInt(rightResult, "coach_gold"));
         }
 
 
