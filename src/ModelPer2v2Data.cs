@@ -286,11 +286,7 @@ public class ModelPer2v2Data
             coinData["output_source"] = OTManager.Get("text_output_1");
             Umeng.Analytics.Event("coin_output", coinData, SOReader.ReadInt(leftResult, "coach_gold"));
 
-            Dictionary<string, string> dic5 = new Dictionary<string, string>();
-            dic5["output_source"] = OTManager.Get("text_output_1");
             Umeng.Analytics.Event("hunli_output", hunliData, SOReader.ReadInt(rightResult, "coach_hunli"));
-            Dictionary<string, string> dic7 = new Dictionary<string, string>();
-            dic7["output_source"] = OTManager.Get("text_output_1");
             Umeng.Analytics.Event("coin_output", coinData, SOReader.ReadInt(rightResult, "coach_gold"));
         }
 
