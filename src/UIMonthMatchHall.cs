@@ -298,7 +298,6 @@ public class UIMonthMatchHall : UIBaseWindow
         scrollView.ResetPosition();
     }
  
-    static Dictionary<string, int> kp;
     public override void OnMessage(IMessage message)
     {
         switch (message.Name)
