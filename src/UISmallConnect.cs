@@ -182,13 +182,13 @@ public class UISmallConnect : UIBaseWindow
 		lblCnt.text = GameData.model10v10Data.takePartInList.Count.ToString () + "/20";
 		lblHunli.text = GameData.model10v10Data.selectHunli.ToString ();
 
-		// Filled slots show players; past them, the first empty slot gets style 0 and the rest
-		// style 1 until index 6, after which hiding depends on whether the count is even.
+		// Filled slots show players; past them, the first empty slot shows Connecting and the rest
+		// Unconnected until index 6, after which hiding depends on whether the count is even.
 		for (int i = 0; i < itemScripts.Count; i++) {
 			// 第一行
 			if (i < GameData.model10v10Data.takePartInList.Count) {
 				itemScripts [i].gameObject.SetActive (true);
-				itemScripts [i].InitItem (1, 2, GameData.model10v10Data.takePartInList [i]);
+				itemScripts [i].InitItem ((int)SmallPlayerInfoType.SmallConnect, (int)SmallPlayerInfoState.HaveInfo, GameData.model10v10Data.takePartInList [i]);
 
 			} else if (i >= 6) { // -> i > GameData.model10v10Data.takePartInList.Count. 第二行
 				// Even count: slots up to count+1 stay visible, e.g. with 8 players slots 8 and 9
@@ -200,9 +200,9 @@ public class UISmallConnect : UIBaseWindow
 					} else {
 						itemScripts [i].gameObject.SetActive (true);
 						if (i == GameData.model10v10Data.takePartInList.Count) {
-							itemScripts [i].InitItem (1, 0, null);
+							itemScripts [i].InitItem ((int)SmallPlayerInfoType.SmallConnect, (int)SmallPlayerInfoState.Connecting, null);
 						} else {
-							itemScripts [i].InitItem (1, 1, null);
+							itemScripts [i].InitItem ((int)SmallPlayerInfoType.SmallConnect, (int)SmallPlayerInfoState.Unconnected, null);
 						}
 					}
 				} else {
@@ -210,15 +210,15 @@ public class UISmallConnect : UIBaseWindow
 						itemScripts [i].gameObject.SetActive (false);
 					} else {
 						itemScripts [i].gameObject.SetActive (true);
-						itemScripts [i].InitItem (1, 0, null);
+						itemScripts [i].InitItem ((int)SmallPlayerInfoType.SmallConnect, (int)SmallPlayerInfoState.Connecting, null);
 					}
 				}
 			} else {
 				itemScripts [i].gameObject.SetActive (true);
 				if (i == GameData.model10v10Data.takePartInList.Count) {
-					itemScripts [i].InitItem (1, 0, null);
+					itemScripts [i].InitItem ((int)SmallPlayerInfoType.SmallConnect, (int)SmallPlayerInfoState.Connecting, null);
 				} else {
-					itemScripts [i].InitItem (1, 1, null);
+					itemScripts [i].InitItem ((int)SmallPlayerInfoType.SmallConnect, (int)SmallPlayerInfoState.Unconnected, null);
 				}
 			}
 		}
