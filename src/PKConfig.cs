@@ -57,13 +57,13 @@ public class PKConfig {
     /// </summary>
     public int GetRankByCnt(int index, int cnt){
         if (index == 4) {
-            bool rr = false;
+            bool reachesFour = false;
             while (cnt > 2) {
                 if(cnt==3){
-                    rr = false;
+                    reachesFour = false;
                     break;
                 }else if (cnt == 4) {
-                    rr = true;
+                    reachesFour = true;
                     break;
                 }
                 else
@@ -71,7 +71,7 @@ public class PKConfig {
                     cnt = cnt / 2 + cnt % 2;
                 }
             }
-            if (rr)
+            if (reachesFour)
             {
                 return 3;
             }
