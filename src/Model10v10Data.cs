@@ -300,12 +300,12 @@ public class Model10v10Data {
     //向友盟发送数据
     public void SendDataToUmeng(int match_type)
     {        
-        Dictionary<string, string> Data = new Dictionary<string, string>();
+        Dictionary<string, string> topUsedData = new Dictionary<string, string>();
         Dictionary<string, string> hunliData = new Dictionary<string, string>();
         for (int i = 0; i < takePartInList.Count;i++ )
         {
-            Data["top_name"] = ConfigData.instance.topConfig.GetTopNameByType(takePartInList[i].playerInfo["top_type"].AsInt());
-            Umeng.Analytics.Event("top_used", Data);
+            topUsedData["top_name"] = ConfigData.instance.topConfig.GetTopNameByType(takePartInList[i].playerInfo["top_type"].AsInt());
+            Umeng.Analytics.Event("top_used", topUsedData);
 
             PKConfig.OfficialStruct rewardConfig = ConfigData.instance.pkConfig.GetRewardConfig(i + 1, takePartInList.Count, match_type);
             if (match_type == 1)
