@@ -132,11 +132,11 @@ public class UIMonthMatchRoom : UIBaseWindow
 		SoundManager.instance.PlayingSound(SoundType.BUTTON_CLICK);
 
 		// The player's own group entry is looked up by display name.
-		SpObject pd = GameData.modelMonthMatchData.GetGroupDataByName(GameData.playerData.name);
+		SpObject myGroupData = GameData.modelMonthMatchData.GetGroupDataByName(GameData.playerData.name);
 
 		// With no group or match_status 0 every leaver is asked to confirm; once it is non-zero
 		// only the owner is asked and anyone else leaves at once.
-		if(pd == null || pd["match_status"].AsInt() == 0)
+		if(myGroupData == null || myGroupData["match_status"].AsInt() == 0)
 		{
 			if(GameData.modelMonthMatchData.room_owner_account == GameData.playerData.account)
 			{
@@ -355,9 +355,9 @@ public class UIMonthMatchRoom : UIBaseWindow
 				vsView.UpdateSmallVSView();
 				break;
 			case "enter_final_month_match":
-				SpObject requestsc = new SpObject(SpObject.ArgType.Table, new object[]{"pk_key", GameData.modelMonthMatchData.pk_key,
+				SpObject enterFinalRequest = new SpObject(SpObject.ArgType.Table, new object[]{"pk_key", GameData.modelMonthMatchData.pk_key,
 																					 "account", GameData.playerData.account});
-				Message.Send(MsgType.CG_ENTER_FINAL_MONTH_MATCH, requestsc, Enter_Final_Month_Match_Callback);
+				Message.Send(MsgType.CG_ENTER_FINAL_MONTH_MATCH, enterFinalRequest, Enter_Final_Month_Match_Callback);
 				break;
 			case "send_group_match_to_server":
 				SendGroupResultToServer();
