@@ -12,8 +12,8 @@ public class VSGroupItem : MonoBehaviour {
     private GameObject state1;
     private GameObject state2;
 
-    private GameObject sp1;
-    private GameObject sp2;
+    private GameObject settledSp;
+    private GameObject byeSp;
 
     private UILabel lblS1No1;
     private UILabel lblS1No2;
@@ -37,8 +37,8 @@ public class VSGroupItem : MonoBehaviour {
         state1 = (GameUtility.FindDeepChild(gameObject, "state1")).gameObject;
         state2 = (GameUtility.FindDeepChild(gameObject, "state2")).gameObject;
 
-        sp1 = (GameUtility.FindDeepChild(gameObject, "state2/yijiesuan")).gameObject;
-        sp2 = (GameUtility.FindDeepChild(gameObject, "lunkong")).gameObject;
+        settledSp = (GameUtility.FindDeepChild(gameObject, "state2/yijiesuan")).gameObject;
+        byeSp = (GameUtility.FindDeepChild(gameObject, "lunkong")).gameObject;
 
         lblS1No1 = GameUtility.FindDeepChild<UILabel>(gameObject, "state1/noBg1/lblNo");
         lblS1No2 = GameUtility.FindDeepChild<UILabel>(gameObject, "state1/noBg2/lblNo");
@@ -174,13 +174,13 @@ public class VSGroupItem : MonoBehaviour {
             btnItem.GetComponent<UISprite>().spriteName = "kuang_heibai";
             if (group.No2 != -1)
             {
-                sp1.SetActive(true);
-                sp2.SetActive(false);
+                settledSp.SetActive(true);
+                byeSp.SetActive(false);
             }
             else
             {
-                sp1.SetActive(false);
-                sp2.SetActive(true);
+                settledSp.SetActive(false);
+                byeSp.SetActive(true);
             }
         }
     }
