@@ -54,10 +54,11 @@ public class UISmallVS : UIBaseWindow {
     public UISmallVS()
     {
         itemList = new List<VSGroupItem>();
-        List<string> message = new List<string>();        
-        message.Add("click_vs_group_item");
-        message.Add("update_small_vs_view");
-        MessageList = message;
+        MessageList = new List<string>
+        {
+            "click_vs_group_item",
+            "update_small_vs_view",
+        };
     }
 
     public override void InitWindowOnAwake() {
