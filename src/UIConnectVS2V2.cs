@@ -5,35 +5,40 @@ using UnityEngine;
 public class UIConnectVS2V2 : UIBaseWindow
 {
 	private GameObject btnClose = null;
-	List<PlayerInfoItem> playerInfoList = null;
+List<PlayerInfoItem> playerInfoList = null;
 
-	GameObject btnChange = null;
-	UILabel lblChange = null;
 
-	GameObject nfcObj = null;
-	GameObject qrCodeObj = null;
-	GameObject plateObj = null;
-	GameObject btnQrCode = null;
+GameObject btnChange = null;
+UILabel lblChange = null;
 
-	GameObject connectObj = null;
-	GameObject vsObj = null;
-	GameObject selectValueObj = null;
-	List<GameObject> btnSelectValues = null;
-	List<UILabel> lblSelectValues = null;
-	GameObject btnJiesuan = null;
-	UILabel lblJiesuan = null;
+GameObject nfcObj = null;
+GameObject qrCodeObj = null;
+GameObject plateObj = null;
+GameObject btnQrCode = null;
 
-	UILabel lblNfcTips = null;
-	UILabel lblqrcodeTips = null;
-	UILabel lblplateTips = null;
 
-	GameObject titleSp = null;
 
-	List<string> MessageList = null;
 
+
+
+GameObject connectObj = null;
+GameObject vsObj = null;
+GameObject selectValueObj = null;
+List<GameObject> btnSelectValues = null;
+List<UILabel> lblSelectValues = null;
+GameObject btnJiesuan = null;
+UILabel lblJiesuan = null;
+
+UILabel lblNfcTips = null;
+UILabel lblqrcodeTips = null;
+UILabel lblplateTips = null;
+
+GameObject titleSp = null;
+
+List<string> MessageList = null;
 	public UIConnectVS2V2()
 	{
-		playerInfoList = new List<PlayerInfoItem>();
+	playerInfoList = new List<PlayerInfoItem>();
 		btnSelectValues = new List<GameObject>();
 		lblSelectValues = new List<UILabel>();
 		MessageList = new List<string>(){ "nfc_not_support", "nfc_not_open", "nfc_id_get", "qrcode_get","ble_nfc_id_get","plate_disconnect", 
@@ -45,12 +50,12 @@ public class UIConnectVS2V2 : UIBaseWindow
 		windowID = WindowID.WindowID_ConnectVS2V2;
 		InitWindowData();
 		base.InitWindowOnAwake();
-		btnClose = GameUtility.FindDeepChild(gameObject, "BtnClose").gameObject;
+	btnClose = GameUtility.FindDeepChild(gameObject, "BtnClose").gameObject;
 		for (int i = 1; i <= 4; i++)
 		{
-			// The four player items are collected in order PlayerInfo_1 to PlayerInfo_4, matching slot
-			// numbers 1 to 4.
-			playerInfoList.Add(GameUtility.FindDeepChild<PlayerInfoItem>(gameObject, "PlayerInfoList/PlayerInfo_" + i));
+		// The four player items are collected in order PlayerInfo_1 to PlayerInfo_4, matching slot
+		// numbers 1 to 4.
+		playerInfoList.Add(GameUtility.FindDeepChild<PlayerInfoItem>(gameObject, "PlayerInfoList/PlayerInfo_" + i));
 		}
 		
 		connectObj = GameUtility.FindDeepChild(gameObject, "Connect").gameObject;
@@ -694,22 +699,22 @@ public class UIConnectVS2V2 : UIBaseWindow
 			{
 				GameData.isReceiveBle = true;
 			}
+			}
 		}
-	}
 
-	void DelayStartNFCScan()
-	{
-		PlatformTools.StartNFCScan();
-	}
-
-	public void Set_2v2_Tops_Callback(TimeCode timeCode, SpObject response = null, SpObject request = null)
-	{
-		if (timeCode == TimeCode.OK)
+		void DelayStartNFCScan()
 		{
-			UIManager.GetInstance().HideNetDelay();
-			if (response != null)
+			PlatformTools.StartNFCScan();
+		}
+
+		public void Set_2v2_Tops_Callback(TimeCode timeCode, SpObject response = null, SpObject request = null)
+		{
+			if (timeCode == TimeCode.OK)
 			{
-				int err_code = response["err_code"].AsInt();
+				UIManager.GetInstance().HideNetDelay();
+				if (response != null)
+				{
+					int err_code = response["err_code"].AsInt();
 				if (err_code == 0)
 				{
 					GameData.model2v2Data.pk_key = response["pk_key"].AsString();
@@ -819,4 +824,5 @@ public class UIConnectVS2V2 : UIBaseWindow
 			}
 		}
 	}
-}
+
+	}
